@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Component.Element
+{
+    /// <summary>
+    /// Define the suit of the playcard.
+    /// </summary>
+    public enum Suit
+    {
+        Spade, Heart, Club, Diamond
+    }
+}

@@ -1,0 +1,10 @@
+namespace Assets.Scripts.Data
+{
+    /// <summary>
+    /// The status of Replay system. 
+    /// </summary>
+    public enum ReplayStatus
+    {
+        Pause, Play, Fastplay
+    }
+}

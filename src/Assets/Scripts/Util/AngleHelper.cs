@@ -1,0 +1,35 @@
+using System;
+
+namespace Assets.Scripts.Util
+{
+    /// <summary>
+    /// Holds the result of DeltaXYFromAngle; the private constructor makes that method the only way
+    /// to create one.
+    /// </summary>
+    public class AngleHelper
+    {
+        public double X;
+        public double Y;
+
+        private AngleHelper()
+        { }
+
+        /// <summary>
+        /// Angle is in radians, as Math.Cos and Math.Sin expect; for example, distance 10 at angle
+        /// PI/2 gives X close to 0 and Y = 10.
+        /// </summary>
+        public static AngleHelper DeltaXYFromAngle(double Distance, double Angle)
+        {
+            double deltaX, deltaY;
+            AngleHelper ah = new AngleHelper();
+
+            deltaX = (Distance * Math.Cos(Angle));
+            deltaY = (Distance * Math.Sin(Angle));
+
+            ah.X = deltaX;
+            ah.Y = deltaY;
+
+            return ah;
+        }
+    }
+}

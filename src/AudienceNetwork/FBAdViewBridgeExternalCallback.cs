@@ -1,0 +1,4 @@
+namespace AudienceNetwork
+{
+    internal delegate void FBAdViewBridgeExternalCallback(int uniqueId);
+}

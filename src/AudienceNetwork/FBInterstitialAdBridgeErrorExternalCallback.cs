@@ -1,0 +1,4 @@
+namespace AudienceNetwork
+{
+    internal delegate void FBInterstitialAdBridgeErrorExternalCallback(int uniqueId, string error);
+}

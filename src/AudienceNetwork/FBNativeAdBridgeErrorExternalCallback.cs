@@ -1,0 +1,4 @@
+namespace AudienceNetwork
+{
+    internal delegate void FBNativeAdBridgeErrorExternalCallback(int uniqueId, string error);
+}

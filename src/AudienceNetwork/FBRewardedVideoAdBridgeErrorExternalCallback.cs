@@ -1,0 +1,4 @@
+namespace AudienceNetwork
+{
+    internal delegate void FBRewardedVideoAdBridgeErrorExternalCallback(int uniqueId, string error);
+}

@@ -1,0 +1,49 @@
+using System;
+using Language;
+using UnityEngine;
+using Style;
+using Object = UnityEngine.Object;
+
+public class CurrentLanguage
+{
+    /// <summary>
+    /// Empty means no language chosen yet; the first read fills it from the system setting.
+    /// </summary>
+    static string language = String.Empty;
+
+    public static string Language
+    {
+        get
+        {
+            if (String.IsNullOrEmpty(language))
+                language = Application.systemLanguage.ToString();
+            // Checked on every read, so on a Chinese-language device these values replace whatever
+            // was stored or set.
+            if (Application.systemLanguage == SystemLanguage.ChineseSimplified)
+                language = "Chinese";
+            else if (Application.systemLanguage == SystemLanguage.ChineseTraditional)
+                language = "Traditional";
+            return language;
+        }
+    }
+
+    public static void SetLanguage(string value)
+    {
+        // Stored before refreshing so each SetText and Refresh below reads the new language.
+        language = value;
+        LanguageText[] lbtTexts = Object.FindObjectsOfType<LanguageText>();
+        if (lbtTexts == null)
+            return;
+        for (int i = 0; i < lbtTexts.Length; i++)
+        {
+            lbtTexts[i].SetText(lbtTexts[i].File, lbtTexts[i].Key, String.Empty, lbtTexts[i].param);
+        }
+        FontHelper[] fontHelpers = Object.FindObjectsOfType<FontHelper>();
+        if (fontHelpers == null)
+            return;
+        for (int i = 0; i < fontHelpers.Length; i++)
+        {
+            fontHelpers[i].Refresh();
+        }
+    }
+}

@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public delegate void DownloadImageCompleted(System.Exception error, Texture2D image);

@@ -1,0 +1,1 @@
+public delegate void DownloadStringCompleted(System.Exception error, string content);

@@ -1,0 +1,4 @@
+public enum ExpandDirection
+{
+    TopToLeft, TopToRight, BottomToLeft, BottomToRight
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members, so instances carry no state or behaviour.
+/// </summary>
+public class FileHelper
+{
+
+}

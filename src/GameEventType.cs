@@ -1,0 +1,6 @@
+public enum GameEventType
+{
+    Win,
+    GetTrophy,
+    UnlockTask
+}

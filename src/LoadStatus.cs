@@ -1,0 +1,4 @@
+internal enum LoadStatus
+{
+    Idle, Loading, Success, Failed
+}

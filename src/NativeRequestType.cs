@@ -1,0 +1,4 @@
+public enum NativeRequestType
+{
+    Menu, Setting, Pause, Quit, Win, Replay
+}

@@ -1,0 +1,4 @@
+public enum ScaleType
+{
+    None, CalcWidth, CalcHeight
+}

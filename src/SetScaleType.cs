@@ -1,0 +1,4 @@
+public enum SetScaleType
+{
+    None, OnlyWidth, OnlyHeight, All
+}

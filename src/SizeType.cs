@@ -1,0 +1,4 @@
+public enum SizeType
+{
+    None, CalcWidth, CalcHeight
+}

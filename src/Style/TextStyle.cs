@@ -1,0 +1,9 @@
+namespace Style
+{
+    public enum TextStyle
+    {
+        DefaultFont,
+        Title,
+        Normal
+    }
+}

@@ -1,0 +1,4 @@
+public enum TaskType
+{
+    None = -1, LoginLine, ChallengeWinCount, GameWinCount, Share
+}
