@@ -28,7 +28,7 @@ public class AppsFlyerScript : MonoBehaviour
     void Start()
     {
         AppsFlyer.setAppsFlyerKey(Config.AppsflyerKey);
-        AppsFlyer.setAppID(UnityUtilities.PackageManager.GetPackageName());
+        AppsFlyer.setAppID(UnityUtilities.Android.AndroidPackageManager.GetPackageName());
         AppsFlyer.init(Config.AppsflyerKey, "AppsFlyerTrackerCallbacks");
         AppsFlyer.setIsDebug(false);
 

@@ -66,7 +66,7 @@ public class Button_Drag : MonoBehaviour, IDragHandler, IPointerDownHandler, IPo
         // In portrait the scale is 720 divided by the width, or 1280 divided by the height on wide
         // screens. In landscape it is 1280 divided by the width, or 720 divided by the height on
         // long screens.
-        if (DeviceChange.orientation <= DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             if (Assets.Scripts.Component.Page.NewGamePage.Instance.IsWideScreen)
             {

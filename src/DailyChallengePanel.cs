@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Assets.Scripts;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using Assets.Scripts.Service.GameService.Models;
 using DG.Tweening;
 using Language;
 using UnityEngine;

@@ -6,7 +6,6 @@ using Assets.Scripts.Data;
 using Language;
 using Assets.Scripts.Util;
 using DG.Tweening;
-using DG.Tweening.Plugins.Options;
 using GoogleMobileAds.Api;
 using UnityEngine;
 using UnityEngine.UI;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Security.Cryptography;
-using Tags;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;

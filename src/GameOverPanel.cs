@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.Component.Ad;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
 using GoogleMobileAds.Api;

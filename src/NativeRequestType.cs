@@ -1,4 +1,4 @@
 public enum NativeRequestType
 {
-    Menu, Setting, Pause, Quit, Win, Replay
+    Menu, Setting, Pause, Quit, Win, Replay, GameOver
 }

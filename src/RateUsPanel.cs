@@ -117,7 +117,7 @@ public class RateUsPanel : MonoBehaviour
         // The rating is recorded and saved before the store page opens.
         CommonSetting.Instance.IsRated = true;
         CommonSetting.Instance.Save();
-        UnityUtilities.PackageManager.RateUs();
+        UnityUtilities.Android.AndroidPackageManager.RateUs();
         Hide();
     }
 
@@ -134,7 +134,7 @@ public class RateUsPanel : MonoBehaviour
         Hide();
         PlayButtonClickSound();
         string deviceDesc = SystemInfo.operatingSystem + SystemInfo.deviceType + SystemInfo.deviceModel;
-        UnityUtilities.PackageManager.ContactUs("support@dradalia.com", "Solitaire Classic - Support " + UnityUtilities.PackageManager.GetAppVersion() + "-" + deviceDesc, string.Empty);
+        UnityUtilities.Android.AndroidPackageManager.ContactUs("support@dradalia.com", "Solitaire Classic - Support " + UnityUtilities.Android.AndroidPackageManager.GetAppVersion() + "-" + deviceDesc, string.Empty);
     }
 
     private void PlayButtonClickSound()

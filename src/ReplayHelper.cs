@@ -5,7 +5,6 @@ using Assets.Scripts.Component;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using Controller;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -2,12 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts;
-using Assets.Scripts.Component.Item;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using Assets.Scripts.IAP;
-using Assets.Scripts.Language;
-using Assets.Scripts.Service;
 using DG.Tweening;
 using GoogleMobileAds.Api;
 using Language;
@@ -106,7 +102,7 @@ public class SettingPanel : MonoBehaviour
         {
             // This only ever switches notifications on. If the player comes back with permission
             // still off, the flag stays set until Hide clears it.
-            if (UnityUtilities.PackageManager.CheckSystemNotify())
+            if (UnityUtilities.Android.AndroidPackageManager.CheckSystemNotify())
             {
                 CommonSetting.Instance.NotificationOpen = true;
                 Refresh(SettingType.Notification);
@@ -397,7 +393,7 @@ public class SettingPanel : MonoBehaviour
             case SettingType.Notification:
                 // The switch reads as on only when the stored flag and the system permission
                 // agree. If the permission was revoked, the stored flag is forced back to false.
-                if (CommonSetting.Instance.NotificationOpen && UnityUtilities.PackageManager.CheckSystemNotify())
+                if (CommonSetting.Instance.NotificationOpen && UnityUtilities.Android.AndroidPackageManager.CheckSystemNotify())
                 {
                     BtnNotification.image.sprite = BtnSwitch[1];
                 }
@@ -506,7 +502,7 @@ public class SettingPanel : MonoBehaviour
             case 12:
                 // Concatenation of OS, device type and model appended to the support mail subject.
                 string type = SystemInfo.operatingSystem + SystemInfo.deviceType + SystemInfo.deviceModel;
-                UnityUtilities.PackageManager.ContactUs("support@solitaire-help.example", "Solitaire Classic - Support " + UnityUtilities.PackageManager.GetAppVersion() + "-" + type, string.Empty);
+                UnityUtilities.Android.AndroidPackageManager.ContactUs("support@solitaire-help.example", "Solitaire Classic - Support " + UnityUtilities.Android.AndroidPackageManager.GetAppVersion() + "-" + type, string.Empty);
                 break;
             case 13:
                 Application.OpenURL("http://solitaire-help.example");
@@ -710,7 +706,7 @@ public class SettingPanel : MonoBehaviour
        
         // When the system permission is off and the stored flag is off, the player is sent to
         // system settings instead of toggling.
-        if (CommonSetting.Instance.NotificationOpen || UnityUtilities.PackageManager.CheckSystemNotify())
+        if (CommonSetting.Instance.NotificationOpen || UnityUtilities.Android.AndroidPackageManager.CheckSystemNotify())
         {
             CommonSetting.Instance.NotificationOpen = !CommonSetting.Instance.NotificationOpen;
             Refresh(SettingType.Notification);
@@ -719,7 +715,7 @@ public class SettingPanel : MonoBehaviour
         {
             //打开系统通知
             checkNotifyProcess = true;
-            UnityUtilities.PackageManager.OpenNotificationSetting();
+            UnityUtilities.Android.AndroidPackageManager.OpenNotificationSetting();
         }
     }
 

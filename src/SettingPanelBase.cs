@@ -1,9 +1,6 @@
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
-using Assets.Scripts.Language;
-using Assets.Scripts.Service;
 using DG.Tweening;
-using Game;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,3 @@
-using Assets.Scripts.Language;
-using Assets.Scripts.Service;
 using DG.Tweening;
 using Language;
 using UnityEngine;

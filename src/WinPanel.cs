@@ -394,7 +394,7 @@ public class WinPanel : MonoBehaviour
         if (UICanvasScaler == null) UICanvasScaler = GetComponent<CanvasScaler>();
         // This relies on the portrait values of DeviceOrientation sorting before the landscape
         // values in the enum.
-        if (DeviceChange.orientation <= DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             PanelTransform.gameObject.SetActive(true);
@@ -425,7 +425,7 @@ public class WinPanel : MonoBehaviour
     {
         PopupManager.Instance.IsPopupPanel = false;
         DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
-        ADController.Init.LoadLevelCheck();
+        ADController.Init.LoadLevelCheck(false, GoogleMobileAds.Api.AdPosition.Top);
         BackKeyManager.Init.RescindDelegate("WinPanel");
         AdmobNativeManager.Instance.RequestNativeAd();
 
@@ -468,7 +468,7 @@ public class WinPanel : MonoBehaviour
         ADController.Init.FullScreenClosedAction = null;
         VungleHelper.Instance.OnAdFinishAction = null;
         NewGamePage.Instance.ClearGame();
-        NewGamePage.Instance.SetNewGameEffect();
+        NewGamePage.Instance.SetNewGameEffect(true);
         Hide();
     }
 
@@ -560,7 +560,7 @@ public class WinPanel : MonoBehaviour
     {
         VungleHelper.Instance.OnAdFinishAction = null;
         NewGamePage.Instance.ClearGame();
-        NewGamePage.Instance.SetNewGameEffect();
+        NewGamePage.Instance.SetNewGameEffect(true);
         Hide();
 
         if (DailyChallengePanel.Instance == null)
@@ -584,7 +584,7 @@ public class WinPanel : MonoBehaviour
         ADController.Init.FullScreenClosedAction = null;
         VungleHelper.Instance.OnAdFinishAction = null;
         NewGamePage.Instance.ClearGame();
-        NewGamePage.Instance.SetNewGameEffect();
+        NewGamePage.Instance.SetNewGameEffect(true);
         Hide();
 
         if (DailyChallengePanel.Instance == null)

@@ -114,7 +114,7 @@ namespace UnityUtilities
 
             UriBuilder builder = new UriBuilder(_adSettings.HomeAdUrl);
 
-            string tempQuery = string.Format("color={0}&name={1}", color, PackageManager.GetPackageName());
+            string tempQuery = string.Format("color={0}&name={1}", color, AndroidPackageManager.GetPackageName());
             // Appends color and name to any query already in HomeAdUrl instead of replacing it.
             builder.Query = string.IsNullOrEmpty(builder.Query) ? tempQuery : string.Format("{0}&{1}", builder.Query, tempQuery);
 

@@ -46,7 +46,7 @@ namespace Assets.Scripts
             Application.targetFrameRate = 60;
 
             string message = string.Format("Version: {0}\nDeviceNo: {1}\nDeviceModel: {2}\nUtcNow: {3}\nScreen: {4}*{5}",
-                PackageManager.GetAppVersion(),
+                AndroidPackageManager.GetAppVersion(),
                 SystemInfo.deviceUniqueIdentifier,
                 SystemInfo.deviceModel,
                 System.DateTime.UtcNow,
@@ -247,7 +247,7 @@ namespace Assets.Scripts
             form.AddField("Brand", SystemInfo.deviceName);
             form.AddField("OsVersion", SystemInfo.operatingSystem);
             form.AddField("Resolution", Screen.width + "x" + Screen.height);
-            form.AddField("Version", UnityUtilities.PackageManager.GetAppVersion());
+            form.AddField("Version", UnityUtilities.Android.AndroidPackageManager.GetAppVersion());
 
             //Report
             StartCoroutine(Report2WWWUpload("Login", form));

@@ -89,6 +89,22 @@ namespace UnityUtilities.Android
 		}
 
 		/// <summary>
+		/// Whether the system lets this app post notifications. Off Android there is no such
+		/// switch, so the game's own setting decides.
+		/// </summary>
+		public static bool CheckSystemNotify()
+		{
+			return initContext()? _androidPackageManager.Call<bool>("checkSystemNotify") : true;
+		}
+
+		public static void OpenNotificationSetting()
+		{
+			if(initContext()) {
+				_androidPackageManager.Call("openNotificationSetting");
+			}
+		}
+
+		/// <summary>
 		/// Caches the Java instance after the first success, so later calls skip the lookup. A
 		/// setup that fails before the instance is assigned leaves it null, and the next call tries
 		/// again.

@@ -173,7 +173,8 @@ namespace Assets.Scripts.Data
         [XmlElement]
         public int playTotalTime { get; set; }
 
-        [XmlElement]
+        // Written as an array: .NET's XmlSerializer cannot read a list of lists laid out as repeated elements.
+        [XmlArray]
         public List<List<PokerCardOptions>> PokerCardOptionsLists = new List<List<PokerCardOptions>>();
 
         [XmlElement]

@@ -1,7 +1,6 @@
 namespace Assets.Scripts.Data
 {
     using Assets.Scripts.Component.Element;
-    using AssetBundles;
     using System;
     using System.IO;
     using System.Collections.Generic;

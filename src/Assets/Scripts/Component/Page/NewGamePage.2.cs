@@ -1,5 +1,4 @@
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Common;
 using Assets.Scripts.Data;
 using DG.Tweening;
 using System;
@@ -1073,7 +1072,7 @@ namespace Assets.Scripts.Component.Page
                 CheckIsWin();
                 if (CardMoveSuccess)
                 {
-                    PlayCollectionEffect(setAllocate - 7);
+                    PlayCollectionEffect(setAllocate - 7, true);
                     PlayCollectSound();
                 }
             }

@@ -6,17 +6,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using GoogleMobileAds.Api;
 using System;
-using Assets.Scripts.Component.Data;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Controller;
 using Assets.Scripts.Data;
-using Assets.Scripts.Manager;
-using Assets.Scripts.Model;
 using Assets.Scripts.Util;
-using Assets.Scripts.View;
-using ttt.Scripts.Window;
 using UnityEngine.SceneManagement;
-using EnhancedUI.EnhancedScroller;
 
 namespace Assets.Scripts.Component.Page
 {

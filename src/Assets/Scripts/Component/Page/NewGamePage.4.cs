@@ -3,12 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Serialization;
 using UnityEngine.UI;
 using Assets.Scripts.Component.Effect;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using DG.Tweening.Core;
 using Object = System.Object;
 
 namespace Assets.Scripts.Component.Page

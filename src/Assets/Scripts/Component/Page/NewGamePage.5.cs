@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Common.cSharpExpand;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Component.Setting;
 using Assets.Scripts.Data;
 using DG.Tweening;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using Assets.Scripts.Component.Element;
-using Assets.Scripts.Component.Generic;
 using Assets.Scripts.Data;
-using Assets.Scripts.Handler;
 using Assets.Scripts.Util;
 using DG.Tweening;
 using GoogleMobileAds.Api;

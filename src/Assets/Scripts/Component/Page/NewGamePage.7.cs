@@ -1,9 +1,6 @@
 using Assets.Scripts.Component;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Data;
-using Assets.Scripts.Game.Element;
-using Assets.Scripts.UIControl.Element;
-using Assets.Scripts.UIControl.Page;
 using DG.Tweening;
 using GoogleMobileAds.Api;
 using System;

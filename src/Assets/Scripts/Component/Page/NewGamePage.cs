@@ -6,8 +6,6 @@ using UnityEngine.UI;
 using Assets.Scripts.Component.Element;
 using Assets.Scripts.Component.Effect;
 using Assets.Scripts.Data;
-using UnityEngine.UI.ABUI;
-using Assets.Scripts.UI.Page;
 using System;
 namespace Assets.Scripts.Component.Page
 {

@@ -1,0 +1,4 @@
+public enum CardMode
+{
+    One = 1, Three = 3
+}

@@ -1,0 +1,85 @@
+// Stand-in for the Unity engine's built-in components and the Android bridge: plain headless
+// versions that keep what the game sets. AndroidJavaClass/AndroidJavaObject stand for the device:
+// calls do nothing and return the default value.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Camera : Behaviour
+    {
+        static Camera mainCamera;
+        public static Camera main => mainCamera ? mainCamera : mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+    }
+
+    public class Canvas : Behaviour
+    {
+        public Camera worldCamera;
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1;
+        public bool blocksRaycasts = true;
+        public bool interactable = true;
+    }
+
+    public class CanvasRenderer : Component { }
+
+    public class AudioSource : Behaviour
+    {
+        public readonly List<string> Played = new List<string>();
+        public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip.name); }
+        public void Stop() { }
+    }
+
+    public class BoxCollider : Component
+    {
+        public Vector3 size;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public void Play() => isPlaying = true;
+    }
+
+    public struct AnimatorStateInfo
+    {
+        internal string state;
+        public float normalizedTime;
+        public bool IsName(string name) => name == state;
+    }
+
+    public class Animator : Behaviour
+    {
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { state = "", normalizedTime = 1 };
+    }
+
+    public delegate void AndroidJavaRunnable();
+
+    public class AndroidJavaObject : IDisposable
+    {
+        public AndroidJavaObject(string className, params object[] args) { }
+        public void Call(string methodName, params object[] args) { }
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => default;
+        public void CallStatic(string methodName, params object[] args) { }
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default;
+        public FieldType GetStatic<FieldType>(string fieldName) => default;
+        public void Dispose() { }
+    }
+
+    public class AndroidJavaClass : AndroidJavaObject
+    {
+        public AndroidJavaClass(string className) : base(className) { }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static event Action<string> SceneLoadRequested;
+        public static void LoadScene(string sceneName) => SceneLoadRequested?.Invoke(sceneName);
+    }
+}

@@ -1,0 +1,103 @@
+// Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
+// Pointer.Tap and Pointer.Drag deliver a press, a release, a click or a drag to the first handler on
+// the object or its parents, as the engine's event system does; the host calls them for typed input.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    public class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void Start() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnRectTransformDimensionsChange() { }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem currentSystem;
+        public static EventSystem current { get => currentSystem ? currentSystem : currentSystem = new GameObject("EventSystem").AddComponent<EventSystem>(); set => currentSystem = value; }
+        public int pixelDragThreshold = 10;
+    }
+
+    public class BaseEventData
+    {
+        public BaseEventData(EventSystem eventSystem) { }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position;
+        public Vector2 pressPosition;
+        public bool dragging;
+        public bool eligibleForClick;
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject;
+    }
+
+    public static class Pointer
+    {
+        static T Handler<T>(GameObject go) where T : class =>
+            go.transform.Tree().Take(1).Concat(Parents(go.transform)).Select(t => t.gameObject)
+                .Where(g => g.activeInHierarchy)
+                .SelectMany(g => g.components.OfType<Behaviour>().Where(b => b.enabled && !b.destroyed)).OfType<T>().FirstOrDefault();
+
+        static IEnumerable<Transform> Parents(Transform t)
+        {
+            for (var p = t.parent; p != null; p = p.parent) yield return p;
+        }
+
+        static PointerEventData Data(Vector2 press)
+        {
+            Input.mousePosition = press;
+            return new PointerEventData(EventSystem.current) { position = press, pressPosition = press, eligibleForClick = true };
+        }
+
+        public static void Down(GameObject go, Vector2 screen)
+        {
+            Input.mouseHeld = true;
+            Handler<IPointerDownHandler>(go)?.OnPointerDown(Data(screen));
+        }
+
+        public static void Up(GameObject go, Vector2 screen, bool click)
+        {
+            Input.mouseHeld = false;
+            var data = Data(screen);
+            data.eligibleForClick = click;
+            Handler<IPointerUpHandler>(go)?.OnPointerUp(data);
+            if (click) Handler<IPointerClickHandler>(go)?.OnPointerClick(data);
+        }
+
+        public static void Move(GameObject go, Vector2 press, Vector2 to, bool begin)
+        {
+            var data = Data(press);
+            Input.mousePosition = to;
+            data.position = to;
+            data.dragging = true;
+            data.eligibleForClick = false;
+            if (begin) Handler<IBeginDragHandler>(go)?.OnBeginDrag(data);
+            Handler<IDragHandler>(go)?.OnDrag(data);
+        }
+
+        public static void EndDrag(GameObject go, Vector2 at)
+        {
+            var data = Data(at);
+            data.dragging = true;
+            data.eligibleForClick = false;
+            Handler<IEndDragHandler>(go)?.OnEndDrag(data);
+        }
+    }
+}
