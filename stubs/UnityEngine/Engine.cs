@@ -48,10 +48,13 @@ namespace UnityEngine
             }
             catch (TargetInvocationException ex)
             {
-                Debug.LogError(message + " of " + mb.GetType().Name + ": " + ex.InnerException);
+                Debug.LogError(message + " of " + mb.GetType().Name + ": " + Brief(ex.InnerException));
                 if (RethrowErrors) throw;
             }
         }
+
+        static string Brief(Exception e) =>
+            e.GetType().Name + ": " + e.Message + "\n" + string.Join("\n", (e.StackTrace ?? "").Split('\n').Where(l => !l.Contains("System.Reflection")).Take(4));
 
         // Tests set this so that an exception in the game's code fails them instead of being logged.
         public static bool RethrowErrors;
@@ -98,6 +101,39 @@ namespace UnityEngine
             }
             if (root.activeInHierarchy) ActiveChanged(root, true);
         }
+
+        /// <summary>
+        /// Loads a scene that the host builds in code: its objects are made as a loader makes
+        /// them, the empty reference fields are filled with blank objects, then all wake.
+        /// </summary>
+        public static void LoadScene(Func<IEnumerable<GameObject>> build)
+        {
+            List<GameObject> roots;
+            Loading++;
+            try
+            {
+                roots = build().ToList();
+                foreach (var r in roots) Prefabs.FillBlanks(r);
+            }
+            finally { Loading--; }
+            foreach (var r in roots)
+                foreach (var g in r.Tree()) { g.inScene = true; Scene.Add(g); }
+            foreach (var r in roots) if (r.activeInHierarchy) ActiveChanged(r, true);
+        }
+
+        /// <summary>The scene object at a path of names from a root, e.g. "Main/UIParent/Bottom".</summary>
+        public static GameObject Find(string path)
+        {
+            var parts = path.Trim('/').Split(new[] { '/' }, 2);
+            foreach (var root in Scene.Where(g => !g.destroyed && g.transform.parent == null && g.name == parts[0]).ToList())
+            {
+                var t = parts.Length == 1 ? root.transform : root.transform.Find(parts[1]);
+                if (t != null) return t.gameObject;
+            }
+            return null;
+        }
+
+        public static GameObject[] Roots() => Scene.Where(g => !g.destroyed && g.transform.parent == null).ToArray();
 
         internal static void Destroy(Object obj, float delay)
         {
@@ -178,7 +214,7 @@ namespace UnityEngine
                 try { more = e.MoveNext(); }
                 catch (Exception ex)
                 {
-                    Debug.LogError("Coroutine of " + co.owner.GetType().Name + ": " + ex);
+                    Debug.LogError("Coroutine of " + co.owner.GetType().Name + ": " + Brief(ex));
                     co.done = true;
                     if (RethrowErrors) throw;
                     return;

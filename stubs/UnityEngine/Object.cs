@@ -13,7 +13,12 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] string objectName = "";
 
-        public string name { get => objectName; set => objectName = value ?? ""; }
+        // A component's name is its object's, as in the engine.
+        public string name
+        {
+            get => this is Component c && c.gameObject != null ? c.gameObject.name : objectName;
+            set { if (this is Component c && c.gameObject != null) c.gameObject.name = value; else objectName = value ?? ""; }
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -118,7 +123,7 @@ namespace UnityEngine
     public class Component : Object
     {
         [NonSerialized] GameObject owner;
-        public GameObject gameObject { get => owner; internal set { owner = value; name = value.name; } }
+        public GameObject gameObject { get => owner; internal set => owner = value; }
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);

@@ -9,6 +9,8 @@
 // vector, @path (an object of this prefab by the path of names from the root; "@" is the root; the
 // field's type picks the component), [n] (an array or list of n blank elements), [@a, @b] (an array
 // of references), and for a UnityEvent: "@path Component.Method [argument]", several joined by ";".
+// "null" leaves a field empty on purpose (the game's code sets it); "Component.* = null" leaves all
+// of that component's reference fields so. The blank filler passes over fields set in the file.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,6 +24,8 @@ namespace UnityEngine
     internal static class Prefabs
     {
         static readonly Assembly engine = typeof(Object).Assembly;
+        // Fields a prefab file set itself, by component ("*" for all of them): no blank goes there.
+        internal static readonly HashSet<(Component, string)> Kept = new HashSet<(Component, string)>();
 
         internal static Object Clone(Object original, Transform parent)
         {
@@ -81,11 +85,14 @@ namespace UnityEngine
 
         static bool Serializable(Type t)
         {
-            if (t.IsArray) return Serializable(t.GetElementType());
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
+            // The engine keeps no array or list of arrays or lists.
+            if (t.IsArray) return !IsCollection(t.GetElementType()) && Serializable(t.GetElementType());
+            if (IsCollection(t)) return !IsCollection(t.GetGenericArguments()[0]) && Serializable(t.GetGenericArguments()[0]);
             return t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
                 || t.IsValueType && t.Assembly == engine || t.IsDefined(typeof(SerializableAttribute), false) && !t.IsGenericType && !typeof(Delegate).IsAssignableFrom(t);
         }
+
+        static bool IsCollection(Type t) => t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
@@ -116,32 +123,44 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Fills the empty serialized reference fields of the game's components under root.</summary>
+        /// <summary>
+        /// Fills the empty serialized reference fields of the game's components under root, and
+        /// of the blank objects that this adds, a few levels deep.
+        /// </summary>
         internal static void FillBlanks(GameObject root)
         {
-            foreach (var go in root.Tree().ToList())
-                foreach (var c in go.components.ToList())
+            var done = new HashSet<Component>();
+            for (int level = 0; level < 4; level++)
+            {
+                var todo = root.Tree().SelectMany(g => g.components).Where(c => c.GetType().Assembly != engine && done.Add(c)).ToList();
+                if (todo.Count == 0) return;
+                foreach (var c in todo) FillBlanks(c);
+            }
+        }
+
+        static void FillBlanks(Component c)
+        {
+            var go = c.gameObject;
+            if (Kept.Contains((c, "*"))) return;
+            foreach (var f in SerializedFields(c.GetType()))
+            {
+                var v = f.GetValue(c);
+                if (Kept.Contains((c, f.Name)) && !(v is IList)) continue;
+                if (IsCollection(f.FieldType))
                 {
-                    if (c.GetType().Assembly == engine) continue;
-                    foreach (var f in SerializedFields(c.GetType()))
-                    {
-                        var v = f.GetValue(c);
-                        if (f.FieldType.IsArray)
-                        {
-                            var a = (Array)v ?? Array.CreateInstance(f.FieldType.GetElementType(), 0);
-                            for (int i = 0; i < a.Length; i++)
-                                if (a.GetValue(i) == null || a.GetValue(i) is Object o && !o) a.SetValue(Blank(f.FieldType.GetElementType(), f.Name + i, go), i);
-                            f.SetValue(c, a);
-                        }
-                        else if (v == null || v is Object o && !o)
-                        {
-                            if (f.FieldType == typeof(string)) f.SetValue(c, "");
-                            else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                            else if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
-                            else f.SetValue(c, Blank(f.FieldType, f.Name, go));
-                        }
-                    }
+                    var et = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType.GetGenericArguments()[0];
+                    var a = (IList)v ?? (IList)(f.FieldType.IsArray ? Array.CreateInstance(et, 0) : Activator.CreateInstance(f.FieldType));
+                    for (int i = 0; i < a.Count; i++)
+                        if (a[i] == null || a[i] is Object o && !o) a[i] = Blank(et, f.Name + i, go);
+                    f.SetValue(c, a);
                 }
+                else if (v == null || v is Object o && !o)
+                {
+                    if (f.FieldType == typeof(string)) f.SetValue(c, "");
+                    else if (typeof(UnityEventBase).IsAssignableFrom(f.FieldType)) f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    else f.SetValue(c, Blank(f.FieldType, f.Name, go));
+                }
+            }
         }
 
         static object Blank(Type type, string name, GameObject owner)
@@ -151,7 +170,7 @@ namespace UnityEngine
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
             if (type == typeof(Material)) return new Material { name = name };
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
-            if (type != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(type) && type.Assembly == engine && !type.IsAbstract)) return null;
+            if (type != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)) return null;
             Engine.Loading++;
             var go = new GameObject(name);
             Engine.Loading--;
@@ -225,6 +244,8 @@ namespace UnityEngine
             var dot = target.IndexOf('.');
             var comp = go.components.First(c => c.GetType().Name == target.Substring(0, dot));
             var fieldName = target.Substring(dot + 1);
+            Prefabs.Kept.Add((comp, fieldName));
+            if (fieldName == "*") return;
             var f = Prefabs.SerializedFields(comp.GetType()).FirstOrDefault(x => x.Name == fieldName)
                 ?? throw new UnityException("prefab names an unknown field: " + target);
             f.SetValue(comp, Parse(root, f.FieldType, value));
@@ -254,6 +275,7 @@ namespace UnityEngine
                 foreach (var i in arr) list.Add(i);
                 return list;
             }
+            if (value == "null") return null;
             if (value.StartsWith("@")) return Resolve(root, value, type);
             if (type == typeof(string)) return value.Trim('"');
             if (type == typeof(bool)) return value == "true";
