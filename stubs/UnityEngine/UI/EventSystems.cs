@@ -50,10 +50,11 @@ namespace UnityEngine.EventSystems
 
     public static class Pointer
     {
-        static T Handler<T>(GameObject go) where T : class =>
-            go.transform.Tree().Take(1).Concat(Parents(go.transform)).Select(t => t.gameObject)
-                .Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components.OfType<Behaviour>().Where(b => b.enabled && !b.destroyed)).OfType<T>().FirstOrDefault();
+        // Every handler on the first object, from this one up its parents, that has one.
+        static List<T> Handlers<T>(GameObject go) where T : class =>
+            new[] { go.transform }.Concat(Parents(go.transform)).Select(t => t.gameObject).Where(g => g.activeInHierarchy)
+                .Select(g => g.components.OfType<Behaviour>().Where(b => b.enabled && !b.destroyed).OfType<T>().ToList())
+                .FirstOrDefault(l => l.Count > 0) ?? new List<T>();
 
         static IEnumerable<Transform> Parents(Transform t)
         {
@@ -69,7 +70,7 @@ namespace UnityEngine.EventSystems
         public static void Down(GameObject go, Vector2 screen)
         {
             Input.mouseHeld = true;
-            Handler<IPointerDownHandler>(go)?.OnPointerDown(Data(screen));
+            Handlers<IPointerDownHandler>(go).ForEach(h => h.OnPointerDown(Data(screen)));
         }
 
         public static void Up(GameObject go, Vector2 screen, bool click)
@@ -77,8 +78,8 @@ namespace UnityEngine.EventSystems
             Input.mouseHeld = false;
             var data = Data(screen);
             data.eligibleForClick = click;
-            Handler<IPointerUpHandler>(go)?.OnPointerUp(data);
-            if (click) Handler<IPointerClickHandler>(go)?.OnPointerClick(data);
+            Handlers<IPointerUpHandler>(go).ForEach(h => h.OnPointerUp(data));
+            if (click) Handlers<IPointerClickHandler>(go).ForEach(h => h.OnPointerClick(data));
         }
 
         public static void Move(GameObject go, Vector2 press, Vector2 to, bool begin)
@@ -88,8 +89,8 @@ namespace UnityEngine.EventSystems
             data.position = to;
             data.dragging = true;
             data.eligibleForClick = false;
-            if (begin) Handler<IBeginDragHandler>(go)?.OnBeginDrag(data);
-            Handler<IDragHandler>(go)?.OnDrag(data);
+            if (begin) Handlers<IBeginDragHandler>(go).ForEach(h => h.OnBeginDrag(data));
+            Handlers<IDragHandler>(go).ForEach(h => h.OnDrag(data));
         }
 
         public static void EndDrag(GameObject go, Vector2 at)
@@ -97,7 +98,7 @@ namespace UnityEngine.EventSystems
             var data = Data(at);
             data.dragging = true;
             data.eligibleForClick = false;
-            Handler<IEndDragHandler>(go)?.OnEndDrag(data);
+            Handlers<IEndDragHandler>(go).ForEach(h => h.OnEndDrag(data));
         }
     }
 }
