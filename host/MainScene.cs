@@ -7,6 +7,7 @@ using System.Collections.Generic;
 using Assets.Scripts;
 using Assets.Scripts.Component.Page;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace Host
@@ -48,6 +49,11 @@ namespace Host
             for (int i = 0; i < 4; i++)
                 page.cardCollectionbgground[i] = Pile("Foundation" + i, main.transform, (i - 3) * ColumnSpacing, FoundationY);
             page.btnResetBackCards = Pile("Stock", main.transform, 3 * ColumnSpacing, FoundationY);
+            // The editor's wiring of the piles: an empty stock recycles the waste, and a release
+            // over a column or foundation drops the selected cards there.
+            Wire(page.btnResetBackCards, page, nameof(NewGamePage.OnResetBackCardsRelease), null);
+            for (int i = 0; i < 7; i++) Wire(page.dealcardbgground[i], page, nameof(NewGamePage.OnCardAreaRelease), i.ToString());
+            for (int i = 0; i < 4; i++) Wire(page.cardCollectionbgground[i], page, nameof(NewGamePage.OnCollectAreaRelease), i.ToString());
             page.DealAreaStorageTransforms = new Transform[7];
             page.CollectAreaStorageTransforms = new Transform[4];
             page.CollectEffs = new ParticleSystem[4];
@@ -79,6 +85,9 @@ namespace Host
             go.transform.SetParent(parent, false);
             return go;
         }
+
+        static void Wire(Button button, UnityEngine.Object target, string method, string argument) =>
+            button.onClick.persistentCalls.Add(new PersistentCall { target = target, methodName = method, argument = argument });
 
         static Button Pile(string name, Transform parent, float x, float y)
         {

@@ -66,7 +66,14 @@ namespace UnityEngine
         public static int width = 720;
         public static int height = 1280;
         public static float dpi => 320;
-        public static ScreenOrientation orientation = ScreenOrientation.Portrait;
+        static ScreenOrientation current = ScreenOrientation.Portrait;
+
+        /// <summary>The way the device is held. Asking for auto-rotation keeps the screen as it is.</summary>
+        public static ScreenOrientation orientation
+        {
+            get => current;
+            set { if (value != ScreenOrientation.AutoRotation && value != ScreenOrientation.Unknown) current = value; }
+        }
         public static bool autorotateToPortrait = true, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft, autorotateToLandscapeRight;
     }
 

@@ -16,7 +16,18 @@ namespace Solitaire.Tests
         /// </summary>
         public const string WonByTaps = "6|Diamond_6|Club_6|Heart_6|Spade_5|Diamond_5|Club_5|Heart_5|Spade_4|Diamond_4|Club_4|Heart_4|Spade_3|Diamond_3|Club_3|Heart_3|Spade_2|Diamond_2|Club_2|Heart_2|Spade_1|Diamond_1|Club_1|Heart_1|Spade_7|Spade_8|Spade_8|Heart_9|Spade_9|Heart_9|Club_10|Spade_10|Heart_10|Club_10|Diamond_11|Spade_11|Heart_11|Club_11|Diamond_7|Diamond_12|Spade_12|Heart_12|Club_12|Diamond_8|Diamond_7|Club_13|Spade_13|Heart_13|Club_13|Diamond_9|Diamond_8|Club_7|Heart";
 
+        /// <summary>
+        /// Black Kings, Queens, Jacks and a black Ten on top, the Aces and the reds that would fit
+        /// hidden beneath them, and a stock with nothing that plays: no move at all once the stock
+        /// is turned over in Vegas.
+        /// </summary>
+        public const string Stuck = "2|Spade_3|Spade_4|Spade_5|Spade_6|Spade_7|Spade_8|Spade_9|Spade_7|Heart_8|Heart_13|Heart_2|Club_3|Club_4|Club_5|Club_6|Club_7|Club_8|Club_9|Club_10|Club_6|Diamond_7|Diamond_8|Diamond_13|Diamond_10|Spade_6|Heart_11|Club_5|Diamond_5|Heart_11|Spade_4|Diamond_4|Heart_3|Diamond_12|Club_3|Heart_2|Diamond_2|Heart_9|Diamond_12|Spade_9|Heart_10|Diamond_10|Heart_11|Diamond_11|Heart_13|Club_12|Diamond_12|Heart_1|Diamond_1|Club_1|Heart_1|Spade_13|Spade";
+
         public static NewGamePage Page => NewGamePage.Instance;
+
+        public static string Layout() =>
+            string.Join(" / ", Page.DealCardsTotalList.Select(col => string.Join(",", col.Select(c => c.name + (c.IsBack ? "?" : "")))))
+            + " | " + string.Join(",", Page.washedCardsList.Select(c => c.name));
 
         /// <summary>Starts the program on a new data folder, then restarts with the deal in the modes given.</summary>
         public static NewGamePage Deal(string deal, int cardMode = 1, int scoreMode = 2)
@@ -27,10 +38,13 @@ namespace Solitaire.Tests
             GameData.Instance.PokerCardsListForRestart = deal.Split('_').Select(PokerCardsForRestart.StringToPokerCardsForRestart).ToList();
             GameData.Instance.cardMode = cardMode;
             GameData.Instance.scoreMode = scoreMode;
-            NewGamePanel.Instance.OnClick(2);
-            Engine.RunSeconds(4);
+            Restart();
             return Page;
         }
+
+        /// <summary>The New Game panel's restart button.</summary>
+        public static void Restart() =>
+            Game.Run("call Main NewGamePage.OnStartGameRelease", "wait 1", "tap Main/UIParent/NewGamePanel_Main(Clone)/Panel/btnRestart", "wait 4");
 
         public static PokerCard Card(string name) => Object.FindObjectsOfType<PokerCard>().Single(c => c.name == name);
 
@@ -43,6 +57,9 @@ namespace Solitaire.Tests
 
         /// <summary>A tap on the card's face, then time for it to move.</summary>
         public static void Tap(string card, float wait = 0.6f) => Game.Run("tap " + Path(Card(card)), "wait " + wait);
+
+        /// <summary>A drag of the card's face by dx, dy canvas units, then time for the cards to settle.</summary>
+        public static void Drag(string card, float dx, float dy) => Game.Run($"drag {Path(Card(card))} {dx} {dy}", "wait 0.6");
 
         /// <summary>A press on the stock's top card back.</summary>
         public static void Draw() => Game.Run("tap " + Path(Page.washedCardsList.Last()).Replace("Content/Face", "Back"), "wait 0.6");

@@ -296,17 +296,6 @@ namespace Assets.Scripts.Component.Page
             WinningDeal = true;
             GameData.Instance.WinningDealNumber = windealnumber;
 
-            // Counted here because StartGame's UpdateGameData also counts by StartGameDrawStatue;
-            // both paths run for a winning deal.
-            if (GameData.Instance.cardMode == 1)
-            {
-                PlayerData.Instance.OneCardPlayCounts++;
-            }
-            else if (GameData.Instance.cardMode == 3)
-            {
-                PlayerData.Instance.ThreeCardsPlayCounts++;
-            }
-
             if (string.IsNullOrEmpty(resetList))
             {
                 // The local index range depends on draw mode, and files are looked up as

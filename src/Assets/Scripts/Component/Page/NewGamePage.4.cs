@@ -331,7 +331,7 @@ namespace Assets.Scripts.Component.Page
         IEnumerator StartWinGameAnimation()
         {
             yield return new WaitForSeconds(1f);
-            int index = UnityEngine.Random.Range(0, 4);
+            int index = UnityEngine.Random.Range(0, 5);
             GameOverAnimation scriptAnimation;
             switch (index)
             {

@@ -491,11 +491,11 @@ namespace Assets.Scripts.Component.Page
                             }
                             else
                             {
-                                // Each later face card sits below the back stack plus one gap,
-                                // then spaced by the wider dealcardAreaIntervalY. For example,
-                                // with i = 5 and 3 backs: y = base - 4*backGap - 2*faceGap.
+                                // Each later face card sits one wider dealcardAreaIntervalY below
+                                // the card above it, as a move lays it. For example, with i = 5 and
+                                // 3 backs: y = base - 3*backGap - 2*faceGap.
                                 card.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX*(k - 2),
-                                    dealCardsPosition.y - dealcardAreaBackIntervalY*(curBackIndex + 1) -
+                                    dealCardsPosition.y - dealcardAreaBackIntervalY*curBackIndex -
                                     dealcardAreaIntervalY*(i - curBackIndex));
                             }
                             card.CurentPosition = card.TargetPosition;
