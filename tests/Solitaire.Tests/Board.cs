@@ -64,6 +64,21 @@ namespace Solitaire.Tests
         /// <summary>A press on the stock's top card back.</summary>
         public static void Draw() => Game.Run("tap " + Path(Page.washedCardsList.Last()).Replace("Content/Face", "Back"), "wait 0.6");
 
+        /// <summary>
+        /// On WonByTaps: turns over the stock tapping each card to its foundation, then taps the
+        /// lowest column top while the condition holds.
+        /// </summary>
+        public static void TapToFoundations(System.Func<bool> whileTrue)
+        {
+            for (int i = 0; i < 24; i++)
+            {
+                Draw();
+                Tap(Page.OpenCardsList.Last().name);
+            }
+            while (whileTrue())
+                Tap(Page.DealCardsTotalList.Where(c => c.Count > 0).Select(c => c.Last()).OrderBy(c => c.CardNumber).First().name);
+        }
+
         public static string Column(int i) => string.Join(",", Page.DealCardsTotalList[i].Select(c => c.name));
         public static string Waste => string.Join(",", Page.OpenCardsList.Select(c => c.name));
         public static int Foundations => Page.CollectionCardsTotalList.Sum(f => f.Count);

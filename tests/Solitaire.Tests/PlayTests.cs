@@ -25,16 +25,7 @@ namespace Solitaire.Tests
         public void TappingEveryCardThatTurnsUpWinsAndShowsTheWinPanel()
         {
             var page = Board.Deal(Board.WonByTaps);
-            for (int i = 0; i < 24; i++)
-            {
-                Board.Draw();
-                Board.Tap(page.OpenCardsList.Last().name);
-            }
-            while (page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing)
-            {
-                var next = page.DealCardsTotalList.Where(c => c.Count > 0).Select(c => c.Last()).OrderBy(c => c.CardNumber).First();
-                Board.Tap(next.name);
-            }
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
             Assert.Equal(52, Board.Foundations);
             Engine.RunSeconds(15);
 
@@ -150,16 +141,7 @@ namespace Solitaire.Tests
         public void AutoCompleteCollectsTheOpenBoardToAWin()
         {
             var page = Board.Deal(Board.WonByTaps);
-            for (int i = 0; i < 24; i++)
-            {
-                Board.Draw();
-                Board.Tap(page.OpenCardsList.Last().name);
-            }
-            while (page.DealCardsTotalList.Any(c => c.Any(card => card.IsBack)))
-            {
-                var next = page.DealCardsTotalList.Where(c => c.Count > 0).Select(c => c.Last()).OrderBy(c => c.CardNumber).First();
-                Board.Tap(next.name);
-            }
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Any(card => card.IsBack)));
             Engine.RunSeconds(1);
             Assert.True(AutoCompeltePanel.Instance.PanelTransform.gameObject.activeSelf);
 
