@@ -189,5 +189,18 @@ namespace Solitaire.Tests
             Assert.Equal(100, PlayerData.Instance.OneCardBestTime);
             Assert.Equal(90, PlayerData.Instance.OneCardBestStep);
         }
+    
+        [Fact]
+        public void DoubleTappingACardSendsItToItsFoundation()
+        {
+            var page = Board.Deal(Board.WonByTaps);
+            Board.Draw();
+
+            Board.Tap("Spade1", 0);
+            Board.Tap("Spade1", 1);
+
+            Assert.Equal("Spade1", string.Join(",", page.CollectionCardsTotalList[0].Select(c => c.name)));
+            Assert.Empty(page.OpenCardsList);
+        }
     }
 }
