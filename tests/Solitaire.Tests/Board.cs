@@ -29,12 +29,16 @@ namespace Solitaire.Tests
             string.Join(" / ", Page.DealCardsTotalList.Select(col => string.Join(",", col.Select(c => c.name + (c.IsBack ? "?" : "")))))
             + " | " + string.Join(",", Page.washedCardsList.Select(c => c.name));
 
-        /// <summary>Starts the program on a new data folder, then restarts with the deal in the modes given.</summary>
+        /// <summary>
+        /// Starts the program on a new data folder and deals a new game, then restarts it with the
+        /// deal in the modes given.
+        /// </summary>
         public static NewGamePage Deal(string deal, int cardMode = 1, int scoreMode = 2)
         {
             Game.NewDataFolder();
             Game.Start();
-            Game.Run("call NewPlayerGuide(Clone) NewPlayerGuidePanel.OnClick 0", "wait 1");
+            Game.Run("call NewPlayerGuide(Clone) NewPlayerGuidePanel.OnClick 0", "wait 1", "call Main NewGamePage.OnStartGameRelease", "wait 1",
+                "tap Main/UIParent/NewGamePanel_Main(Clone)/Panel/btnNewGame", "wait 4");
             GameData.Instance.PokerCardsListForRestart = deal.Split('_').Select(PokerCardsForRestart.StringToPokerCardsForRestart).ToList();
             GameData.Instance.cardMode = cardMode;
             GameData.Instance.scoreMode = scoreMode;
