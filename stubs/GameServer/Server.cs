@@ -24,10 +24,11 @@ namespace GameServer
 
         /// <param name="port">The port on 127.0.0.1 (0 picks a free one).</param>
         /// <param name="storeFolder">Where uploaded deals are kept.</param>
-        public Server(int port, string storeFolder)
+        /// <param name="dataFolder">The server's own data; Data/ beside the program without one.</param>
+        public Server(int port, string storeFolder, string dataFolder = null)
         {
             store = storeFolder;
-            data = Path.Combine(AppContext.BaseDirectory, "Data");
+            data = dataFolder ?? Path.Combine(AppContext.BaseDirectory, "Data");
             Directory.CreateDirectory(store);
             if (port == 0)
             {

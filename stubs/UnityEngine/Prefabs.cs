@@ -118,7 +118,8 @@ namespace UnityEngine
             }
             var t = v.GetType();
             if (t.IsValueType) return v;
-            var copy = Activator.CreateInstance(t, true);
+            var copy = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             CopyFields(v, copy, map);
             return copy;
         }
