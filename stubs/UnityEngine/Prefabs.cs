@@ -178,6 +178,8 @@ namespace UnityEngine
             go.transform.SetParent(owner.transform, false);
             if (type == typeof(GameObject)) return go;
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
+            // A blank button keeps the image it shows, as the editor makes one.
+            if (typeof(UI.Selectable).IsAssignableFrom(type)) go.components.Add(new UI.Image { gameObject = go });
             var comp = (Component)Activator.CreateInstance(type, true);
             comp.gameObject = go;
             go.components.Add(comp);

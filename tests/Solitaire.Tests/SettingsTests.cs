@@ -1,0 +1,84 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Solitaire.Tests
+{
+    public class SettingsTests
+    {
+        static void Setting(int button) => Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick " + button, "wait 0.5");
+
+        [Fact]
+        public void SettingsChangeTheGameAndHoldAfterARestart()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+            var panel = SettingPanel.Instance;
+
+            Setting(3);
+            Setting(2);
+            Setting(7);
+            Setting(4);
+            Assert.False(CommonSetting.Instance.IsSound);
+            Assert.Equal(3, CommonSetting.Instance.ScoreMode);
+            Assert.Equal(3, GameData.Instance.cardMode);
+            Assert.True(GameData.Instance.ChangeDrawMode);
+            Assert.Same(panel.BtnSwitch[0], panel.BtnSound.image.sprite);
+
+            var opened = new List<string>();
+            Application.UrlOpened += opened.Add;
+            Setting(12);
+            Setting(18);
+            Application.UrlOpened -= opened.Add;
+            Assert.StartsWith("mailto:support@solitaire-help.example", opened[0]);
+            Assert.Equal(2, opened.Count);
+
+            Setting(0);
+            Application.Quit();
+            Game.Start();
+            Assert.False(CommonSetting.Instance.IsSound);
+            Assert.True(CommonSetting.Instance.Draw3);
+            Assert.Equal(3, CommonSetting.Instance.ScoreMode);
+        }
+
+        [Fact]
+        public void StatisticsShowTheRecordsAndResetThem()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            PlayerData.Instance.OneCardWonCounts = 3;
+            PlayerData.Instance.OneCardPlayCounts = 5;
+            PlayerData.Instance.OneCardBestStep = 97;
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+            Setting(1);
+            var stats = StatisticsPanel.Instance;
+            Assert.Equal("3 (75%)", stats.WonText1.text);
+            Assert.Equal("97", stats.FewWinMoveText1.text);
+
+            Game.Run("call StatisticsPanel(Clone) StatisticsPanel.OnClick 1", "call StatisticsPanel(Clone) StatisticsPanel.OnClick 2", "wait 0.5");
+
+            Assert.Equal("0", stats.WonText1.text);
+            Assert.Equal(0, PlayerData.Instance.OneCardWonCounts);
+        }
+
+        [Fact]
+        public void RulesAndHelpOpenAndClose()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+
+            Setting(11);
+            Assert.True(RulesPanel.Instance.gameObject.activeSelf);
+            Game.Run("call RulesPanel(Clone) RulesPanel.OnClick 0", "wait 0.5");
+            Assert.True(RulesPanel.Instance == null);
+            Setting(17);
+            Assert.True(HelpPanel.Instance.gameObject.activeSelf);
+            Game.Run("call HelpPanel(Clone) HelpPanel.OnClick 0", "wait 0.5");
+            Assert.True(HelpPanel.Instance == null);
+        }
+    }
+}
