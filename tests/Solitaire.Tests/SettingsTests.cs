@@ -80,5 +80,26 @@ namespace Solitaire.Tests
             Game.Run("call HelpPanel(Clone) HelpPanel.OnClick 0", "wait 0.5");
             Assert.True(HelpPanel.Instance == null);
         }
+    
+        [Fact]
+        public void StyleSetsTheBackgroundTheCardBackAndTheCardFaceOfEveryCard()
+        {
+            Game.NewDataFolder();
+            var page = Game.Start();
+            Game.Run("call Main NewGamePage.OnMapBtnRelease", "wait 1", "call StylePanel(Clone) StylePanel.ClickStyleSubPanels 1");
+
+            Game.Run("tap StylePanel(Clone)/SubpanelParent/ClassicBgTemplate(Clone)/Items/Item4", "wait 0.5");
+            Assert.Equal(4, CommonSetting.Instance.Background);
+            Assert.Equal(Assets.Scripts.Data.GameConfig.BackgroundColor[4], page.GameBg.color);
+            Game.Run("tap StylePanel(Clone)/SubpanelParent/ClassicBgTemplate(Clone)/Items/Item9", "wait 0.5");
+            Assert.Equal("background_9", page.GameBg.sprite.name);
+
+            Game.Run("call StylePanel(Clone) StylePanel.ClickStyleSubPanels 2", "tap StylePanel(Clone)/SubpanelParent/CardbackTemplate(Clone)/Items/Item5", "wait 0.5");
+            Game.Run("call StylePanel(Clone) StylePanel.ClickStyleSubPanels 3", "tap StylePanel(Clone)/SubpanelParent/CardfaceTemplate(Clone)/Items/Item2", "wait 0.5");
+
+            var cards = page.DealCardsTotalList.SelectMany(c => c).Concat(page.washedCardsList).ToList();
+            Assert.All(cards, c => Assert.Equal("bg_cardback_5", c.CardBackSprite.sprite.name));
+            Assert.All(cards, c => Assert.StartsWith("standar_", c.CardBgSprite.sprite.name));
+        }
     }
 }
