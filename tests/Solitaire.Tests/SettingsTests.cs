@@ -27,6 +27,9 @@ namespace Solitaire.Tests
             Assert.Equal(3, GameData.Instance.cardMode);
             Assert.True(GameData.Instance.ChangeDrawMode);
             Assert.Same(panel.BtnSwitch[0], panel.BtnSound.image.sprite);
+            var notify = CommonSetting.Instance.NotificationOpen;
+            Setting(22);
+            Assert.NotEqual(notify, CommonSetting.Instance.NotificationOpen);
 
             var opened = new List<string>();
             Application.UrlOpened += opened.Add;
@@ -100,6 +103,39 @@ namespace Solitaire.Tests
             var cards = page.DealCardsTotalList.SelectMany(c => c).Concat(page.washedCardsList).ToList();
             Assert.All(cards, c => Assert.Equal("bg_cardback_5", c.CardBackSprite.sprite.name));
             Assert.All(cards, c => Assert.StartsWith("standar_", c.CardBgSprite.sprite.name));
+        }
+    
+        [Fact]
+        public void LeftHandMirrorsTheStockAndFoundationsAndDropsStillLandOnTheColumns()
+        {
+            Board.Deal(Board.WonByTaps);
+            var stockX = Engine.Find("Main/Stock").transform.localPosition.x;
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+
+            Setting(14);
+
+            Assert.True(CommonSetting.Instance.LeftHand);
+            Assert.Equal(-stockX, Engine.Find("Main/Stock").transform.localPosition.x);
+            Assert.Equal(300, Engine.Find("Main/Foundation0").transform.localPosition.x);
+            Setting(0);
+            Board.Drag("Heart8", -100, 0);
+            Assert.EndsWith("Club9,Heart8", Board.Column(4));
+        }
+    
+        [Fact]
+        public void TurningToLandscapeReLaysTheBoard()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+
+            Setting(20);
+            Setting(0);
+
+            Assert.Equal(2, CommonSetting.Instance.ScreenOrientation);
+            Assert.Equal(3, DeviceChange.orientation);
+            Assert.Equal(new Vector3(-535, 560 - 150, 0), Engine.Find("Main/Foundation1").transform.localPosition);
+            Assert.Equal(515, Engine.Find("Main/Column3").transform.localPosition.y);
         }
     }
 }
