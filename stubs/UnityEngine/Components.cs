@@ -62,11 +62,14 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public void Call(string methodName, params object[] args) { }
-        public ReturnType Call<ReturnType>(string methodName, params object[] args) => default;
+        public ReturnType Call<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
         public void CallStatic(string methodName, params object[] args) { }
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => default;
-        public FieldType GetStatic<FieldType>(string fieldName) => default;
+        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args) => Nothing<ReturnType>();
+        public FieldType GetStatic<FieldType>(string fieldName) => Nothing<FieldType>();
         public void Dispose() { }
+
+        // A Java object asked for is another that does nothing; any other value is the default.
+        static T Nothing<T>() => typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject("") : default;
     }
 
     public class AndroidJavaClass : AndroidJavaObject

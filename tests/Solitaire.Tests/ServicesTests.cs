@@ -44,5 +44,76 @@ namespace Solitaire.Tests
             Game.Run("pause", "resume", "wait 0.5");
             Assert.False(PlayerData.Instance.RemvoeAd);
         }
+    
+        static List<string> OpenedUrls(params string[] commands)
+        {
+            var opened = new List<string>();
+            Application.UrlOpened += opened.Add;
+            try { Game.Run(commands); }
+            finally { Application.UrlOpened -= opened.Add; }
+            return opened;
+        }
+
+        [Fact]
+        public void RateUsOpensTheStoreAndIsRememberedAndWorseWritesToSupport()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call NewPlayerGuide(Clone) NewPlayerGuidePanel.OnClick 0", "wait 1", "call Main NewGamePage.OnSettingRelease", "wait 1",
+                "call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
+
+            var rate = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnRate", "wait 1");
+            Assert.Equal(new[] { "market://details?id=Unknown" }, rate);
+            Assert.True(CommonSetting.Instance.IsRated);
+
+            Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
+            var worse = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnWorse", "wait 1");
+            Assert.StartsWith("mailto:support@dradalia.com", Assert.Single(worse));
+        }
+
+        [Fact]
+        public void SharingShowsTheNoticeWhenTheAppComesBack()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "call SettingPanelIOS(Clone) SettingPanel.OnClick 9", "pause", "resume", "wait 0.5");
+
+            Assert.Equal("Thank you for sharing!", PELDEFENNativeShare.Instance.SharePanelMng.ShareStatusText.text);
+        }
+
+        [Fact]
+        public void MoreGamesOpenTheirLinksAndEveryFifthLaunchRecommendsOne()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            var links = OpenedUrls("call Main NewGamePage.OnMoreGameRelease", "wait 1", "tap MoreGamePanel1(Clone)/Panel/game2", "wait 0.5");
+            Assert.Equal(new[] { MoreGameConfig.MoreGameAds[1].LinkAndroid }, links);
+
+            for (int launch = 2; launch <= 5; launch++)
+            {
+                Application.Quit();
+                Game.Start();
+                Assert.Equal(launch == 5, Engine.Find("FullAdPanel(Clone)") != null);
+            }
+        }
+
+        [Fact]
+        public void BackClosesTheOpenPanelThenQuitsSavingTheGame()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            Game.Run("call NewPlayerGuide(Clone) NewPlayerGuidePanel.OnClick 0", "wait 1", "call Main NewGamePage.OnSettingRelease", "wait 1");
+            Game.Run("back", "wait 0.5");
+            Assert.False(SettingPanel.Instance.IsThisPanelShow);
+            Assert.False(Engine.QuitRequested);
+
+            Game.Run("back");
+
+            Assert.True(Engine.QuitRequested);
+            var saved = Board.Layout();
+            Game.Start();
+            Assert.True(GameData.Instance.IsContinue);
+            Assert.Equal(saved, Board.Layout());
+        }
     }
 }
