@@ -1,5 +1,5 @@
 // Stand-in for the one type of the Audience Network SDK that src/AudienceNetwork lacks: a native ad
-// that loads at once with empty texts and blank images, and shows nothing.
+// that loads at once with a plain title, blank images and no other text, and shows nothing.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -11,7 +11,7 @@ namespace AudienceNetwork
         public FBNativeAdBridgeErrorCallback NativeAdDidFailWithError;
         public FBNativeAdBridgeCallback NativeAdWillLogImpression;
         public FBNativeAdBridgeCallback NativeAdDidClick;
-        public string Title { get; } = "";
+        public string Title { get; } = "Sponsored";
         public string Body { get; } = "";
         public string SocialContext { get; } = "";
         public string CallToAction { get; } = "";

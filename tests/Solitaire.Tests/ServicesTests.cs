@@ -115,5 +115,43 @@ namespace Solitaire.Tests
             Assert.True(GameData.Instance.IsContinue);
             Assert.Equal(saved, Board.Layout());
         }
+    
+        [Fact]
+        public void AdsWaitForTheNewPlayerGamesThenNewGamesTryAnInterstitial()
+        {
+            Game.NewDataFolder();
+            Game.Start();
+            var shown = GoogleMobileAds.Api.InterstitialAd.ShownCount;
+            for (int i = 0; i < 3; i++)
+                Game.Run("call Main NewGamePage.OnStartGameRelease", "call Main/UIParent/NewGamePanel_Main(Clone) NewGamePanel.OnClick 1", "wait 3");
+            Assert.Equal(shown, GoogleMobileAds.Api.InterstitialAd.ShownCount);
+
+            PlayerData.Instance.OneCardPlayCounts = CommonSetting.Instance.NewPlayerNoAdGameTime + 1;
+            for (int i = 0; i < 20 && GoogleMobileAds.Api.InterstitialAd.ShownCount == shown; i++)
+                Game.Run("call Main NewGamePage.OnStartGameRelease", "call Main/UIParent/NewGamePanel_Main(Clone) NewGamePanel.OnClick 1", "wait 3");
+
+            Assert.True(GoogleMobileAds.Api.InterstitialAd.ShownCount > shown);
+            Assert.Equal(GameState.Playing, GameData.Instance.state);
+        }
+
+        [Fact]
+        public void AWinPlaysARewardedVideoThreeTimesADayThenShowsTheNativeAd()
+        {
+            var page = Board.Deal(Board.WonByTaps);
+            PlayerData.Instance.OneCardPlayCounts = CommonSetting.Instance.NewPlayerNoAdGameTime + 1;
+            GameData.Instance.VunglePlayCount = 2;
+            var played = Vungle.PlayedCount;
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+            Assert.Equal(played + 1, Vungle.PlayedCount);
+            Assert.Equal(3, GameData.Instance.VunglePlayCount);
+
+            Game.Run("tap WinPanel(Clone)/btnOk", "wait 1");
+            Board.Restart();
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+            Assert.Equal(played + 1, Vungle.PlayedCount);
+            Assert.NotNull(Engine.Find("AdControllerNative(Clone)"));
+        }
     }
 }
