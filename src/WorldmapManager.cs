@@ -112,23 +112,23 @@ public class WorldmapManager : MonoBehaviour
             {
                 // A task whose TaskIndex is within the current list replaces an entry; any other
                 // task is appended.
-                TaskItemList[TaskItemList[i].TaskIndex] = taskItems[i];
+                TaskItemList[taskItems[i].TaskIndex] = taskItems[i];
             }
             else
             {
                 TaskItemList.Add(taskItems[i]);
             }
 
-            if (LocationTaskId.ContainsKey(TaskItemList[i].LocationIndex))
+            if (LocationTaskId.ContainsKey(taskItems[i].LocationIndex))
             {
-                LocationTaskId[TaskItemList[i].LocationIndex] = TaskItemList[i].TaskIndex;
+                LocationTaskId[taskItems[i].LocationIndex] = taskItems[i].TaskIndex;
             }
             else
             {
-                LocationTaskId.Add(TaskItemList[i].LocationIndex, TaskItemList[i].TaskIndex);
+                LocationTaskId.Add(taskItems[i].LocationIndex, taskItems[i].TaskIndex);
             }
             
-            int locationIndex = TaskItemList[i].LocationIndex;
+            int locationIndex = taskItems[i].LocationIndex;
             if (ThemeBundleVersion.ContainsKey(locationIndex))
             {
                 ThemeBundleVersion[locationIndex] = taskItems[i].ThemeVersion;

@@ -4,7 +4,8 @@
 // that a scene or prefab leaves empty a blank object named after the field.
 //
 // Prefab file: one object a line, indented two spaces a level: "Name: Component, Component"
-// (add " inactive" after the name for an inactive object). A line "Component.field = value" under an
+// (add " inactive" after the name for an inactive object, " asset" for an object that is a prefab
+// of its own that the fields refer to, outside the instantiated tree). A line "Component.field = value" under an
 // object sets a field of that object's component. Values: numbers, true/false, "text", "x,y" for a
 // vector, @path (an object of this prefab by the path of names from the root; "@" is the root; the
 // field's type picks the component), [n] (an array or list of n blank elements), [@a, @b] (an array
@@ -197,6 +198,7 @@ namespace UnityEngine
             {
                 var stack = new List<GameObject>();
                 var fields = new List<(GameObject go, string line)>();
+                assets.Clear();
                 GameObject root = null;
                 foreach (var raw in lines)
                 {
@@ -216,12 +218,14 @@ namespace UnityEngine
                             go.components.Add(c);
                         }
                     if (depth == 0) root = go;
+                    else if (head.Contains("asset")) assets[PathOf(stack.Take(depth).Skip(1).Append(go))] = go;
                     else go.transform.SetParent(stack[depth - 1].transform, false);
                     if (stack.Count > depth) stack.RemoveRange(depth, stack.Count - depth);
                     stack.Add(go);
                 }
                 foreach (var (go, line) in fields) SetField(root, go, line);
                 Prefabs.FillBlanks(root);
+                foreach (var asset in assets.Values) Prefabs.FillBlanks(asset);
                 return root;
             }
             finally { Engine.Loading--; }
@@ -292,10 +296,18 @@ namespace UnityEngine
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }
 
+        // The objects marked asset in the file being read, by their path from the root.
+        static readonly Dictionary<string, GameObject> assets = new Dictionary<string, GameObject>();
+
+        static string PathOf(IEnumerable<GameObject> chain) => string.Join("/", chain.Select(g => g.name));
+
         static Object Resolve(GameObject root, string reference, Type type)
         {
             var path = reference.Substring(1).Trim('/');
-            var t = path.Length == 0 ? root.transform : root.transform.Find(path) ?? throw new UnityException("prefab path not found: " + reference);
+            var asset = assets.Keys.FirstOrDefault(k => path == k || path.StartsWith(k + "/"));
+            var t = asset != null ? (path == asset ? assets[asset].transform : assets[asset].transform.Find(path.Substring(asset.Length + 1)))
+                : path.Length == 0 ? root.transform : root.transform.Find(path);
+            if (t == null) throw new UnityException("prefab path not found: " + reference);
             if (type == typeof(GameObject)) return t.gameObject;
             return t.gameObject.GetComponent(type) ?? throw new UnityException("no " + type.Name + " at " + reference);
         }

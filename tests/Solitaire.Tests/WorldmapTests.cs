@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Linq;
+using Assets.Scripts.Data;
+using UnityEngine;
+using Xunit;
+
+namespace Solitaire.Tests
+{
+    public class WorldmapTests
+    {
+        [Fact]
+        public void TheServerConfigAddsTasksWhoseThemesAreDownloadedAndCachedForOfflineStarts()
+        {
+            using var server = new GameServer.Server(0, Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N")));
+            Game.NewDataFolder();
+            Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+            var page = Game.Start(8);
+
+            var map = WorldmapManager.Instance;
+            Assert.Equal(7, map.TaskItemList.Count);
+            Assert.True(map.CheckThemeResource(5) && map.CheckThemeResource(6));
+            Assert.Equal("Location 1", map.LocationNameDict[0]);
+            Assert.Equal("Location 7", map.LocationNameDict[6]);
+            Assert.Equal(3, ServerConfig.Instance.NoAdGameTime);
+
+            Game.Run("call Main NewGamePage.OnMapBtnRelease", "wait 1");
+            var items = StylePanel.Instance.WorldmapSubpanel.LocationBgItemList;
+            Assert.Equal(7, items.Count);
+            items[6].mapBtn.onClick.Invoke();
+            Engine.RunSeconds(1);
+            Assert.Equal(2006, CommonSetting.Instance.Background);
+            Assert.Equal("Worldmap_6_v", page.GameBg.sprite.name);
+
+            Application.Quit();
+            Environment.SetEnvironmentVariable("GAME_SERVER", null);
+            Game.Start();
+            Assert.Equal(7, WorldmapManager.Instance.TaskItemList.Count);
+        }
+
+        [Fact]
+        public void WinsAdvanceTheTaskAndTheAchievementsWhichUnlockWithTheirPanels()
+        {
+            var page = Board.Deal(Board.WonByTaps);
+            PlayerData.Instance.CurTaskProcessValue = 2;
+            PlayerData.Instance.ArchieveProcessList[0] = 9;
+
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+
+            Assert.Equal(1, PlayerData.Instance.CurTaskIndex);
+            Assert.True(PlayerData.Instance.ArchieveUnlockedList[0]);
+            Assert.Equal(1, PlayerData.Instance.ArchieveProcessList[1]);
+            Assert.NotNull(Engine.Find("TopCanvas/TaskCompletePanel(Clone)"));
+            Assert.Equal("Location 1", Engine.Find("TopCanvas/TaskCompletePanel(Clone)").GetComponent<TaskCompletePanel>().LocationNameText_V.text);
+
+            Application.Quit();
+            Game.Start();
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "call SettingPanelIOS(Clone) SettingPanel.OnClick 23", "wait 1");
+            Assert.Equal(ArchieveData.ArchieveItems.Length, AchievementPanelItems());
+        }
+
+        static int AchievementPanelItems() => UnityEngine.Object.FindObjectsOfType<ArchieveUIItem>().Length;
+    }
+}
