@@ -97,14 +97,14 @@ namespace DG.Tweening
         }
 
         /// <summary>Advances every tween by one frame; the engine stand-in calls it each frame.</summary>
-        public static void Update()
+        internal static void Update()
         {
             foreach (var t in tweens.ToList())
                 if (!t.killed) t.Update(t.unscaled ? Time.unscaledDeltaTime : Time.deltaTime);
             tweens.RemoveAll(t => t.killed);
         }
 
-        public static void Clear() => tweens.Clear();
+        internal static void Clear() => tweens.Clear();
 
         internal static int Kill(object target, bool complete)
         {

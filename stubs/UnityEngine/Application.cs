@@ -66,7 +66,7 @@ namespace UnityEngine
         public static int width = 720;
         public static int height = 1280;
         public static float dpi => 320;
-        static ScreenOrientation current = ScreenOrientation.Portrait;
+        internal static ScreenOrientation current = ScreenOrientation.Portrait;
 
         /// <summary>The way the device is held. Asking for auto-rotation keeps the screen as it is.</summary>
         public static ScreenOrientation orientation
@@ -134,16 +134,9 @@ namespace UnityEngine
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void SetString(string key, string value) => Values[key] = JsonSerializer.SerializeToElement(value);
         public static void SetInt(string key, int value) => Values[key] = JsonSerializer.SerializeToElement(value);
-        public static void SetFloat(string key, float value) => Values[key] = JsonSerializer.SerializeToElement(value);
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) =>
             Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.String ? v.GetString() : defaultValue;
-        public static int GetInt(string key) => GetInt(key, 0);
-        public static int GetInt(string key, int defaultValue) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number && v.TryGetInt32(out var i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && v.ValueKind == JsonValueKind.Number ? v.GetSingle() : defaultValue;
-        public static void DeleteKey(string key) => Values.Remove(key);
 
         public static void Save()
         {

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's player loop: simulated, deterministic frames of 1/60 s. Calls the
-// lifecycle messages by reflection as the engine does (private ones too), runs coroutines, Invoke,
-// delayed Destroy and the tweens, and ends when Application.Quit is called.
+// lifecycle messages by reflection as the engine does (private ones too), runs coroutines, delayed
+// Destroy and the tweens, and ends when Application.Quit is called.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -16,10 +16,8 @@ namespace UnityEngine
         internal static int Loading;
         internal static readonly List<GameObject> Scene = new List<GameObject>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<(MonoBehaviour mb, string method, float at, float repeat)> invokes = new List<(MonoBehaviour, string, float, float)>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-        public static event Action FrameUpdate;
         public static bool QuitRequested { get; internal set; }
         public static int FrameCount { get; private set; }
 
@@ -167,7 +165,6 @@ namespace UnityEngine
             {
                 if (mb.enabledCalled) { mb.enabledCalled = false; Send(mb, "OnDisable"); }
                 StopCoroutine(mb, null, null);
-                CancelInvoke(mb, null);
                 if (mb.awoken) Send(mb, "OnDestroy");
             }
             c.destroyed = true;
@@ -242,26 +239,6 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void Invoke(MonoBehaviour mb, string method, float time, float repeat) =>
-            invokes.Add((mb, method, Time.time + time, repeat));
-
-        internal static void CancelInvoke(MonoBehaviour mb, string method) =>
-            invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
-
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToList())
-            {
-                if (i.at > Time.time || !invokes.Contains(i)) continue;
-                invokes.Remove(i);
-                if (i.mb.destroyed) continue;
-                if (i.repeat >= 0) invokes.Add((i.mb, i.method, i.at + Math.Max(i.repeat, FrameTime), i.repeat));
-                Send(i.mb, i.method);
-            }
-        }
-
         static List<MonoBehaviour> Live() =>
             AllComponents().OfType<MonoBehaviour>().Where(m => m.enabled && m.awoken && m.gameObject.activeInHierarchy).ToList();
 
@@ -278,9 +255,7 @@ namespace UnityEngine
             }
             foreach (var mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, "Update");
             RunCoroutines(false);
-            RunInvokes();
             DG.Tweening.DOTween.Update();
-            FrameUpdate?.Invoke();
             foreach (var mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, "LateUpdate");
             RunCoroutines(true);
             foreach (var d in pendingDestroy.Where(d => d.at <= Time.time).ToList())
@@ -314,13 +289,12 @@ namespace UnityEngine
             foreach (var g in Scene.ToList()) g.destroyed = true;
             Scene.Clear();
             coroutines.Clear();
-            invokes.Clear();
             pendingDestroy.Clear();
-            FrameUpdate = null;
             DG.Tweening.DOTween.Clear();
             QuitRequested = false;
             FrameCount = 0;
             Time.Reset();
+            Screen.current = ScreenOrientation.Portrait;
             PlayerPrefs.Reload();
             Resources.ClearCache();
         }
@@ -339,11 +313,9 @@ namespace UnityEngine
         static double unscaled, scaled;
         public static float timeScale = 1;
         public static float time => (float)scaled;
-        public static float unscaledTime => (float)unscaled;
         public static float deltaTime => Engine.FrameTime * timeScale;
         public static float unscaledDeltaTime => Engine.FrameTime;
         public static float realtimeSinceStartup => (float)unscaled;
-        public static int frameCount => Engine.FrameCount;
         internal static void Advance() { unscaled += Engine.FrameTime; scaled += Engine.FrameTime * timeScale; }
         internal static void Reset() { unscaled = scaled = 0; timeScale = 1; }
     }

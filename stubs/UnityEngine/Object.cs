@@ -127,7 +127,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
-        public string tag => gameObject.tag;
     }
 
     public class Behaviour : Component
@@ -158,17 +157,8 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName, object value) =>
             StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 1).Invoke(this, new[] { value }));
 
-        public Coroutine StartCoroutine(string methodName) =>
-            StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName, 0).Invoke(this, null));
-
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(this, routine, null);
         public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, null, routine);
-        public void StopAllCoroutines() => Engine.StopCoroutine(this, null, null);
-        public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time, -1);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.Invoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Engine.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

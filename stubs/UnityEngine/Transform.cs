@@ -32,7 +32,7 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
 
-        public Vector3 lossyScale => parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
+        internal Vector3 lossyScale => parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue);
 
         public Vector3 position
         {
@@ -40,9 +40,9 @@ namespace UnityEngine
             set => localPositionValue = parentValue == null ? value : parentValue.InverseTransformPoint(value);
         }
 
-        public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
 
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
             var s = lossyScale;
             var q = Inverse(rotation) * (p - position);
@@ -74,8 +74,6 @@ namespace UnityEngine
             }
             if (gameObject.inScene && wasActive != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !wasActive);
         }
-
-        public int GetSiblingIndex() => parentValue == null ? 0 : parentValue.children.IndexOf(this);
 
         public void SetSiblingIndex(int index)
         {
