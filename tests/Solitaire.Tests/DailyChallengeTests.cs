@@ -23,7 +23,7 @@ namespace Solitaire.Tests
         [Fact]
         public void TodaysDealIsPlayedAndItsWinCrownsTheDay()
         {
-            var folder = Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+            var folder = Game.TempFolder();
             Directory.CreateDirectory(Path.Combine(folder, "data", "everyday", "1"));
             File.WriteAllText(Path.Combine(folder, "data", "everyday", "1", "0.txt"), Board.WonByTaps);
             using var server = new GameServer.Server(0, Path.Combine(folder, "store"), Path.Combine(folder, "data"));
@@ -53,7 +53,7 @@ namespace Solitaire.Tests
         [Fact]
         public void CalendarControlsSwitchMonthsAndOpenTheHelpTheCupsAndTheMonths()
         {
-            using var server = new GameServer.Server(0, Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N")));
+            using var server = new GameServer.Server(0, Game.TempFolder());
             Game.NewDataFolder();
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
             Game.Start();

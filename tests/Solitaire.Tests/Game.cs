@@ -14,9 +14,11 @@ namespace Solitaire.Tests
     /// <summary>Starts the game as the host does, on a data folder of the test's own.</summary>
     public static class Game
     {
+        public static string TempFolder() => Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+
         public static string NewDataFolder()
         {
-            var dir = Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+            var dir = TempFolder();
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("UNITY_DATA_PATH", dir);
             Environment.SetEnvironmentVariable("GAME_SERVER", null);

@@ -39,7 +39,7 @@ namespace Solitaire.Tests
         [Fact]
         public void AWonDealIsUploadedServedBackWithItsSolutionAndReplayedToTheEnd()
         {
-            var store = Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N"));
+            var store = Game.TempFolder();
             using var server = new GameServer.Server(0, store);
             var page = Board.Deal(Board.WonByTaps);
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);

@@ -12,7 +12,7 @@ namespace Solitaire.Tests
         [Fact]
         public void TheServerConfigAddsTasksWhoseThemesAreDownloadedAndCachedForOfflineStarts()
         {
-            using var server = new GameServer.Server(0, Path.Combine(Path.GetTempPath(), "solitaire-tests", Guid.NewGuid().ToString("N")));
+            using var server = new GameServer.Server(0, Game.TempFolder());
             Game.NewDataFolder();
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
             var page = Game.Start(8);
