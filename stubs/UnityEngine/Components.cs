@@ -28,8 +28,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public readonly List<string> Played = new List<string>();
-        public void PlayOneShot(AudioClip clip) { if (clip != null) Played.Add(clip.name); }
+        public void PlayOneShot(AudioClip clip) { }
         public void Stop() { }
     }
 
@@ -40,8 +39,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        public void Play() { }
     }
 
     public struct AnimatorStateInfo

@@ -19,7 +19,6 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         public static bool QuitRequested { get; internal set; }
-        public static int FrameCount { get; private set; }
 
         internal static void Register(GameObject go) => Scene.Add(go);
 
@@ -245,7 +244,6 @@ namespace UnityEngine
         /// <summary>Runs one frame: Start, Update, coroutines, Invoke, tweens, LateUpdate, end of frame.</summary>
         public static void Frame()
         {
-            FrameCount++;
             Time.Advance();
             foreach (var mb in Live().Where(m => !m.started))
             {
@@ -292,7 +290,6 @@ namespace UnityEngine
             pendingDestroy.Clear();
             DG.Tweening.DOTween.Clear();
             QuitRequested = false;
-            FrameCount = 0;
             Time.Reset();
             Screen.current = ScreenOrientation.Portrait;
             PlayerPrefs.Reload();

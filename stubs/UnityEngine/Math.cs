@@ -46,7 +46,6 @@ namespace UnityEngine
         public override int GetHashCode() => HashCode.Combine(x, y, z);
         public override string ToString() => string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
         internal static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-        internal static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
     }
 
     public struct Quaternion

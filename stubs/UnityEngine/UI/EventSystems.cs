@@ -29,14 +29,9 @@ namespace UnityEngine.EventSystems
         public int pixelDragThreshold = 10;
     }
 
-    public class BaseEventData
+    public class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public class PointerEventData : BaseEventData
-    {
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public PointerEventData(EventSystem eventSystem) { }
         public Vector2 position;
         public Vector2 pressPosition;
         public bool dragging;
