@@ -5,8 +5,8 @@
 //
 // Prefab file: one object a line, indented two spaces a level: "Name: Component, Component"
 // (add " inactive" after the name for an inactive object, " asset" for an object that is a prefab
-// of its own that the fields refer to, outside the instantiated tree). A line "Component.field = value" under an
-// object sets a field of that object's component. Values: numbers, true/false, "text", "x,y" for a
+// of its own that the fields refer to, outside the instantiated tree). A line
+// "Component.field = value" under an object sets a field of that object's component. Values: numbers, true/false, "text", "x,y" for a
 // vector, @path (an object of this prefab by the path of names from the root; "@" is the root; the
 // field's type picks the component), [n] (an array or list of n blank elements), [@a, @b] (an array
 // of references), and for a UnityEvent: "@path Component.Method [argument]", several joined by ";".
