@@ -68,5 +68,27 @@ namespace Solitaire.Tests
             var end = Engine.Find("Main/UIParent/ShowReplayPanel(Clone)/EndReplayItem");
             Assert.True(end != null && end.activeInHierarchy);
         }
+    
+        [Fact]
+        public void WinningAServedDealInFewerMovesUploadsTheShorterSolution()
+        {
+            var store = Game.TempFolder();
+            using var server = new GameServer.Server(0, store);
+            var page = Board.Deal(Board.WonByTaps);
+            Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+            for (int i = 0; i < 24; i++) Board.Draw();
+            Game.Run("tap Main/Stock", "wait 1");
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+            Game.Run("tap WinPanel(Clone)/btnOk", "wait 1");
+            var saved = File.ReadAllText(Directory.GetFiles(store).Single());
+
+            Game.Run("call Main NewGamePage.OnStartGameRelease", "wait 1", "tap " + Panel + "btnWinningDeal", "wait 4");
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+
+            var step = (Func<string, int>)(json => System.Text.Json.JsonDocument.Parse(json).RootElement.GetProperty("step").GetInt32());
+            Assert.Equal(step(saved) - 25, step(File.ReadAllText(Directory.GetFiles(store).Single())));
+        }
     }
 }
