@@ -21,7 +21,7 @@ namespace Solitaire.Tests
         }
 
         [Fact]
-        public void TodaysDealIsPlayedAndItsWinCrownsTheDay()
+        public void TodaysDealIsPlayedAndOnlyItsFirstWinCrownsTheDay()
         {
             var folder = Game.TempFolder();
             Directory.CreateDirectory(Path.Combine(folder, "data", "everyday", "1"));
@@ -42,14 +42,21 @@ namespace Solitaire.Tests
             Engine.RunSeconds(20);
 
             Assert.Equal(1, PlayerData.Instance.DayDailyInfoDic[today.Ticks]);
-            Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[today.ToString("yyyyMM")]);
+            Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[$"{today.Year}{today.Month}"]);
             Assert.NotNull(Engine.Find("DailyChallengeWinPanel(Clone)"));
 
             Application.Quit();
-            Game.Start();
+            page = Game.Start();
             Assert.Equal(1, PlayerData.Instance.DayDailyInfoDic[today.Ticks]);
+
+            Game.Run("call Main NewGamePage.OnChallengeRelease", "wait 1", $"tap DailyChallengePanel(Clone)/Middle/Days/Day{today.Day}",
+                "call DailyChallengePanel(Clone) DailyChallengePanel.OnClick 5", "wait 5");
+            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Engine.RunSeconds(15);
+            Assert.NotNull(Engine.Find("DailyChallengeWinPanel(Clone)"));
+            Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[$"{today.Year}{today.Month}"]);
         }
-    
+
         [Fact]
         public void CalendarControlsSwitchMonthsAndOpenTheHelpTheCupsAndTheMonths()
         {
