@@ -19,6 +19,7 @@ namespace UnityEngine
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         public static bool QuitRequested { get; internal set; }
+        static bool launched;
 
         internal static void Register(GameObject go) => Scene.Add(go);
 
@@ -251,6 +252,8 @@ namespace UnityEngine
                 mb.started = true;
                 Send(mb, "Start");
             }
+            // As on a phone, the app reports itself resumed once it has started.
+            if (!launched) { launched = true; Pause(false); }
             foreach (var mb in Live()) if (mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, "Update");
             RunCoroutines(false);
             DG.Tweening.DOTween.Update();
@@ -290,6 +293,7 @@ namespace UnityEngine
             pendingDestroy.Clear();
             DG.Tweening.DOTween.Clear();
             QuitRequested = false;
+            launched = false;
             Time.Reset();
             Screen.current = ScreenOrientation.Portrait;
             PlayerPrefs.Reload();

@@ -60,6 +60,25 @@ namespace Solitaire.Tests
             Assert.Equal(ArchieveData.ArchieveItems.Length, AchievementPanelItems());
         }
 
+        [Fact]
+        public void PlayingOnDaysInARowAdvancesTheLoginTaskAndAMissedDayStartsItAgain()
+        {
+            using var server = new GameServer.Server(0, Game.TempFolder());
+            Game.NewDataFolder();
+            Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
+            Game.Start(8);
+            PlayerData.Instance.CurTaskIndex = 6;
+            PlayerData.Instance.CurTaskProcessValue = 1;
+
+            GameData.Instance.OpenDateTime = DateTime.Now.Date.AddDays(-1);
+            Game.Run("pause", "resume", "wait 1");
+            Assert.Equal(2, PlayerData.Instance.CurTaskProcessValue);
+
+            GameData.Instance.OpenDateTime = DateTime.Now.Date.AddDays(-3);
+            Game.Run("pause", "resume", "wait 1");
+            Assert.Equal(1, PlayerData.Instance.CurTaskProcessValue);
+        }
+
         static int AchievementPanelItems() => UnityEngine.Object.FindObjectsOfType<ArchieveUIItem>().Length;
     }
 }
