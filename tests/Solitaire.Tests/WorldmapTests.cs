@@ -52,7 +52,12 @@ namespace Solitaire.Tests
             Assert.True(PlayerData.Instance.ArchieveUnlockedList[0]);
             Assert.Equal(1, PlayerData.Instance.ArchieveProcessList[1]);
             Assert.NotNull(Engine.Find("TopCanvas/TaskCompletePanel(Clone)"));
-            Assert.Equal("Location 1", Engine.Find("TopCanvas/TaskCompletePanel(Clone)").GetComponent<TaskCompletePanel>().LocationNameText_V.text);
+            var task = Engine.Find("TopCanvas/TaskCompletePanel(Clone)").GetComponent<TaskCompletePanel>();
+            Assert.Equal("Location 1", task.LocationNameText_V.text);
+            Game.Run("tap TopCanvas/TaskCompletePanel(Clone)/btnPreview", "wait 0.5");
+            Assert.Equal("modern_s1", task.PreviewItem.PreviewCardImg[0].sprite.name);
+            Game.Run("tap TopCanvas/TaskCompletePanel(Clone)/Preview/btnSet", "wait 1");
+            Assert.Equal(2000, CommonSetting.Instance.Background);
 
             Application.Quit();
             Game.Start();
