@@ -22,7 +22,11 @@ namespace Solitaire.Tests
             Assert.All(page.DealCardsTotalList, col => Assert.Equal(col.Count - 1, col.Count(c => c.IsBack)));
             Assert.Equal(24, page.washedCardsList.Count);
             Assert.Equal("0", page.stepCountsNumber.text);
-            Assert.NotNull(Engine.Find("NewPlayerGuide(Clone)"));
+            var guide = Engine.Find("NewPlayerGuide(Clone)").GetComponent<NewPlayerGuidePanel>();
+            Game.Run("tap NewPlayerGuide(Clone)/BtnRightV");
+            Assert.Equal("On the columns, put a card on one a rank higher and of the other colour. Only a King goes to an empty column.", guide.TipTextV.text);
+            Game.Run("tap NewPlayerGuide(Clone)/btnSkip", "wait 1");
+            Assert.Null(Engine.Find("NewPlayerGuide(Clone)"));
         }
 
         [Fact]
