@@ -72,13 +72,15 @@ namespace Solitaire.Tests
         }
 
         [Fact]
-        public void SharingShowsTheNoticeWhenTheAppComesBack()
+        public void SharingShowsTheNoticeWhenTheAppComesBackAndCountsForTheShareTask()
         {
             Game.NewDataFolder();
             Game.Start();
-            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "call SettingPanelIOS(Clone) SettingPanel.OnClick 9", "pause", "resume", "wait 0.5");
+            PlayerData.Instance.CurTaskIndex = 4;
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "call SettingPanelIOS(Clone) SettingPanel.OnClick 9", "pause", "resume", "wait 1");
 
             Assert.Equal("Thank you for sharing!", PELDEFENNativeShare.Instance.SharePanelMng.ShareStatusText.text);
+            Assert.Equal(5, PlayerData.Instance.CurTaskIndex);
         }
 
         [Fact]
