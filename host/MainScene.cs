@@ -37,8 +37,9 @@ namespace Host
             ui.AddComponent<CanvasScaler>();
             page.UIParent = ui.transform;
             var moveItem = Child(Child(ui.transform, "Bottom").transform, "MoveItem").transform;
-            foreach (var name in new[] { "btnHint", "btnStartGame", "btnSetting", "btnDailyChallenge" })
-                Child(moveItem, name).AddComponent<Button>();
+            foreach (var (name, method) in new[] { ("btnHint", nameof(NewGamePage.OnHintRelease)), ("btnStartGame", nameof(NewGamePage.OnStartGameRelease)),
+                ("btnSetting", nameof(NewGamePage.OnSettingRelease)), ("btnDailyChallenge", nameof(NewGamePage.OnChallengeRelease)) })
+                Wire(Child(moveItem, name).AddComponent<Button>(), page, method, null);
 
             // The piles and the card storages share Main's space: card positions are taken from
             // the pile backgrounds' local positions.
@@ -62,6 +63,7 @@ namespace Host
             page.btnScreenLockIcon = lockIcon;
             var popStep = Child(main.transform, "btnPopStep");
             page.btnPopStep = popStep.AddComponent<Button>();
+            Wire(page.btnPopStep, page, nameof(NewGamePage.OnPopStepRelease), null);
             Child(popStep.transform, "Text").AddComponent<Text>();
 
             var top = new GameObject("TopCanvas");

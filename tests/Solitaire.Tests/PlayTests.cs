@@ -111,7 +111,7 @@ namespace Solitaire.Tests
             Board.Tap("Spade1");
             Assert.Equal("10", page.scoreValueNumber.text);
 
-            Game.Run("call Main NewGamePage.OnPopStepRelease", "wait 1");
+            Game.Run("tap Main/btnPopStep", "wait 1");
 
             Assert.Equal("Spade1", Board.Waste);
             Assert.Equal(0, Board.Foundations);
