@@ -83,6 +83,17 @@ namespace Solitaire.Tests
                 Tap(Page.DealCardsTotalList.Where(c => c.Count > 0).Select(c => c.Last()).OrderBy(c => c.CardNumber).First().name);
         }
 
+        /// <summary>On WonByTaps: taps every card to its foundation until the game is won.</summary>
+        public static void PlayToTheWin() =>
+            TapToFoundations(() => Page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+
+        /// <summary>Plays WonByTaps to the win, then through the win animation to the win panel.</summary>
+        public static void WinByTaps()
+        {
+            PlayToTheWin();
+            Engine.RunSeconds(15);
+        }
+
         public static string Column(int i) => string.Join(",", Page.DealCardsTotalList[i].Select(c => c.name));
         public static string Waste => string.Join(",", Page.OpenCardsList.Select(c => c.name));
         public static int Foundations => Page.CollectionCardsTotalList.Sum(f => f.Count);

@@ -38,8 +38,7 @@ namespace Solitaire.Tests
             Game.Run("call DailyChallengePanel(Clone) DailyChallengePanel.OnClick 5", "wait 5");
             Assert.True(GameData.Instance.DailyChallenge);
             Assert.Equal(Board.WonByTaps, string.Join("_", GameData.Instance.PokerCardsListForRestart));
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(20);
+            Board.WinByTaps();
 
             Assert.Equal(1, PlayerData.Instance.DayDailyInfoDic[today.Ticks]);
             Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[$"{today.Year}{today.Month}"]);
@@ -51,8 +50,7 @@ namespace Solitaire.Tests
 
             Game.Run("call Main NewGamePage.OnChallengeRelease", "wait 1", $"tap DailyChallengePanel(Clone)/Middle/Days/Day{today.Day}",
                 "call DailyChallengePanel(Clone) DailyChallengePanel.OnClick 5", "wait 5");
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
             Assert.NotNull(Engine.Find("DailyChallengeWinPanel(Clone)"));
             Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[$"{today.Year}{today.Month}"]);
         }

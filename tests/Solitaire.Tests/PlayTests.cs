@@ -25,7 +25,7 @@ namespace Solitaire.Tests
         public void TappingEveryCardThatTurnsUpWinsAndShowsTheWinPanel()
         {
             var page = Board.Deal(Board.WonByTaps);
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
+            Board.PlayToTheWin();
             Assert.Equal(52, Board.Foundations);
             Engine.RunSeconds(15);
 

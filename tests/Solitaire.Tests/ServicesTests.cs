@@ -143,15 +143,13 @@ namespace Solitaire.Tests
             PlayerData.Instance.OneCardPlayCounts = CommonSetting.Instance.NewPlayerNoAdGameTime + 1;
             GameData.Instance.VunglePlayCount = 2;
             var played = Vungle.PlayedCount;
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
             Assert.Equal(played + 1, Vungle.PlayedCount);
             Assert.Equal(3, GameData.Instance.VunglePlayCount);
 
             Game.Run("tap WinPanel(Clone)/btnOk", "wait 1");
             Board.Restart();
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
             Assert.Equal(played + 1, Vungle.PlayedCount);
             Assert.NotNull(Engine.Find("AdControllerNative(Clone)"));
         }

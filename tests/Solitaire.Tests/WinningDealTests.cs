@@ -43,8 +43,7 @@ namespace Solitaire.Tests
             using var server = new GameServer.Server(0, store);
             var page = Board.Deal(Board.WonByTaps);
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
             Assert.Single(Directory.GetFiles(store));
             Game.Run("tap WinPanel(Clone)/btnOk", "wait 1");
 
@@ -78,14 +77,12 @@ namespace Solitaire.Tests
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
             for (int i = 0; i < 24; i++) Board.Draw();
             Game.Run("tap Main/Stock", "wait 1");
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
             Game.Run("tap WinPanel(Clone)/btnOk", "wait 1");
             var saved = File.ReadAllText(Directory.GetFiles(store).Single());
 
             Game.Run("call Main NewGamePage.OnStartGameRelease", "wait 1", "tap " + Panel + "btnWinningDeal", "wait 4");
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
 
             var step = (Func<string, int>)(json => System.Text.Json.JsonDocument.Parse(json).RootElement.GetProperty("step").GetInt32());
             Assert.Equal(step(saved) - 25, step(File.ReadAllText(Directory.GetFiles(store).Single())));

@@ -45,8 +45,7 @@ namespace Solitaire.Tests
             PlayerData.Instance.CurTaskProcessValue = 2;
             PlayerData.Instance.ArchieveProcessList[0] = 9;
 
-            Board.TapToFoundations(() => page.DealCardsTotalList.Any(c => c.Count > 0) && GameData.Instance.state == GameState.Playing);
-            Engine.RunSeconds(15);
+            Board.WinByTaps();
 
             Assert.Equal(1, PlayerData.Instance.CurTaskIndex);
             Assert.True(PlayerData.Instance.ArchieveUnlockedList[0]);
