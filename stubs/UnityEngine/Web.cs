@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's web access (WWW, WWWForm, UnityWebRequest, AssetBundle): real
 // HTTP through HttpClient. Every request goes to the address in the setting GAME_SERVER, keeping its
 // own path and query; without it the player is offline and every request fails at once. A request
-// completes before the coroutine that made it resumes, so runs stay deterministic.
+// completes before the coroutine that made it resumes, so runs stay deterministic. Bundles fetched
+// by LoadFromCacheOrDownload are kept by file name and version under the data folder's BundleCache.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,6 +58,8 @@ namespace UnityEngine
 
         public WWW(string url) { (body, _, error) = Web.Send(url, "GET", null, null); }
 
+        WWW(byte[] cached) { body = cached; }
+
         public WWW(string url, WWWForm form)
         {
             (body, _, error) = Web.Send(url, "POST", form.data, new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } });
@@ -67,7 +70,17 @@ namespace UnityEngine
             (body, _, error) = Web.Send(url, postData == null ? "GET" : "POST", postData, headers);
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+        /// <summary>The kept copy of this version when there is one, else a download that is then kept.</summary>
+        public static WWW LoadFromCacheOrDownload(string url, int version)
+        {
+            var file = Path.Combine(Application.persistentDataPath, "BundleCache", Path.GetFileName(new Uri(url).AbsolutePath) + "." + version);
+            if (File.Exists(file)) return new WWW(File.ReadAllBytes(file));
+            var www = new WWW(url);
+            if (www.error != null) return www;
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllBytes(file, www.body);
+            return www;
+        }
 
         public AssetBundle assetBundle => error == null ? new AssetBundle(body) : null;
 

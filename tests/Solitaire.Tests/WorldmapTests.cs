@@ -34,8 +34,13 @@ namespace Solitaire.Tests
 
             Application.Quit();
             Environment.SetEnvironmentVariable("GAME_SERVER", null);
-            Game.Start();
-            Assert.Equal(7, WorldmapManager.Instance.TaskItemList.Count);
+            page = Game.Start();
+            Game.Run("call Main NewGamePage.OnMapBtnRelease", "wait 1");
+            items = StylePanel.Instance.WorldmapSubpanel.LocationBgItemList;
+            Assert.Equal(7, items.Count);
+            items[6].mapBtn.onClick.Invoke();
+            Engine.RunSeconds(1);
+            Assert.Equal("Worldmap_6_v", page.GameBg.sprite.name);
         }
 
         [Fact]
