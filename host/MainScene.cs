@@ -65,6 +65,12 @@ namespace Host
             page.btnPopStep = popStep.AddComponent<Button>();
             Wire(page.btnPopStep, page, nameof(NewGamePage.OnPopStepRelease), null);
             Child(popStep.transform, "Text").AddComponent<Text>();
+            page.btnStyleSetting = (RectTransform)Child(main.transform, "btnStyleSetting").transform;
+            Wire(page.btnStyleSetting.gameObject.AddComponent<Button>(), page, nameof(NewGamePage.OnMapBtnRelease), null);
+            page.btnWinDealReplay = (RectTransform)Child(main.transform, "btnWinDealReplay").transform;
+            Wire(page.btnWinDealReplay.gameObject.AddComponent<Button>(), page, nameof(NewGamePage.ClickShowReplayPanel), null);
+            page.btnAutoComplete = Child(main.transform, "btnAutoComplete").transform;
+            Wire(page.btnAutoComplete.gameObject.AddComponent<Button>(), page, nameof(NewGamePage.OnAutoCompleteRelease), null);
 
             var top = new GameObject("TopCanvas");
             top.AddComponent<Canvas>();
@@ -78,6 +84,10 @@ namespace Host
             var popups = roots.Find(g => g.name == nameof(PopupManager)).GetComponent<PopupManager>();
             popups.UiParent = ui.transform;
             popups.TopCanvas = top.transform;
+            var autoComplete = roots.Find(g => g.name == nameof(AutoCompeltePanel)).GetComponent<AutoCompeltePanel>();
+            autoComplete.PanelTransform = Child(autoComplete.transform, "PanelTransform").transform;
+            Wire(Child(autoComplete.PanelTransform, "btnLater").AddComponent<Button>(), autoComplete, nameof(AutoCompeltePanel.OnClick), "0");
+            Wire(Child(autoComplete.PanelTransform, "btnComplete").AddComponent<Button>(), autoComplete, nameof(AutoCompeltePanel.OnClick), "1");
             return roots;
         }
 

@@ -5,7 +5,8 @@
 //
 // Prefab file: one object a line, indented two spaces a level: "Name: Component, Component"
 // (add " inactive" after the name for an inactive object, " asset" for an object that is a prefab
-// of its own that the fields refer to, outside the instantiated tree). A line
+// of its own that the fields refer to, outside the instantiated tree, " at x,y" for its local
+// position). A line
 // "Component.field = value" under an object sets a field of that object's component. Values: numbers, true/false, "text", "x,y" for a
 // vector, @path (an object of this prefab by the path of names from the root; "@" is the root; the
 // field's type picks the component), [n] (an array or list of n blank elements), [@a, @b] (an array
@@ -210,6 +211,7 @@ namespace UnityEngine
                     var head = parts[0].Trim().Split(' ');
                     var go = new GameObject(head[0]);
                     if (head.Contains("inactive")) go.activeSelfValue = false;
+                    if (head.Contains("at")) go.transform.localPositionValue = (Vector3)Parse(null, typeof(Vector3), head[Array.IndexOf(head, "at") + 1]);
                     if (parts.Length > 1)
                         foreach (var typeName in parts[1].Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                         {

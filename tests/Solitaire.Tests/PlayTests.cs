@@ -145,7 +145,7 @@ namespace Solitaire.Tests
             Engine.RunSeconds(1);
             Assert.True(AutoCompeltePanel.Instance.PanelTransform.gameObject.activeSelf);
 
-            Game.Run("call Main NewGamePage.OnAutoCompleteRelease", "wait 20");
+            Game.Run("tap AutoCompeltePanel/PanelTransform/btnLater", "wait 1", "tap Main/btnAutoComplete", "wait 20");
 
             Assert.Equal(1, PlayerData.Instance.OneCardWonCounts);
             Assert.NotNull(WinPanel.Instance);

@@ -52,7 +52,7 @@ namespace Solitaire.Tests
             Assert.Equal(Board.WonByTaps, string.Join("_", GameData.Instance.PokerCardsListForRestart));
             Assert.True(page.btnWinDealReplay.gameObject.activeSelf);
 
-            Game.Run("call Main NewGamePage.ClickShowReplayPanel", "wait 1", "tap Main/UIParent/ShowReplayPanel(Clone)/ShowReplayItem/btnShow");
+            Game.Run("tap Main/btnWinDealReplay", "wait 1", "tap Main/UIParent/ShowReplayPanel(Clone)/ShowReplayItem/btnShow");
             var moves = GameData.Instance.WinDealSolutionStep;
             Assert.Equal("#-0000001000 Solution Show", page.ShowTitle.text);
             int most = 0;
@@ -66,6 +66,15 @@ namespace Solitaire.Tests
             Assert.Equal(51, most);
             var end = Engine.Find("Main/UIParent/ShowReplayPanel(Clone)/EndReplayItem");
             Assert.True(end != null && end.activeInHierarchy);
+
+            // Changing the draw mode of a deal with a solution waits for a confirmation.
+            const string Setting = "tap SettingPanelIOS(Clone)/";
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", Setting + "BtnDraw3", Setting + "ChangeDrawConfirmItem/btnCancel", Setting + "BtnDraw3");
+            Assert.False(CommonSetting.Instance.Draw3);
+            Assert.True(SettingPanel.Instance.ChangeDrawConfirmItem.activeSelf);
+            Game.Run(Setting + "ChangeDrawConfirmItem/btnConfirm", "wait 0.5");
+            Assert.True(CommonSetting.Instance.Draw3);
+            Assert.False(SettingPanel.Instance.ChangeDrawConfirmItem.activeSelf || page.btnWinDealReplay.gameObject.activeSelf);
         }
     
         [Fact]
