@@ -1,9 +1,8 @@
-// Stand-in for the AppsFlyer analytics SDK: records the events it is given and sends nothing.
+// Stand-in for the AppsFlyer analytics SDK: takes the events it is given and sends nothing.
 using System.Collections.Generic;
 
 public static class AppsFlyer
 {
-    public static readonly List<string> Events = new List<string>();
     static string customerUserId;
     public static void setAppsFlyerKey(string key) { }
     public static void setAppID(string appleAppId) { }
@@ -11,5 +10,5 @@ public static class AppsFlyer
     public static void setIsDebug(bool shouldEnable) { }
     public static void setCustomerUserID(string id) => customerUserId = id;
     public static string getAppsFlyerId() => customerUserId ?? "headless-appsflyer-id";
-    public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues) => Events.Add(eventName);
+    public static void trackRichEvent(string eventName, Dictionary<string, string> eventValues) { }
 }

@@ -1,5 +1,5 @@
-// Stand-in for the Google Mobile Ads SDK (the older API the game calls): loading succeeds on the next
-// frame, showing shows nothing, and a shown interstitial opens and closes at once, so the game goes
+// Stand-in for the Google Mobile Ads SDK (the older API the game calls): loading succeeds at once, its
+// loaded event raised within LoadAd; showing shows nothing, and a shown interstitial opens and closes at once, so the game goes
 // on after it as it would on a phone. A native ad carries no text or images.
 using System;
 using System.Collections.Generic;
@@ -37,12 +37,11 @@ namespace GoogleMobileAds.Api
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public bool Shown { get; private set; }
         public BannerView(string adUnitId, AdSize adSize, AdPosition position) { }
         public void LoadAd(AdRequest request) => OnAdLoaded?.Invoke(this, EventArgs.Empty);
-        public void Show() => Shown = true;
-        public void Hide() => Shown = false;
-        public void Destroy() => Shown = false;
+        public void Show() { }
+        public void Hide() { }
+        public void Destroy() { }
     }
 
     public class InterstitialAd

@@ -80,7 +80,6 @@ namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
     {
-        public static event Action<string> SceneLoadRequested;
-        public static void LoadScene(string sceneName) => SceneLoadRequested?.Invoke(sceneName);
+        public static void LoadScene(string sceneName) { }
     }
 }

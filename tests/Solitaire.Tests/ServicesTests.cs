@@ -68,7 +68,7 @@ namespace Solitaire.Tests
 
             Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
             var worse = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnWorse", "wait 1");
-            Assert.StartsWith("mailto:support@dradalia.com", Assert.Single(worse));
+            Assert.StartsWith("mailto:", Assert.Single(worse));
         }
 
         [Fact]

@@ -7,10 +7,6 @@ namespace Solitaire.Tests
 {
     public class StartTests
     {
-        static string Layout(Assets.Scripts.Component.Page.NewGamePage page) =>
-            string.Join(" / ", page.DealCardsTotalList.Select(col => string.Join(",", col.Select(c => c.name + (c.IsBack ? "?" : "")))))
-            + " | " + string.Join(",", page.washedCardsList.Select(c => c.name));
-
         [Fact]
         public void FirstStartDealsTheTutorialDealToSevenColumnsAndTheStock()
         {
@@ -33,13 +29,14 @@ namespace Solitaire.Tests
         public void SecondStartContinuesTheSavedGame()
         {
             Game.NewDataFolder();
-            var before = Layout(Game.Start());
+            Game.Start();
+            var before = Board.Layout();
             Application.Quit();
 
-            var page = Game.Start();
+            Game.Start();
 
             Assert.True(GameData.Instance.IsContinue);
-            Assert.Equal(before, Layout(page));
+            Assert.Equal(before, Board.Layout());
             Assert.Null(Engine.Find("NewPlayerGuide(Clone)"));
         }
     }

@@ -40,7 +40,6 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public Font font;
-        public TextAnchor alignment;
         public int fontSize = 14;
         // About half the font size a character, as a plain font measures.
         public float preferredWidth => (text ?? "").Length * fontSize * 0.5f;
@@ -55,7 +54,7 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        public Sprite highlightedSprite, pressedSprite, disabledSprite;
+        public Sprite pressedSprite;
     }
 
     public class Selectable : UIBehaviour
