@@ -1,6 +1,7 @@
-// Stand-in for the Google Mobile Ads SDK (the older API the game calls): loading succeeds at once, its
-// loaded event raised within LoadAd; showing shows nothing, and a shown interstitial opens and closes at once, so the game goes
-// on after it as it would on a phone. A native ad carries no text or images.
+// Stand-in for the Google Mobile Ads SDK (the older API the game calls): loading succeeds at once,
+// its loaded event raised within LoadAd; showing shows nothing, and a shown interstitial opens and
+// closes at once, so the game goes on after it as it would on a phone. A native ad carries no text
+// or images.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
