@@ -80,7 +80,7 @@ namespace UnityEngine
             return type.IsAssignableFrom(typeof(TextAsset)) ? new TextAsset(File.ReadAllText(file)) { name = name } : null;
         }
 
-        static Object Blank(Type type, string name)
+        internal static Object Blank(Type type, string name)
         {
             if (type == typeof(Sprite)) return Sprite.Blank(name);
             if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };

@@ -242,7 +242,7 @@ namespace UnityEngine
         static List<MonoBehaviour> Live() =>
             AllComponents().OfType<MonoBehaviour>().Where(m => m.enabled && m.awoken && m.gameObject.activeInHierarchy).ToList();
 
-        /// <summary>Runs one frame: Start, Update, coroutines, Invoke, tweens, LateUpdate, end of frame.</summary>
+        /// <summary>Runs one frame: Start, Update, coroutines, tweens, LateUpdate, end of frame.</summary>
         public static void Frame()
         {
             Time.Advance();

@@ -168,11 +168,7 @@ namespace UnityEngine
 
         static object Blank(Type type, string name, GameObject owner)
         {
-            if (type == typeof(Sprite)) return Sprite.Blank(name);
-            if (type == typeof(Font)) return new Font { name = name };
-            if (type == typeof(AudioClip)) return new AudioClip { name = name };
-            if (type == typeof(Material)) return new Material { name = name };
-            if (type == typeof(Texture2D) || type == typeof(Texture)) return new Texture2D(1, 1) { name = name };
+            if (Resources.Blank(type, name) is Object art) return art;
             if (type != typeof(GameObject) && !(typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)) return null;
             Engine.Loading++;
             var go = new GameObject(name);

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.EventSystems: the pointer handler interfaces and their event data.
-// Pointer.Tap and Pointer.Drag deliver a press, a release, a click or a drag to the first handler on
-// the object or its parents, as the engine's event system does; the host calls them for typed input.
+// Pointer's Down, Up, Move and EndDrag deliver a press, a release, a click or a drag to the handlers
+// of the first object, from this one up its parents, that has one, as the engine's event system
+// does; the host calls them for typed input.
 using System.Collections.Generic;
 using System.Linq;
 
