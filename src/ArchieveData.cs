@@ -26,7 +26,7 @@ public class ArchieveData
             Value = 10,
             ScoreMode = 2,
             GameMode = 1,
-            DrawMode = 1
+            DrawMode = 3
         },
         new ArchieveItem(){//用1枚翻牌累積贏得10場
             Index = 3,
@@ -34,7 +34,7 @@ public class ArchieveData
             Value = 10,
             ScoreMode = 2,
             GameMode = 1,
-            DrawMode = 3
+            DrawMode = 1
         },
         new ArchieveItem(){
             Index = 4,

@@ -16,13 +16,14 @@ public class CurrentLanguage
         get
         {
             if (String.IsNullOrEmpty(language))
+            {
                 language = Application.systemLanguage.ToString();
-            // Checked on every read, so on a Chinese-language device these values replace whatever
-            // was stored or set.
-            if (Application.systemLanguage == SystemLanguage.ChineseSimplified)
-                language = "Chinese";
-            else if (Application.systemLanguage == SystemLanguage.ChineseTraditional)
-                language = "Traditional";
+                // Only the first read maps a Chinese system language, so a language set later stays.
+                if (Application.systemLanguage == SystemLanguage.ChineseSimplified)
+                    language = "Chinese";
+                else if (Application.systemLanguage == SystemLanguage.ChineseTraditional)
+                    language = "Traditional";
+            }
             return language;
         }
     }

@@ -129,10 +129,11 @@ public class TimeManager : MonoBehaviour
             DateTime date = new DateTime(1970, 1, 1);
             try
             {
-                // The response is read as whole seconds since the Unix epoch; a non-numeric body
-                // falls into the catch and reports failure.
+                // The response is read as whole seconds since the Unix epoch and turned into local
+                // time, as the unsynced path gives; a non-numeric body falls into the catch and
+                // reports failure.
                 Int64 retval = Int64.Parse(www.text);
-                date = date.AddSeconds(retval);
+                date = date.AddSeconds(retval).ToLocalTime();
                 // Marks when the server time was received, so Now() can add the realtime elapsed
                 // since then.
                 baseRealTime = Time.realtimeSinceStartup;

@@ -37,5 +37,29 @@ namespace Solitaire.Tests
             Assert.True(CommonSetting.Instance.Draw3);
             Assert.Equal(3, CommonSetting.Instance.ScoreMode);
         }
+
+        [Fact]
+        public void ASaveWithAMalformedEntryLoadsAsAFreshRecord()
+        {
+            Game.NewDataFolder();
+            PlayerData.Instance.OneCardBestTime = 77;
+            PlayerData.Instance.DayDailyInfoDic[20261213] = 1;
+            PlayerData.Instance.Save();
+            GameData.Instance.score = 345;
+            GameData.Instance.PokerCardsListForRestart.Add(new PokerCardsForRestart { CardSuit = Suit.Heart, CardNumber = 13 });
+            GameData.Instance.Save();
+            Corrupt("PlayerData", "20261213_1", "20261213_1|20261213_2");
+            Corrupt("GameData", "13|Heart", "13|Heart_13|");
+            PlayerPrefs.Save();
+
+            Game.Forget();
+
+            Assert.Equal(0, PlayerData.Instance.OneCardBestTime);
+            Assert.Empty(PlayerData.Instance.DayDailyInfoDic);
+            Assert.Equal(0, GameData.Instance.score);
+        }
+
+        static void Corrupt(string key, string entry, string malformed) =>
+            PlayerPrefs.SetString(key, Security.Encrypt(Security.Decrypt(PlayerPrefs.GetString(key)).Replace(entry, malformed)));
     }
 }

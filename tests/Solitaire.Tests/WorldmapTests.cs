@@ -55,6 +55,7 @@ namespace Solitaire.Tests
             Assert.Equal(1, PlayerData.Instance.CurTaskIndex);
             Assert.True(PlayerData.Instance.ArchieveUnlockedList[0]);
             Assert.Equal(1, PlayerData.Instance.ArchieveProcessList[1]);
+            Assert.Equal(new[] { 0, 1 }, PlayerData.Instance.ArchieveProcessList.GetRange(2, 2));
             Assert.NotNull(Engine.Find("TopCanvas/TaskCompletePanel(Clone)"));
             var task = Engine.Find("TopCanvas/TaskCompletePanel(Clone)").GetComponent<TaskCompletePanel>();
             Assert.Equal("Location 1", task.LocationNameText_V.text);
@@ -75,7 +76,19 @@ namespace Solitaire.Tests
             using var server = new GameServer.Server(0, Game.TempFolder());
             Game.NewDataFolder();
             Environment.SetEnvironmentVariable("GAME_SERVER", server.Address);
-            Game.Start(8);
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Game.Start(8);
+                Assert.True(TimeManager.Init.Sync);
+                Assert.InRange((TimeManager.Init.Now() - DateTime.Now).TotalMinutes, -1, 1);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", null);
+                TimeZoneInfo.ClearCachedData();
+            }
             PlayerData.Instance.CurTaskIndex = 6;
             PlayerData.Instance.CurTaskProcessValue = 1;
 

@@ -51,6 +51,7 @@ namespace Assets.Scripts.Data
                         catch (Exception err)
                         {
                             Debugger.Error(err.Message);
+                            _instance = null;
                         }
                     }
 

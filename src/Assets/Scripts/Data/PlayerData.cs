@@ -386,6 +386,7 @@ namespace Assets.Scripts.Data
                         catch (Exception e)
                         {
                             Debugger.Error(e.Message);
+                            _instance = null;
                         }
                     }
                     if (_instance == null)
