@@ -19,8 +19,7 @@ public class OlympicAnimation : GameOverAnimation
     public float R = 100;//半径  
     /// <summary>
     /// Degrees between neighbouring cards in a 10-card ring: 10 × 36 = 360, so the ring closes
-    /// exactly. StartEffect overwrites it with 360/11 for the lower rings, so a second call on the
-    /// same component spaces the top rings by the 11-card step too.
+    /// exactly. StartEffect sets it back to 36 for the top rings and to 360/11 for the lower rings.
     /// </summary>
     public float Angle = 36;  //两张牌之间的角度差值    
 
@@ -40,6 +39,7 @@ public class OlympicAnimation : GameOverAnimation
         }
         // Angle 0 puts the first card on the +x side of its ring centre with no tilt.
         float BaseRotateAngle = 0;//保证第一张牌左上角
+        Angle = 36;
 
         // Each ring gets its own copied container so the five groups can be hidden and destroyed
         // separately in EndEffect and DestroyGameObject.

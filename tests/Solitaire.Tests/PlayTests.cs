@@ -1,6 +1,8 @@
 using System.Linq;
+using Assets.Scripts.Component.Effect;
 using Assets.Scripts.Data;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Solitaire.Tests
@@ -108,14 +110,21 @@ namespace Solitaire.Tests
         {
             var page = Board.Deal(Board.WonByTaps);
             Board.Draw();
+            var drawn = Board.Card("Spade1").transform.localPosition;
             Board.Tap("Spade1");
             Assert.Equal("10", page.scoreValueNumber.text);
 
             Game.Run("tap Main/btnPopStep", "wait 1");
 
             Assert.Equal("Spade1", Board.Waste);
+            Assert.Equal(drawn, Board.Card("Spade1").transform.localPosition);
             Assert.Equal(0, Board.Foundations);
             Assert.Equal("0", page.scoreValueNumber.text);
+
+            Board.Drag("Heart8", -100, 0);
+            Game.Run("tap Main/btnPopStep", "wait 0.12");
+            var back = Board.Card("Heart9").CardBackSprite.transform;
+            Assert.True(back.gameObject.activeSelf && back.localScale.x < 1);
         }
 
         [Fact]
@@ -188,6 +197,24 @@ namespace Solitaire.Tests
             Assert.Equal(50 + 7000, PlayerData.Instance.OneCardStandardHighScore);
             Assert.Equal(100, PlayerData.Instance.OneCardBestTime);
             Assert.Equal(90, PlayerData.Instance.OneCardBestStep);
+        }
+
+        [Fact]
+        public void PulseEffectsRunAtTheirSpeedOnceInitialisedOn()
+        {
+            Game.NewDataFolder();
+            var card = new GameObject("card");
+            card.AddComponent<ScaleEff>().Init(1.05f, 0.9f, 0.2f, true);
+            var fade = card.AddComponent<ColorAEff>();
+            fade.TargetImage = card.AddComponent<Image>();
+            fade.TargetImage.color = new Color(1, 1, 1, 0);
+            fade.Init(1, 0, 0.2f, true);
+
+            Engine.RunSeconds(0.2f);
+
+            Assert.InRange(card.transform.localScale.x, 1.02f, 1.05f);
+            Assert.Equal(1, card.transform.localScale.z);
+            Assert.InRange(fade.TargetImage.color.a, 0.03f, 0.05f);
         }
     
         [Fact]

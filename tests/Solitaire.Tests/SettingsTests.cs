@@ -108,11 +108,12 @@ namespace Solitaire.Tests
         [Fact]
         public void LeftHandMirrorsTheStockAndFoundationsAndDropsStillLandOnTheColumns()
         {
-            Board.Deal(Board.WonByTaps);
+            var page = Board.Deal(Board.WonByTaps);
             var stockX = Engine.Find("Main/Stock").transform.localPosition.x;
-            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1");
+            Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "tap " + Board.Path(page.washedCardsList.Last()).Replace("Content/Face", "Back"));
 
             Setting(14);
+            Assert.Equal(page.openCardPos - new Vector3(page.opencardAreaIntervalX, 0, 0), Board.Card("Spade1").transform.localPosition);
 
             Assert.True(CommonSetting.Instance.LeftHand);
             Assert.Equal(-stockX, Engine.Find("Main/Stock").transform.localPosition.x);

@@ -147,9 +147,9 @@ namespace Assets.Scripts.Util
                 {
                     result += source[i] + split;
                 }
-                // Drops one trailing character, which matches the default one-character separator.
-                // "a", "b" gives "a_b", and a null or empty list gives an empty string.
-                result = result.Substring(0, result.Length - 1);
+                // Drops the trailing separator: "a", "b" gives "a_b", and a null or empty list gives
+                // an empty string.
+                result = result.Substring(0, result.Length - split.Length);
             }
             return result;
         }

@@ -34,9 +34,8 @@ namespace Assets.Scripts.Component.Effect
             {
                 if (TargetImage.color.a < MaxScale)
                 {
-                    // Dividing by 255 makes ScaleSpeed a rate in 0–255 units per second; for
-                    // example, 0.2 gives about 0.0008 alpha per second.
-                    TargetImage.color = new Color(TargetImage.color.r, TargetImage.color.g, TargetImage.color.b, TargetImage.color.a+ ScaleSpeed * Time.deltaTime / 255f);
+                    // ScaleSpeed is alpha per second; for example, 0.2 takes five seconds from 0 to 1.
+                    TargetImage.color = new Color(TargetImage.color.r, TargetImage.color.g, TargetImage.color.b, TargetImage.color.a+ ScaleSpeed * Time.deltaTime);
                 }
                 else
                 {
@@ -49,7 +48,7 @@ namespace Assets.Scripts.Component.Effect
             {
                 if (TargetImage.color.a > MinScale)
                 {
-                    TargetImage.color = new Color(TargetImage.color.r, TargetImage.color.g, TargetImage.color.b, TargetImage.color.a - ScaleSpeed * Time.deltaTime / 255f);
+                    TargetImage.color = new Color(TargetImage.color.r, TargetImage.color.g, TargetImage.color.b, TargetImage.color.a - ScaleSpeed * Time.deltaTime);
                 }
                 else
                 {

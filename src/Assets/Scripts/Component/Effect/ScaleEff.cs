@@ -20,8 +20,9 @@ namespace Assets.Scripts.Component.Effect
             MaxScale = _maxScale;
             MinScale = _minScale;
             ScaleSpeed = _speedScale;
-            // This sets the component's enabled flag, not IsEnable, which Update is what checks.
+            // Sets both the component's enabled flag and IsEnable, which Update checks.
             enabled = _enable;
+            IsEnable = _enable;
         }
 
         // Update is called once per frame
@@ -41,8 +42,7 @@ namespace Assets.Scripts.Component.Effect
             {
                 if (gameObject.transform.localScale.x < MaxScale)
                 {
-                    // The new Vector3 has no z value, so z is set to 0 on every step.
-                    gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x + ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.y + ScaleSpeed * Time.deltaTime);
+                    gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x + ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.y + ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.z);
                 }
                 else
                 {
@@ -55,7 +55,7 @@ namespace Assets.Scripts.Component.Effect
             {
                 if (gameObject.transform.localScale.x > MinScale)
                 {
-                    gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x - ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.y - ScaleSpeed * Time.deltaTime);
+                    gameObject.transform.localScale = new Vector3(gameObject.transform.localScale.x - ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.y - ScaleSpeed * Time.deltaTime, gameObject.transform.localScale.z);
                 }
                 else
                 {

@@ -636,7 +636,13 @@ namespace Assets.Scripts.Component.Element {
             Content.DOScaleX(0, 0.08f)
                 .SetEase(Ease.Linear)
                 .SetDelay(delay)
-                .SetUpdate(true);
+                .SetUpdate(true)
+                .OnComplete(() => {
+                    // The back is shown at zero width once the face has shrunk, so its tween
+                    // widens it from nothing.
+                    CardBackSprite.gameObject.SetActive(true);
+                    CardBackSprite.transform.localScale = new Vector3(0, 1, 1);
+                });
             CardBackSprite.transform.DOScaleX(1, 0.08f)
                 .SetEase(Ease.Linear)
                 .SetDelay(delay + 0.08f)

@@ -239,7 +239,7 @@ namespace Assets.Scripts.Component.Element
                     int tmpIndex=To-7;
                     PokerCard lastPokerCard=NewGamePage.Instance.CollectionCardsTotalList[tmpIndex][NewGamePage.Instance.CollectionCardsTotalList[tmpIndex].Count-1];
                     lastPokerCard.CardColumn=-1;
-                    targetPos=NewGamePage.Instance.openCardPos;
+                    targetPos=NewGamePage.Instance.openCardPos-new Vector3(NewGamePage.Instance.opencardAreaIntervalX,0);
                     lastPokerCard.SetParent(NewGamePage.Instance.OpenListStorageTransform,SiblingSite.NotSite);
                     NewGamePage.Instance.OpenCardsList.Add(lastPokerCard);
                     NewGamePage.Instance.CollectionCardsTotalList[tmpIndex].RemoveAt(NewGamePage.Instance.CollectionCardsTotalList[tmpIndex].Count-1);

@@ -431,6 +431,7 @@ namespace Assets.Scripts.Component.Page
                 SetNewGameEffect(true);
                 AlertPanel.Instance.Show(AlertStatus.DailyDataError);
             }
+            www.Dispose();
         }
 
         /// <summary>

@@ -237,9 +237,14 @@ namespace Assets.Scripts.Component.Page
                         }
                         // When click is true, the open pile waits 0.25s.
                         yield return new WaitForSeconds(delay);
-                        SelectedCardColumn = -1;
-                        SelectedCardTransform = OpenCardsList[OpenCardsList.Count - 1].mTransform;
-                        RefreshSelected();
+                        // Only the card checked above is selected, and only while it is still the
+                        // top open card.
+                        if (OpenCardsList.Count > 0 && OpenCardsList[OpenCardsList.Count - 1] == tempCard)
+                        {
+                            SelectedCardColumn = -1;
+                            SelectedCardTransform = tempCard.mTransform;
+                            RefreshSelected();
+                        }
                         if (maskForDealCard.enabled)
                         {
                             maskForDealCard.enabled = false;

@@ -181,6 +181,7 @@ namespace Assets.Scripts.Component.Page
                 for (int i = 0; i < OpenCardsList.Count; i++)
                 {
                     // With two cards, i - 1 gives offsets -1 and 0: the left and middle slots.
+                    OpenCardsList[i].mTransform.DOComplete(true);
                     OpenCardsList[i].mTransform.localPosition = openCardPos + new Vector3(opencardAreaIntervalX * (i-1), 0.0f, 0.0f);
                     OpenCardsList[i].CurentPosition = OpenCardsList[i].mTransform.localPosition;
                 }
@@ -188,6 +189,7 @@ namespace Assets.Scripts.Component.Page
             else if (OpenCardsList.Count == 1)
             {
                 // A single open card sits in the left slot.
+                OpenCardsList[0].mTransform.DOComplete(true);
                 OpenCardsList[0].mTransform.localPosition = openCardPos - new Vector3(opencardAreaIntervalX, 0.0f, 0.0f);
                 OpenCardsList[0].CurentPosition = OpenCardsList[0].mTransform.localPosition;
             }
@@ -594,15 +596,14 @@ namespace Assets.Scripts.Component.Page
                     if (!string.IsNullOrEmpty(www.text))
                     {
                         var responseValue = www.text;
-                        // The raw text is saved before it is parsed, so a bad payload also
-                        // replaces the cache.
-                        LocalFileHelper.SaveConfig("config_v2", www.text);
                         try
                         {
                             var serverConfigData = new ServerConfigData();
                             serverConfigData =
                                 (ServerConfigData)Assets.Game.Util.SerializerHelper.Deserialize(typeof(ServerConfigData),
                                     responseValue);
+                            // Saved only once it parses, so a bad payload keeps the cached config.
+                            LocalFileHelper.SaveConfig("config_v2", www.text);
                             ServerConfig.Instance.NoAdGameTime = serverConfigData.NoAdGameTime;
                             ServerConfig.Instance.Sync = true;
                             WorldmapManager.Instance.InitTaskItems(serverConfigData.ServerTasks.TaskItem);
