@@ -81,7 +81,8 @@ public class AlertPanel : MonoBehaviour
         // Stays hidden until the layout is set, then the orientation handler reactivates it
         // because firstshow is true.
         gameObject.SetActive(false);
-        // Hide unsubscribes once, so several Shows without a Hide leave extra subscriptions.
+        // Unsubscribed first, so several Shows without a Hide keep one subscription.
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
         DeviceChange.OnOrientationChange += DeviceChangeOnOnOrientationChange;
         DeviceChangeOnOnOrientationChange();
     }
@@ -96,6 +97,11 @@ public class AlertPanel : MonoBehaviour
     {
         gameObject.SetActive(false);
         BackKeyManager.Init.RescindDelegate("AlertPanel");
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
+    }
+
+    private void OnDestroy()
+    {
         DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
     }
 

@@ -47,6 +47,8 @@ public class AutoCompeltePanel : MonoBehaviour
         {
             PanelTransform.gameObject.SetActive(true);
         }
+        // A slide-out still running is killed, so its completion cannot hide the panel again.
+        PanelTransform.DOKill();
         PanelTransform.DOLocalMoveY(45, 0.5f).SetEase(Ease.OutQuad).SetUpdate(true);
         BackKeyManager.Init.ReceiveDelegateArgsFunc("AutoCompeltePanel", OnBackKeyPressed, false);
     }
@@ -64,6 +66,7 @@ public class AutoCompeltePanel : MonoBehaviour
         return;
         show = false;
         UIMask.SetActive(false);
+        PanelTransform.DOKill();
         PanelTransform.DOLocalMoveY(-240, 0.5f).SetEase(Ease.OutQuad).SetUpdate(true).OnComplete(() =>
         {
             // Deactivated only after the slide-out has finished, so the panel stays visible while

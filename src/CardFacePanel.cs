@@ -22,7 +22,7 @@ public class CardFacePanel : SettingPanelBase
 
     public void Show()
     {
-        this.gameObject.SetActive(false);
+        this.gameObject.SetActive(true);
         Refresh();
         // Registered under the same key that Hide and OnDestroy rescind, so the back key closes
         // this panel.

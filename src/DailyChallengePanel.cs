@@ -260,9 +260,9 @@ public class DailyChallengePanel : MonoBehaviour
 
         // The month key has no padding, for example "20243" for March 2024. It must be built the
         // same way in every method that reads MonthDailyInfoDic.
-        string month = string.Format("{0}{1}", ReferDateTime.Year, ReferDateTime.Month);
-        // This indexer throws if the key is missing. The key is normally present because
-        // InitCalendar creates it for ReferDateTime.
+        // The month is the challenge's own, whatever month the calendar shows now; its key is
+        // present because UpdateChallengeDate counted the win under it.
+        string month = string.Format("{0}{1}", datetime.Year, datetime.Month);
         if (PlayerData.Instance.MonthDailyInfoDic[month] == 10)
         {
             ArchieveManager.Instance.UpdateGetTrophyArchieveProcess(new GetTrophyEventData
@@ -279,7 +279,7 @@ public class DailyChallengePanel : MonoBehaviour
         }
         // The third trophy needs every day of the month, for example 31 completions in a 31-day
         // month.
-        if (PlayerData.Instance.MonthDailyInfoDic[month] == _monthTotalDay)
+        if (PlayerData.Instance.MonthDailyInfoDic[month] == DateTime.DaysInMonth(datetime.Year, datetime.Month))
         {
             ArchieveManager.Instance.UpdateGetTrophyArchieveProcess(new GetTrophyEventData
             {

@@ -459,9 +459,9 @@ public class DailyChallengeWinPanel : MonoBehaviour
             }
         }
 
-        // When an ad played, this panel stays open; for index 1 the finish callback goes on from
-        // here.
-        if (isPlayVungeAd)
+        // When an ad played for index 1, this panel stays open and the finish callback goes on
+        // from here.
+        if (isPlayVungeAd && index == 1)
             return;
 
         if (index == 1)
@@ -545,8 +545,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
     /// </summary>
     public IEnumerator CheckShowChallengeAfterAd()
     {
-        // Yielding a float waits a single frame, not 0.2 s.
-        yield return 0.2f;
+        yield return new WaitForSeconds(0.2f);
         VungleHelper.Instance.OnAdFinishAction = null;
 
         NewGamePage.Instance.ClearGame();

@@ -129,6 +129,11 @@ public class DailyHelpPanel : MonoBehaviour, IBeginDragHandler, IDragHandler, IE
         DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
     }
 
+    private void OnDestroy()
+    {
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
+    }
+
     public void OnClick(int index)
     {
         PlayButtonClickSound();

@@ -217,8 +217,9 @@ public class DeviceChange : UIBehaviour
         else
         {
             checkScreen = false;
+            // The tracked orientation is read, as Screen.orientation can now answer the auto value;
             // Unknown (0) also takes the portrait branch.
-            if (Screen.orientation <= ScreenOrientation.PortraitUpsideDown)
+            if (orientation <= (int)ScreenOrientation.PortraitUpsideDown)
             {
                 Screen.autorotateToLandscapeLeft = false;
                 Screen.autorotateToLandscapeRight = false;

@@ -108,8 +108,9 @@ public class FullAdPanel : MonoBehaviour
 
     private void OnDestroy()
     {
-        // The back key is released in OnDestroy, so destroying the panel by any route also removes
-        // its handler.
+        // The back key and the orientation handler are released in OnDestroy, so destroying the
+        // panel by any route also removes them.
         BackKeyManager.Init.RescindDelegate("FullAdPanel");
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
     }
 }

@@ -341,6 +341,8 @@ public class NewGamePanel : MonoBehaviour
                 if (restoreChangedImageInScene[i] != null)
                     restoreChangedImageInScene[i].raycastTarget = true;
             }
+            // Cleared once restored, so the next show records afresh.
+            restoreChangedImageInScene.Clear();
         }
 
         if (restoreChangedTextInScene != null)
@@ -350,6 +352,7 @@ public class NewGamePanel : MonoBehaviour
                 if (restoreChangedTextInScene[i] != null)
                     restoreChangedTextInScene[i].raycastTarget = true;
             }
+            restoreChangedTextInScene.Clear();
         }
     }
 }

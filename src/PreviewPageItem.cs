@@ -67,8 +67,8 @@ public class PreviewPageItem : MonoBehaviour
         // explicit index.
         curBgIndex = CommonSetting.Instance.Background;
         BackKeyManager.Init.ReceiveDelegateArgsFunc("PreviewPageItem", OnBackKeyPressed);
-        // Each call adds another handler, so a second call without Hide in between runs the layout
-        // twice per orientation change.
+        // Unsubscribed first, so a second call without Hide in between keeps one handler.
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
         DeviceChange.OnOrientationChange += DeviceChangeOnOnOrientationChange;
         // Applies the layout for the current orientation immediately rather than waiting for the
         // first change event.
@@ -105,6 +105,7 @@ public class PreviewPageItem : MonoBehaviour
         Debug.Log("show preview: " + backgroundIndex);
         curBgIndex = backgroundIndex;
         BackKeyManager.Init.ReceiveDelegateArgsFunc("PreviewPageItem", OnBackKeyPressed);
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
         DeviceChange.OnOrientationChange += DeviceChangeOnOnOrientationChange;
         DeviceChangeOnOnOrientationChange();
 
@@ -140,6 +141,11 @@ public class PreviewPageItem : MonoBehaviour
         PreviewItem.SetActive(false);
         BackAction = null;
         SetThemeAction = null;
+    }
+
+    private void OnDestroy()
+    {
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
     }
 
     public void ClickBack()

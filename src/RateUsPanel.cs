@@ -96,6 +96,8 @@ public class RateUsPanel : MonoBehaviour
         }
         hide = true;
         UIMask.SetActive(false);
+        // The entrance tweens are killed, so their end cannot turn the mask and back key on again.
+        Panel.DOKill();
         var panel = this.Panel;
         panel.DOLocalMoveY(-1280, 0.8f).SetEase(Ease.InBack).SetUpdate(true).OnComplete(() =>
         {

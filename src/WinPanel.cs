@@ -577,8 +577,7 @@ public class WinPanel : MonoBehaviour
 
     public IEnumerator CheckShowChallengeAfterAd()
     {
-        // Yielding a float waits one frame, not 0.2 seconds, because Unity treats it as null.
-        yield return 0.2f;
+        yield return new WaitForSeconds(0.2f);
 
         Debug.Log("action: ShowChallengeAfterAd");
         ADController.Init.FullScreenClosedAction = null;

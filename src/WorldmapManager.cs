@@ -235,6 +235,7 @@ public class WorldmapManager : MonoBehaviour
         {
             Debug.LogWarning("bunlde download ERROR: " + bundle.error);
             isLoadingBundle = false;
+            bundle.Dispose();
             yield break;
         }
 

@@ -115,13 +115,13 @@ public class WorldmapSubpanel : MonoBehaviour
 	{
 		Debug.Log("TaskItemList.Count: " + WorldmapManager.Instance.TaskItemList.Count);
 		themeCount = WorldmapManager.Instance.TaskItemList.Count;
-		// Only tasks beyond the current list length get new items, so repeated calls do not
-		// duplicate them.
-		for (var taskIndex = LocationBgItemList.Count; taskIndex < WorldmapManager.Instance.TaskItemList.Count; taskIndex++)
+		// Only tasks without an item get one, so repeated calls do not duplicate them and a task
+		// skipped while its theme was missing gets its item once the theme is loaded.
+		for (var taskIndex = 0; taskIndex < WorldmapManager.Instance.TaskItemList.Count; taskIndex++)
 		{
 			var taskItem = WorldmapManager.Instance.TaskItemList[taskIndex];
 			var themeIndex = taskItem.LocationIndex;
-			if (WorldmapManager.Instance.CheckThemeResource(themeIndex))
+			if (WorldmapManager.Instance.CheckThemeResource(themeIndex) && !LocationBgItemList.Exists(existing => existing.TaskIndex == taskItem.TaskIndex))
 			{
 				var item = Instantiate(BackgroundItem, ContentRect).transform.GetComponent<WorldmapItem>();
 				LocationBgItemList.Add(item);

@@ -53,6 +53,12 @@ namespace Solitaire.Tests
             Board.WinByTaps();
             Assert.NotNull(Engine.Find("DailyChallengeWinPanel(Clone)"));
             Assert.Equal(1, PlayerData.Instance.MonthDailyInfoDic[$"{today.Year}{today.Month}"]);
+
+            PlayerData.Instance.OneCardPlayCounts = CommonSetting.Instance.NewPlayerNoAdGameTime + 1;
+            var played = Vungle.PlayedCount;
+            Game.Run("call DailyChallengeWinPanel(Clone) DailyChallengeWinPanel.OnClick 0", "wait 1");
+            Assert.Equal(played + 1, Vungle.PlayedCount);
+            Assert.Null(Engine.Find("DailyChallengeWinPanel(Clone)"));
         }
 
         [Fact]

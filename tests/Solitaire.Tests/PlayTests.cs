@@ -84,6 +84,10 @@ namespace Solitaire.Tests
 
             Assert.Equal(dealt, Board.Layout());
             Assert.Equal(0, GameData.Instance.steps);
+            var column = Engine.Find("Main/Column0").GetComponent<Image>();
+            column.raycastTarget = false;
+            Board.Restart();
+            Assert.False(column.raycastTarget);
         }
 
         [Fact]

@@ -69,6 +69,9 @@ namespace Solitaire.Tests
             Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
             var worse = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnWorse", "wait 1");
             Assert.StartsWith("mailto:", Assert.Single(worse));
+
+            Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 0.5", "tap RateUsPanel(Clone)/Panel/btnLater", "wait 0.6");
+            Assert.False(RateUsPanel.Instance.UIMask.activeSelf);
         }
 
         [Fact]
