@@ -93,14 +93,14 @@ public class ADFbNative : MonoBehaviour
         Debug.Log($"#### Native ad start loading : {Type}   ID : {fbId}");
         try
         {
-            // The old ad is only unhooked and dropped here, not disposed. Disposal happens in
-            // hideFacebookNative.
+            // The old ad is unhooked and disposed before a new one is loaded.
             if (fb_NativeAd != null)
             {
                 fb_NativeAd.NativeAdDidLoad -= nativeAdDidLoad;
                 fb_NativeAd.NativeAdDidFailWithError -= nativeAdDidFailWithError;
                 fb_NativeAd.NativeAdWillLogImpression -= nativeAdWillLogImpression;
                 fb_NativeAd.NativeAdDidClick -= nativeAdDidClick;
+                fb_NativeAd.Dispose();
                 fb_NativeAd = null;
             }
 

@@ -200,6 +200,9 @@ public class AdChoices : MonoBehaviour
     private void OnDisable()
     {
         if (rect == null || im_mask == null) return;
+        // Running expand or collapse tweens are killed first, so they cannot undo the reset.
+        rect.DOKill();
+        im_mask.DOKill();
         rect.anchoredPosition = new Vector2(rect_Pos_Offest.x, rect.anchoredPosition.y);
         im_mask.fillAmount = 0;
         im_mask.gameObject.SetActive(false);

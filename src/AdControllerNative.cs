@@ -172,6 +172,12 @@ public class AdControllerNative : MonoBehaviour
         }
     }
 
+    private void OnDestroy()
+    {
+        // Destroyed by another route than OnClick, the panel still drops its orientation handler.
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
+    }
+
     private void Update()
     {
         if (isstay)

@@ -1,6 +1,7 @@
 using GoogleMobileAds.Api;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>
@@ -288,8 +289,9 @@ public class AdmobNativeItem : MonoBehaviour
             miBoxCollider.size = MainImage.rectTransform.sizeDelta;
             miBoxCollider.size = new Vector3(miBoxCollider.size.x, miBoxCollider.size.y, 1);
 
-            // Only the first image from the ad is used for the main image.
-            var texture = ab_NativeAd.GetImageTextures()[0];
+            // Only the first image from the ad is used for the main image; an ad without one
+            // hides it.
+            var texture = ab_NativeAd.GetImageTextures().FirstOrDefault();
 
             if (texture != null)
             {
@@ -322,7 +324,7 @@ public class AdmobNativeItem : MonoBehaviour
             // instead of an icon.
             if (texture == null)
             {
-                texture = ab_NativeAd.GetImageTextures()[0];
+                texture = ab_NativeAd.GetImageTextures().FirstOrDefault();
                 if (texture != null)
                 {
                     IconImage.sprite = CreateSprite(texture);

@@ -26,7 +26,7 @@ public class Http : MonoBehaviour
         var urlBuilder = new UriBuilder(url);
 
         if (queryParameters != null && queryParameters.Count > 0)
-            urlBuilder.Query = String.Join("&", queryParameters.Select(x => x.Key + "=" + x.Value).ToArray());
+            urlBuilder.Query = String.Join("&", queryParameters.Select(x => Uri.EscapeDataString(x.Key) + "=" + Uri.EscapeDataString(x.Value)).ToArray());
 
         return urlBuilder.Uri.AbsoluteUri;
     }

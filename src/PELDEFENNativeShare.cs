@@ -62,6 +62,15 @@ public class PELDEFENNativeShare : MonoBehaviour
         intent.Call<AndroidJavaObject>("setType", type);
         AndroidJavaObject chooser = IntentClass.CallStatic<AndroidJavaObject>("createChooser", intent, "Share Solitaire Classic to: ");
         currentActivity.Call("startActivity", chooser);
+        // The Java objects are released once the chooser has started.
+        chooser.Dispose();
+        intent.Dispose();
+        targetText.Dispose();
+        type.Dispose();
+        currentActivity.Dispose();
+        Uri.Dispose();
+        IntentClass.Dispose();
+        UnityPlayerClass.Dispose();
     }
 
     /// <summary>
@@ -82,7 +91,7 @@ public class PELDEFENNativeShare : MonoBehaviour
         using (AndroidJavaClass plugin = new AndroidJavaClass("com.xystest.mytoastlib.Unity2Android"))
         {
             //call the java function
-            bool isPlay = plugin.Call<bool>("showToast", new object[] { "this is unity" });
+            bool isPlay = plugin.CallStatic<bool>("showToast", new object[] { shareInfo });
             Debug.Log(isPlay);
         }
     }

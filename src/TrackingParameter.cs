@@ -16,8 +16,8 @@ public class TrackingParameter {
     /// null name with value "x" gives "=x".
     /// </summary>
     public override string ToString() {
-        return string.Format("{0}={1}", Name == null ? string.Empty : Uri.EscapeUriString(Name),
-            Value == null ? string.Empty : Uri.EscapeUriString(Value));
+        return string.Format("{0}={1}", Name == null ? string.Empty : Uri.EscapeDataString(Name),
+            Value == null ? string.Empty : Uri.EscapeDataString(Value));
     }
 
     /// <summary>

@@ -116,7 +116,8 @@ namespace UnityUtilities
 
             string tempQuery = string.Format("color={0}&name={1}", color, AndroidPackageManager.GetPackageName());
             // Appends color and name to any query already in HomeAdUrl instead of replacing it.
-            builder.Query = string.IsNullOrEmpty(builder.Query) ? tempQuery : string.Format("{0}&{1}", builder.Query, tempQuery);
+            // The getter's leading '?' is dropped, as the setter adds its own.
+            builder.Query = string.IsNullOrEmpty(builder.Query) ? tempQuery : string.Format("{0}&{1}", builder.Query.TrimStart('?'), tempQuery);
 
             // Height-to-width ratio of the screen area left after the banner. Portrait picks a
             // 602x957 frame, landscape 957x602.
@@ -135,7 +136,7 @@ namespace UnityUtilities
             {
                 width = Screen.width * 0.9f;
                 height = width * s;
-                marginLeft = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
+                marginLeft = (Screen.width - width) * 0.5f;
                 marginTop = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
 
                 marginLeft = marginLeft - bannerHeight;
@@ -145,7 +146,7 @@ namespace UnityUtilities
             {
                 height = (Screen.height - Mathf.Abs(bannerHeight)) * 0.9f;
                 width = height * (1 / s);
-                marginLeft = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
+                marginLeft = (Screen.width - width) * 0.5f;
                 marginTop = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
 
                 marginLeft = marginLeft - bannerHeight;
@@ -155,7 +156,7 @@ namespace UnityUtilities
 
         /// <summary>
         /// Same position: the existing banner is shown and no new load is made. New position: the
-        /// old banner is hidden and dropped, and a new one is built.
+        /// old banner is hidden, unhooked and destroyed, and a new one is built.
         /// </summary>
         public void RequestBanner(AdProviderName provider, AdPosition position)
         {
@@ -167,6 +168,7 @@ namespace UnityUtilities
                     return;
                 }
                 _currentBanner.Hide();
+                UnSubscribeEvents(_currentBanner);
                 _currentBanner = null;
             }
             lastPos = position;

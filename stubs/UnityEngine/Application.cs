@@ -10,7 +10,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor = 7, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
     public enum DeviceType { Unknown, Handheld, Console, Desktop }
     public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
     public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }

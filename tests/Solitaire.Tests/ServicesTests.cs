@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Scripts.Data;
+using Assets.Scripts.Util;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -10,6 +11,14 @@ namespace Solitaire.Tests
 {
     public class ServicesTests
     {
+        [Fact]
+        public void QueryValuesAreEscapedAndListsJoinWithTheWholeSeparator()
+        {
+            Assert.Equal("q=a%26b%3Dc%2B%23", new TrackingParameter("q", "a&b=c+#").ToString());
+            Assert.EndsWith("?q=a%20b%26c", Http.CreateUrl("http://deals.example/get", new Dictionary<string, string> { { "q", "a b&c" } }));
+            Assert.Equal("a--b", new List<string> { "a", "b" }.ListIntToString("--"));
+        }
+
         static void Buy() => Game.Run("call Main NewGamePage.OnSettingRelease", "wait 1", "call SettingPanelIOS(Clone) SettingPanel.OnClick 15", "wait 0.5",
             "tap Setting_ComfirmIAP(Clone)/btnBuy", "wait 0.5");
 
@@ -63,12 +72,13 @@ namespace Solitaire.Tests
                 "call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
 
             var rate = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnRate", "wait 1");
-            Assert.Equal(new[] { "market://details?id=Unknown" }, rate);
+            Assert.Equal(new[] { "market://details?id=com.solitaire.game" }, rate);
             Assert.True(CommonSetting.Instance.IsRated);
 
             Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 2");
             var worse = OpenedUrls("tap RateUsPanel(Clone)/Panel/btnWorse", "wait 1");
             Assert.StartsWith("mailto:", Assert.Single(worse));
+            Assert.DoesNotContain(" ", worse[0]);
 
             Game.Run("call SettingPanelIOS(Clone) SettingPanel.OnClick 10", "wait 0.5", "tap RateUsPanel(Clone)/Panel/btnLater", "wait 0.6");
             Assert.False(RateUsPanel.Instance.UIMask.activeSelf);

@@ -18,10 +18,10 @@ namespace UnityUtilities.Android
         public static ReturnType JavaCall<ReturnType>(string className, string objectName,  string methodName, params object[] args)
         {
             //在editor下运行不做处理
-            if (Application.platform == RuntimePlatform.WindowsEditor)
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor)
             {
-                // Only the Windows editor is short-circuited; every other platform goes on to the
-                // Java call. The default is null for reference types and 0 for numbers.
+                // The editors are short-circuited; every other platform goes on to the Java call.
+                // The default is null for reference types and 0 for numbers.
                 return default(ReturnType);
             }
 
@@ -56,7 +56,7 @@ namespace UnityUtilities.Android
         public static void JavaCall(string className, string objectName, string methodName, params object[] args)
         {
             //在editor下运行不做处理
-            if (Application.platform == RuntimePlatform.WindowsEditor)
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor)
             {
                 return;
             }
@@ -108,7 +108,7 @@ namespace UnityUtilities.Android
         public static ReturnType JavaStaticCall<ReturnType>(string className, string methodName, params object[] args)
         {
             //在editor下运行不做处理
-            if (Application.platform == RuntimePlatform.WindowsEditor)
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor)
             {
                 return default(ReturnType);
             }
@@ -131,7 +131,7 @@ namespace UnityUtilities.Android
         public static void JavaStaticCall(string className, string methodName, params object[] args)
         {
             //在editor下运行不做处理
-            if (Application.platform == RuntimePlatform.WindowsEditor)
+            if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor || Application.platform == RuntimePlatform.LinuxEditor)
             {
                 return;
             }

@@ -62,20 +62,20 @@ namespace UnityUtilities.Android
 
 		public static void RateUs()
 		{
-			// On Android the Java side handles the review. On other platforms a store URL is
-			// opened instead.
+			// On Android the Java side handles the review. On other platforms the store page of the
+			// app's own identifier is opened instead.
 			if(Application.platform == RuntimePlatform.Android) {
 				if(initContext()) {
 					_androidPackageManager.Call("Review");
 				}
 			} else {
-				Application.OpenURL("market://details?id=" + GetPackageName());
+				Application.OpenURL("market://details?id=" + Application.identifier);
 			}
 		}
 
 		/// <summary>
-		/// On Android the Java side builds the mail. On other platforms the parts are concatenated
-		/// into a mailto URL as given.
+		/// On Android the Java side builds the mail. On other platforms the subject and body are
+		/// escaped into a mailto URL.
 		/// </summary>
 		public static void ContactUs(string email, string subject, string body)
 		{
@@ -84,7 +84,7 @@ namespace UnityUtilities.Android
 					_androidPackageManager.Call("Feedback", email, subject, body);
 				}
 			} else {
-				Application.OpenURL("mailto:" + email + "?subject=" + subject + "&body=" + body);
+				Application.OpenURL("mailto:" + email + "?subject=" + Uri.EscapeDataString(subject) + "&body=" + Uri.EscapeDataString(body));
 			}
 		}
 
