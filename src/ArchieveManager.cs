@@ -114,7 +114,7 @@ public class ArchieveManager : MonoBehaviour
             // 如果已解鎖 跳過
             if (PlayerData.Instance.ArchieveUnlockedList[i]) continue;
             // 如果不符合type 跳過
-            if (ArchieveItemArr[i].Type != 0) continue;
+            if (ArchieveItemArr[i].Type != (int)GameEventType.Win) continue;
 
             // CheckEventData can itself reset progress or record a challenge date, so it must run
             // before the counter is touched.
@@ -168,7 +168,7 @@ public class ArchieveManager : MonoBehaviour
             // 如果已解鎖 跳過
             if (PlayerData.Instance.ArchieveUnlockedList[i]) continue;
             // 如果不符合type 跳過
-            if (ArchieveItemArr[i].Type != 1) continue;
+            if (ArchieveItemArr[i].Type != (int)GameEventType.GetTrophy) continue;
             if (CheckEventData(i, data))
             {
                 PlayerData.Instance.ArchieveProcessList[i]++;
@@ -192,7 +192,7 @@ public class ArchieveManager : MonoBehaviour
             // 如果已解鎖 跳過
             if (PlayerData.Instance.ArchieveUnlockedList[i]) continue;
             // 如果不符合type 跳過
-            if (ArchieveItemArr[i].Type != 2) continue;
+            if (ArchieveItemArr[i].Type != (int)GameEventType.UnlockTask) continue;
             if (CheckEventData(i, data))
             {
                 PlayerData.Instance.ArchieveProcessList[i]++;
@@ -299,7 +299,7 @@ public class ArchieveManager : MonoBehaviour
         // by Type before calling.
         switch (ArchieveItemArr[archieveIndex].Type)
         {
-            case 0: // 勝利事件
+            case (int)GameEventType.Win: // 勝利事件
                 var result = true;
 
                 // 檢查每一項成就的解鎖條件是否合理
@@ -336,9 +336,9 @@ public class ArchieveManager : MonoBehaviour
                 Debug.Log(archieveIndex + " : " + result);
 
                 return result;
-            case 1: // 獲得獎盃事件
+            case (int)GameEventType.GetTrophy: // 獲得獎盃事件
                 return ArchieveItemArr[archieveIndex].TrophyType == ((GetTrophyEventData)data).TrophyType;
-            case 2: // 達成任務獎勵事件
+            case (int)GameEventType.UnlockTask: // 達成任務獎勵事件
                 return true;
         }
 
@@ -386,8 +386,8 @@ public class ArchieveManager : MonoBehaviour
             // GetLongestRowDate depends on that order.
             for (var i = 0; i < PlayerData.Instance.ArchieveChallengeDate.Count; i++)
             {
-                var c = DateTime.Compare(PlayerData.Instance.ArchieveChallengeDate[i], time);
-                if (c > 0)
+                var order = DateTime.Compare(PlayerData.Instance.ArchieveChallengeDate[i], time);
+                if (order > 0)
                 {
                     insertIndex = i;
                     break;

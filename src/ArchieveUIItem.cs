@@ -13,13 +13,13 @@ public class ArchieveUIItem : MonoBehaviour
     public int ArchieveIndex;
     public Action<int> ClickAction;
 
-    public void Init(int index, Sprite img, string title, float fillAmont)
+    public void Init(int index, Sprite img, string title, float fillAmount)
     {
         ArchieveIndex = index;
         BadgeName.text = title;
         BadgeImage.sprite = img;
         // fillAmount is clamped by Unity to the range 0 to 1.
-        ProcessFill.fillAmount = fillAmont;
+        ProcessFill.fillAmount = fillAmount;
     }
 
     public void ClickItem()

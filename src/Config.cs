@@ -59,7 +59,7 @@ public static class Config
 
     public static float CurrentAspect
     {
-        get { return (float)ScreenWidthS / (float)ScreenHeightS; }
+        get { return (float)ScreenWidthS / ScreenHeightS; }
     }
 
     public static float SizeFactor
@@ -79,12 +79,12 @@ public static class Config
 
     public static float WidthAspect
     {
-        get { return 720f / ScreenWidthS; }
+        get { return (float)ScreenWidth / ScreenWidthS; }
     }
 
     public static float HeightAspect
     {
-        get { return 1280f / ScreenHeightS; }
+        get { return (float)ScreenHeight / ScreenHeightS; }
     }
 
     public static Vector2 LocalPostionAspect { get; set; }

@@ -32,12 +32,12 @@ public class CurrentLanguage
     {
         // Stored before refreshing so each SetText and Refresh below reads the new language.
         language = value;
-        LanguageText[] lbtTexts = Object.FindObjectsOfType<LanguageText>();
-        if (lbtTexts == null)
+        LanguageText[] languageTexts = Object.FindObjectsOfType<LanguageText>();
+        if (languageTexts == null)
             return;
-        for (int i = 0; i < lbtTexts.Length; i++)
+        for (int i = 0; i < languageTexts.Length; i++)
         {
-            lbtTexts[i].SetText(lbtTexts[i].File, lbtTexts[i].Key, String.Empty, lbtTexts[i].param);
+            languageTexts[i].SetText(languageTexts[i].File, languageTexts[i].Key, String.Empty, languageTexts[i].param);
         }
         FontHelper[] fontHelpers = Object.FindObjectsOfType<FontHelper>();
         if (fontHelpers == null)

@@ -83,27 +83,27 @@ public class LocalFileHelper
             texture = new Texture2D(1024, 576, TextureFormat.ETC2_RGB, false);
         }
 
-        Sprite _sprite;
+        Sprite sprite;
         try
         { 
             texture.LoadRawTextureData(bytes);
             texture.Apply();
 
-            _sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
+            sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);
 
-            Debug.Log("Load Image Success: "+_sprite);
+            Debug.Log("Load Image Success: "+sprite);
         }
         catch(Exception e)
         {
             Debug.LogError("load image ERROR: " + e.Message);
-            _sprite = null;
+            sprite = null;
         }
         finally
         {
             // Closes the stream whether decoding succeeded or failed.
             fs.Close();
         }
-        return _sprite;
+        return sprite;
     }
 
     /// <summary>
@@ -113,16 +113,16 @@ public class LocalFileHelper
     {
         //文件流信息
         StreamWriter sw;
-        FileInfo t = new FileInfo(path + "//" + name);
-        if (!t.Exists)
+        FileInfo file = new FileInfo(path + "//" + name);
+        if (!file.Exists)
         {
             //如果此文件不存在则创建
-            sw = t.CreateText();
+            sw = file.CreateText();
         }
         else
         {
             //如果此文件存在则打开
-            sw = t.AppendText();
+            sw = file.AppendText();
         }
         //以行的形式写入信息
         sw.WriteLine(info);
@@ -151,20 +151,20 @@ public class LocalFileHelper
             return null;
         }
         string line;
-        string objs = string.Empty;
+        string text = string.Empty;
         // Every line, including the last, gets a trailing "\n". A file written by CreateFile with
         // "abc" therefore comes back as "abc\n".
         while ((line = sr.ReadLine()) != null)
         {
             //一行一行的读取
-            objs+=line +"\n";
+            text+=line +"\n";
         }
         //关闭流
         sr.Close();
         //销毁流
         sr.Dispose();
 
-        return objs;
+        return text;
     }
 
     /// <summary>

@@ -15,9 +15,9 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
             {
                 Add(key,new Dictionary<T2, T3>());
             }
-            Dictionary<T2, T3> temp ;
-            TryGetValue(key, out temp);
-            return temp;
+            Dictionary<T2, T3> inner ;
+            TryGetValue(key, out inner);
+            return inner;
         }
     }
 
@@ -26,9 +26,9 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
     /// </summary>
     public bool ContainsKey(T1 key1,T2 key2)
     {
-        Dictionary<T2, T3> temp;
-        TryGetValue(key1, out temp);
-        if(temp == null) return false;
-        return temp.ContainsKey(key2);
+        Dictionary<T2, T3> inner;
+        TryGetValue(key1, out inner);
+        if(inner == null) return false;
+        return inner.ContainsKey(key2);
     }
 }

@@ -25,16 +25,15 @@ public class Security
     }
     public static string Decrypt(string input) {
         var builder = new StringBuilder(input);
-        var keDta = builder.ToString().Substring(builder.Length%16,16);
+        var key = builder.ToString().Substring(builder.Length%16,16);
         builder.Remove(builder.Length%16,16);
         input = builder.ToString();
         var aes = new AesManaged();
-        var keydata = Encoding.UTF8.GetBytes(keDta);
+        var keydata = Encoding.UTF8.GetBytes(key);
         var decryptor = aes.CreateDecryptor(keydata, keydata);
         var rawdata = Convert.FromBase64String(input);
         var source = decryptor.TransformFinalBlock(rawdata, 0, rawdata.Length);
-        var decsrypted = Encoding.UTF8.GetString(source, 0, source.Length);
-        return decsrypted;
+        return Encoding.UTF8.GetString(source, 0, source.Length);
     }
 
     private static string RandomKey() {

@@ -68,10 +68,10 @@ public class TimeManager : MonoBehaviour
         }
     }
 
-    void TimeSynComplete(bool secc, DateTime time)
+    void TimeSynComplete(bool success, DateTime time)
     {
         SyncComplete = true;
-        if (secc)
+        if (success)
         {
             Sync = true;
             Debug.Log(time.ToString());
@@ -80,24 +80,24 @@ public class TimeManager : MonoBehaviour
 
             // Cutoff is the first day of the previous month, so mid-March keeps day records from
             // the first of February on.
-            var yesterday = new DateTime(NetTimeNow.Year, NetTimeNow.Month, 1).AddMonths(-1);
-            var t = yesterday.Date.Ticks;
-            var delIds = new System.Collections.Generic.List<long>();
+            var cutoff = new DateTime(NetTimeNow.Year, NetTimeNow.Month, 1).AddMonths(-1);
+            var cutoffTicks = cutoff.Date.Ticks;
+            var oldDays = new System.Collections.Generic.List<long>();
             foreach (var i in PlayerData.Instance.DayDailyInfoDic)
             {
-                if (i.Key < t)
+                if (i.Key < cutoffTicks)
                 {
-                    delIds.Add(i.Key);
+                    oldDays.Add(i.Key);
                 }
             }
             // Removal waits until after the loop because changing a Dictionary during foreach
             // throws.
-            for (var i = 0; i < delIds.Count; i++)
+            for (var i = 0; i < oldDays.Count; i++)
             {
-                PlayerData.Instance.DayDailyInfoDic.Remove(delIds[i]);
+                PlayerData.Instance.DayDailyInfoDic.Remove(oldDays[i]);
             }
 
-            var delIdss = new System.Collections.Generic.List<string>();
+            var oldMonths = new System.Collections.Generic.List<string>();
             var year = NetTimeNow.Year;
             foreach (var i in PlayerData.Instance.MonthDailyInfoDic)
             {
@@ -107,13 +107,13 @@ public class TimeManager : MonoBehaviour
                 {
                     if (i.Key != (year - 1) + "12")
                     {
-                        delIdss.Add(i.Key);
+                        oldMonths.Add(i.Key);
                     }
                 }
             }
-            for (var i = 0; i < delIdss.Count; i++)
+            for (var i = 0; i < oldMonths.Count; i++)
             {
-                PlayerData.Instance.MonthDailyInfoDic.Remove(delIdss[i]);
+                PlayerData.Instance.MonthDailyInfoDic.Remove(oldMonths[i]);
             }
         }
     }
@@ -132,8 +132,8 @@ public class TimeManager : MonoBehaviour
                 // The response is read as whole seconds since the Unix epoch and turned into local
                 // time, as the unsynced path gives; a non-numeric body falls into the catch and
                 // reports failure.
-                Int64 retval = Int64.Parse(www.text);
-                date = date.AddSeconds(retval).ToLocalTime();
+                Int64 seconds = Int64.Parse(www.text);
+                date = date.AddSeconds(seconds).ToLocalTime();
                 // Marks when the server time was received, so Now() can add the realtime elapsed
                 // since then.
                 baseRealTime = Time.realtimeSinceStartup;

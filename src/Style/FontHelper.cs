@@ -8,7 +8,7 @@ namespace Style
     public class FontHelper : MonoBehaviour
     {
         public TextStyle style;
-        private Text lb;
+        private Text label;
         /// <summary>
         /// Shared by all instances and keyed by resource path, so each font is loaded once per run.
         /// </summary>
@@ -23,8 +23,8 @@ namespace Style
 
         void Init()
         {
-            if (lb == null)
-                lb = GetComponent<Text>();
+            if (label == null)
+                label = GetComponent<Text>();
         }
 
         public void Refresh()
@@ -41,17 +41,17 @@ namespace Style
                     case "Chinese":
                         if (!FontDic.ContainsKey("Fonts/FZLTCHK_GBK"))
                             FontDic["Fonts/FZLTCHK_GBK"] = Resources.Load<Font>("Fonts/FZLTCHK_GBK");
-                        lb.font = FontDic["Fonts/FZLTCHK_GBK"];
+                        label.font = FontDic["Fonts/FZLTCHK_GBK"];
                         break;
                     case "Traditional":
                         if (!FontDic.ContainsKey("Fonts/FZLTCHK_GBK"))
                             FontDic["Fonts/FZLTCHK_GBK"] = Resources.Load<Font>("Fonts/FZLTCHK_GBK");
-                        lb.font = FontDic["Fonts/FZLTCHK_GBK"];
+                        label.font = FontDic["Fonts/FZLTCHK_GBK"];
                         break;
                     default:
                         if (!FontDic.ContainsKey("Fonts/arialbd"))
                             FontDic["Fonts/arialbd"] = Resources.Load<Font>("Fonts/arialbd");
-                        lb.font = FontDic["Fonts/arialbd"];
+                        label.font = FontDic["Fonts/arialbd"];
                         break;
                 }
             }
@@ -59,7 +59,7 @@ namespace Style
             {
                 // Only Title text changes font with language; every other style gets the default
                 // font.
-                lb.font = Res.DefalutFont;
+                label.font = Res.DefalutFont;
             }
         }
     }

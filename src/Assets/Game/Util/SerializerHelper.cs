@@ -89,10 +89,10 @@ namespace Assets.Game.Util
 
         public static object Deserialize(Type t, string path,bool isBinaryFile)
         {
-            object retO = null;
+            object result = null;
             try
             {
-                if (!Directory.Exists(Path.GetDirectoryName(path))||!File.Exists(path)) return retO;
+                if (!Directory.Exists(Path.GetDirectoryName(path))||!File.Exists(path)) return result;
 
                 if (!isBinaryFile)
                 {
@@ -101,7 +101,7 @@ namespace Assets.Game.Util
                     {
                         xmlTextReader.DtdProcessing = DtdProcessing.Prohibit;
                         xmlTextReader.XmlResolver = null;
-                        retO = serializer.Deserialize(xmlTextReader);
+                        result = serializer.Deserialize(xmlTextReader);
                     }
                 }
                 else
@@ -109,7 +109,7 @@ namespace Assets.Game.Util
                     BinaryFormatter formatter = new BinaryFormatter();
                     using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
-                        retO = (formatter.Deserialize(fs));
+                        result = formatter.Deserialize(fs);
                     }
                 }
 
@@ -117,28 +117,28 @@ namespace Assets.Game.Util
             catch (Exception err)
             {
                 Debug.Error("Deserialize {0} found error {1}", t, err);
-                retO = null;
+                result = null;
             }
-            return retO;
+            return result;
         }
 
         public static object Deserialize(Type t, String xml)
         {
-            object retO = null;
+            object result = null;
             try
             {
                 XmlSerializer serializer = new XmlSerializer(t);
                 using (MemoryStream ms = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml)))
                 {
-                    retO = serializer.Deserialize(ms);
+                    result = serializer.Deserialize(ms);
                 }
             }
             catch (Exception err)
             {
                 Debug.Error("Deserialize {0} found error {1}", t, err);
-                retO = null;
+                result = null;
             }
-            return retO;
+            return result;
         }
 
         /// <summary>

@@ -40,11 +40,11 @@ namespace Assets.Scripts.Data
                                 // The format is entries joined by '_', and each entry is
                                 // "number|suit", for example "1|Spades_13|Hearts". A malformed
                                 // entry throws and lands in the catch below.
-                                string[] s = _instance.PokerCardsForRestartStringList.Split('_');
+                                string[] entries = _instance.PokerCardsForRestartStringList.Split('_');
                                 _instance.PokerCardsListForRestart = new List<PokerCardsForRestart>();
-                                for (int i = 0; i < s.Length; i++)
+                                for (int i = 0; i < entries.Length; i++)
                                 {
-                                    _instance.PokerCardsListForRestart.Add(PokerCardsForRestart.StringToPokerCardsForRestart(s[i]));
+                                    _instance.PokerCardsListForRestart.Add(PokerCardsForRestart.StringToPokerCardsForRestart(entries[i]));
                                 }
                             }
                         }
@@ -135,8 +135,8 @@ namespace Assets.Scripts.Data
             _instance.PokerCardsForRestartStringList = cardsForRestart ;
 
             //存储游戏过程
-            var json = SerializerHelper.Serialize(_instance);
-            PlayerPrefs.SetString("GameData", Security.Encrypt(json));
+            var xml = SerializerHelper.Serialize(_instance);
+            PlayerPrefs.SetString("GameData", Security.Encrypt(xml));
         }
 
         [XmlElement]
@@ -285,16 +285,16 @@ namespace Assets.Scripts.Data
 
             // The string needs at least 8 parts, or indexing throws. Parsing uses the current
             // culture, so a decimal comma in the positions can fail to round-trip.
-            string[] sArray = cardString.Split('_');
+            string[] fields = cardString.Split('_');
 
-            options.Id = int.Parse(sArray[0]);
-            options.CardSuit = (Suit)Enum.Parse(typeof(Suit), sArray[1]);
-            options.CardNumber = int.Parse(sArray[2]);
-            options.CardColumn = int.Parse(sArray[3]);
-            options.Isback = bool.Parse(sArray[4]);
-            float x = float.Parse(sArray[5]);
-            float y = float.Parse(sArray[6]);
-            float z = float.Parse(sArray[7]);
+            options.Id = int.Parse(fields[0]);
+            options.CardSuit = (Suit)Enum.Parse(typeof(Suit), fields[1]);
+            options.CardNumber = int.Parse(fields[2]);
+            options.CardColumn = int.Parse(fields[3]);
+            options.Isback = bool.Parse(fields[4]);
+            float x = float.Parse(fields[5]);
+            float y = float.Parse(fields[6]);
+            float z = float.Parse(fields[7]);
             options.CardPosition = new Vector3(x, y, z);
             return options;
         }
@@ -319,11 +319,11 @@ namespace Assets.Scripts.Data
         public static PokerCardsForRestart StringToPokerCardsForRestart(string cardString)
         {
             PokerCardsForRestart options = new PokerCardsForRestart();
-            string[] sArray = cardString.Split('|');
-            options.CardNumber = int.Parse(sArray[0]);
+            string[] fields = cardString.Split('|');
+            options.CardNumber = int.Parse(fields[0]);
             // Enum.Parse accepts either the suit name written by ToString or its numeric value,
             // and throws on anything else.
-            options.CardSuit = (Suit)Enum.Parse(typeof(Suit), sArray[1]);
+            options.CardSuit = (Suit)Enum.Parse(typeof(Suit), fields[1]);
             return options;
         }
     }

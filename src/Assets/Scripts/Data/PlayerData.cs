@@ -18,7 +18,6 @@ namespace Assets.Scripts.Data
     [Serializable, SkipAttribute]
     public class PlayerData
     {
-        // Fields
         private static PlayerData _instance;
         [XmlElement]
         public int Coins;
@@ -107,7 +106,6 @@ namespace Assets.Scripts.Data
         [XmlElement]
         public bool UncheckArchieve;
 
-        // Methods
         public PlayerData()
         {
         }
@@ -204,9 +202,9 @@ namespace Assets.Scripts.Data
             str = string.Empty;
             if (this.MonthDailyInfoDic != null)
             {
-                foreach (KeyValuePair<string, int> pair2 in this.MonthDailyInfoDic)
+                foreach (KeyValuePair<string, int> pair in this.MonthDailyInfoDic)
                 {
-                    str = str + pair2.Key + "_" + pair2.Value + "|";
+                    str = str + pair.Key + "_" + pair.Value + "|";
                 }
                 if (str.Length > 0)
                 {
@@ -218,9 +216,9 @@ namespace Assets.Scripts.Data
             str = string.Empty;
             if (this.TaskFinishedDateDic != null)
             {
-                foreach (KeyValuePair<int, string> pair3 in this.TaskFinishedDateDic)
+                foreach (KeyValuePair<int, string> pair in this.TaskFinishedDateDic)
                 {
-                    str = str + pair3.Key + "_" + pair3.Value + "|";
+                    str = str + pair.Key + "_" + pair.Value + "|";
                 }
                 if (str.Length > 0)
                 {
@@ -229,8 +227,8 @@ namespace Assets.Scripts.Data
             }
             _instance.TaskFinishedDateDicInfo = str;
 
-            string o = SerializerHelper.Serialize(_instance);
-            PlayerPrefs.SetString("PlayerData", Security.Encrypt(o));
+            string xml = SerializerHelper.Serialize(_instance);
+            PlayerPrefs.SetString("PlayerData", Security.Encrypt(xml));
         }
 
         /// <summary>
@@ -239,11 +237,11 @@ namespace Assets.Scripts.Data
         /// </summary>
         public int UpdateBackgroundIndex(int backgroundIndex)
         {
-            if (backgroundIndex == 0x3e9)
+            if (backgroundIndex == 1001)
             {
                 return 12;
             }
-            if (backgroundIndex == 0x3ea)
+            if (backgroundIndex == 1002)
             {
                 return 13;
             }
@@ -256,13 +254,13 @@ namespace Assets.Scripts.Data
         /// </summary>
         public int UpdateCardbackIndex(int cardbackIndex)
         {
-            if (cardbackIndex == 0x3e9)
+            if (cardbackIndex == 1001)
             {
-                return 0x19;
+                return 25;
             }
-            if (cardbackIndex == 0x3ea)
+            if (cardbackIndex == 1002)
             {
-                return 0x1a;
+                return 26;
             }
             return cardbackIndex;
         }
@@ -316,7 +314,6 @@ namespace Assets.Scripts.Data
             }
         }
 
-        // Properties
         public static PlayerData Instance
         {
             // Lazy load: the first access decrypts and deserializes the save. If the key is
@@ -339,31 +336,31 @@ namespace Assets.Scripts.Data
                             _instance.TaskFinishedDateDic = new Dictionary<int, string>();
                             if (!string.IsNullOrEmpty(_instance.DayDailyChallengeInfo))
                             {
-                                string[] strArray = _instance.DayDailyChallengeInfo.Split(new char[] { '|' });
-                                for (int i = 0; i < strArray.Length; i++)
+                                string[] entries = _instance.DayDailyChallengeInfo.Split(new char[] { '|' });
+                                for (int i = 0; i < entries.Length; i++)
                                 {
-                                    string[] strArray2 = strArray[i].Split(new char[] { '_' });
+                                    string[] fields = entries[i].Split(new char[] { '_' });
                                     // A duplicate key throws in Add, which sends the whole load to
                                     // the catch block.
-                                    _instance.DayDailyInfoDic.Add(long.Parse(strArray2[0]), int.Parse(strArray2[1]));
+                                    _instance.DayDailyInfoDic.Add(long.Parse(fields[0]), int.Parse(fields[1]));
                                 }
                             }
                             if (!string.IsNullOrEmpty(_instance.MonthDailyChallengeInfo))
                             {
-                                string[] strArray3 = _instance.MonthDailyChallengeInfo.Split(new char[] { '|' });
-                                for (int j = 0; j < strArray3.Length; j++)
+                                string[] entries = _instance.MonthDailyChallengeInfo.Split(new char[] { '|' });
+                                for (int j = 0; j < entries.Length; j++)
                                 {
-                                    string[] strArray4 = strArray3[j].Split(new char[] { '_' });
-                                    _instance.MonthDailyInfoDic.Add(strArray4[0], int.Parse(strArray4[1]));
+                                    string[] fields = entries[j].Split(new char[] { '_' });
+                                    _instance.MonthDailyInfoDic.Add(fields[0], int.Parse(fields[1]));
                                 }
                             }
                             if (!string.IsNullOrEmpty(_instance.TaskFinishedDateDicInfo))
                             {
-                                string[] strArray5 = _instance.TaskFinishedDateDicInfo.Split(new char[] { '|' });
-                                for (int k = 0; k < strArray5.Length; k++)
+                                string[] entries = _instance.TaskFinishedDateDicInfo.Split(new char[] { '|' });
+                                for (int k = 0; k < entries.Length; k++)
                                 {
-                                    string[] strArray6 = strArray5[k].Split(new char[] { '_' });
-                                    _instance.TaskFinishedDateDic.Add(int.Parse(strArray6[0]), strArray6[1]);
+                                    string[] fields = entries[k].Split(new char[] { '_' });
+                                    _instance.TaskFinishedDateDic.Add(int.Parse(fields[0]), fields[1]);
                                 }
                             }
                             if (_instance.SpiderShow)

@@ -22,7 +22,7 @@ namespace Assets.Scripts.Data
         /// </summary>
         public void SaveLocalSolution(bool isThree, string dealNo, string solutionString)
         {
-            string path = Application.dataPath + "/Resources/Data/" + (isThree == true ? "3/" : "1/") + dealNo;
+            string path = Application.dataPath + "/Resources/Data/" + (isThree ? "3/" : "1/") + dealNo;
             if (File.Exists(path))
             {
                 File.Delete(path);
@@ -38,7 +38,7 @@ namespace Assets.Scripts.Data
         /// </summary>
         public static string LoadLocalSolution(bool isThree, string dealNo)
         {
-            string path = string.Format("Data/Solution{0}/{1}", isThree == true ? "3" : "1", dealNo);
+            string path = string.Format("Data/Solution{0}/{1}", isThree ? "3" : "1", dealNo);
             Debug.Log("path: " + path);
             TextAsset textAsset = Resources.Load<TextAsset>(path);
             string solutionString = string.Empty;
@@ -59,8 +59,8 @@ namespace Assets.Scripts.Data
             string solutionString = string.Empty;
             for (int i = 0; i < actionList.Count; i++)
             {
-                solutionString += string.Format("{0}_{1}_{2}_{3}_{4}|", actionList[i].IsResetWashedList == true ? "1" : "0"
-                    , actionList[i].From, actionList[i].To, actionList[i].PreCardIsBack == true ? "1" : "0", actionList[i].CardCount);
+                solutionString += string.Format("{0}_{1}_{2}_{3}_{4}|", actionList[i].IsResetWashedList ? "1" : "0"
+                    , actionList[i].From, actionList[i].To, actionList[i].PreCardIsBack ? "1" : "0", actionList[i].CardCount);
             }
             if (solutionString.Length > 0)
             {

@@ -20,14 +20,10 @@ namespace Assets.Scripts.Util
         /// </summary>
         public static AngleHelper DeltaXYFromAngle(double Distance, double Angle)
         {
-            double deltaX, deltaY;
             AngleHelper ah = new AngleHelper();
 
-            deltaX = (Distance * Math.Cos(Angle));
-            deltaY = (Distance * Math.Sin(Angle));
-
-            ah.X = deltaX;
-            ah.Y = deltaY;
+            ah.X = Distance * Math.Cos(Angle);
+            ah.Y = Distance * Math.Sin(Angle);
 
             return ah;
         }

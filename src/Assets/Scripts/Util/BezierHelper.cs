@@ -6,41 +6,41 @@ namespace Assets.Scripts.Util
 {
     public static class BezierHelper
     {
-        public static float AAA(int n, int m, float t)
+        public static float Bernstein(int n, int m, float t)
         {
             // Bernstein basis term C(m,n)·t^n·(1−t)^(m−n) for control point n of a degree-m curve.
-            return (float) (BBB(n, m)*Math.Pow(t, n)*Math.Pow(1 - t, m - n));
+            return (float) (Binomial(n, m)*Math.Pow(t, n)*Math.Pow(1 - t, m - n));
         }
 
-        private static int BBB(int n, int m)
+        private static int Binomial(int n, int m)
         {
-            int gfz = 1, gfm = 1;
+            int numerator = 1, denominator = 1;
             for (int i = 0; i < n; ++i)
             {
                 // Builds m!/(m−n)! and n! in int; large degrees can overflow before the division.
-                gfz *= m - i;
-                gfm *= i + 1;
+                numerator *= m - i;
+                denominator *= i + 1;
             }
-            return gfz/gfm;
+            return numerator/denominator;
         }
 
-        public static Vector2 Bezier(this List<Vector2> Vector2s, float t)
+        public static Vector2 Bezier(this List<Vector2> points, float t)
         {
                 
             Vector2 p = Vector2.zero;
-            for (int i = 0; i < Vector2s.Count; ++i)
+            for (int i = 0; i < points.Count; ++i)
             {
-                    p += AAA(i, Vector2s.Count - 1, t)*Vector2s[i];
+                    p += Bernstein(i, points.Count - 1, t)*points[i];
             }
             return p;
         }
 
-        public static float BezierSlope(this List<Vector2> Vector2s, float t)
+        public static float BezierSlope(this List<Vector2> points, float t)
         {
             // Derivative direction of a Bezier curve: the difference of the curves over points
             // 0..m−1 and 1..m. Needs at least two points.
-            List<Vector2> ts = Vector2s.GetRange(0, Vector2s.Count - 1);
-            List<Vector2> te = Vector2s.GetRange(1, Vector2s.Count - 1);
+            List<Vector2> ts = points.GetRange(0, points.Count - 1);
+            List<Vector2> te = points.GetRange(1, points.Count - 1);
             //bezier 运动的轨迹方向
             Vector2 direction = te.Bezier(t) - ts.Bezier(t);
                 

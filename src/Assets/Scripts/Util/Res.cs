@@ -37,9 +37,7 @@ namespace Assets.Scripts.Util
                 return gameObjects[prefabName];
 
             Debug.Log(string.Format("load Prefab: {0}", prefabName));
-            var _gameObject = Resources.Load<GameObject>("Prefabs/" + prefabName);
-
-            gameObjects.Add(prefabName, _gameObject);
+            gameObjects.Add(prefabName, Resources.Load<GameObject>("Prefabs/" + prefabName));
             return gameObjects[prefabName];
         }
 
@@ -54,18 +52,13 @@ namespace Assets.Scripts.Util
 
         public static string WordsCultureSuffixGet()
         {
-            string suffix = string.Empty;
-
             if(Language==SystemLanguage.Chinese)
             {
-                suffix = "_ch";
-                return suffix;
+                return "_ch";
             }
             else
             {
-                suffix = "_en";
-
-                return suffix;
+                return "_en";
             }   
         }
 
