@@ -128,10 +128,10 @@ public class GameHelper
     /// <returns></returns>
     public IEnumerator WaitForRealSeconds(float time)
     {
-        var _start = Time.realtimeSinceStartup;
+        var start = Time.realtimeSinceStartup;
         // realtimeSinceStartup keeps advancing when Time.timeScale is 0, so this wait still ends
         // while the game is paused.
-        while(Time.realtimeSinceStartup < _start + time)
+        while(Time.realtimeSinceStartup < start + time)
             yield return null;
     }
 
@@ -161,12 +161,12 @@ public class GameHelper
     public bool IsPointerOverUIObject(Canvas canvas, Vector2 screenPosition)
     {
         //射线投射检测，UGUI函数 参照http://www.unifycommunity.com/wiki/index.php?title=RaycastingCanvas3D
-        var eDataCurPosition = new PointerEventData(EventSystem.current);
-        eDataCurPosition.position = screenPosition;
+        var eventData = new PointerEventData(EventSystem.current);
+        eventData.position = screenPosition;
         // The canvas must carry a GraphicRaycaster. Only graphics on this canvas are tested.
         var graphicRay = canvas.gameObject.GetComponent<GraphicRaycaster>();
         var results = new List<RaycastResult>();
-        graphicRay.Raycast(eDataCurPosition, results);
+        graphicRay.Raycast(eventData, results);
 
         return results.Count > 0;
     }
@@ -239,9 +239,9 @@ public class GameHelper
         // Always the long side over the short side, so the value is at least 1 and the same in
         // portrait and landscape.
         if(Screen.width <= Screen.height)
-            return (float)Screen.height / (float)Screen.width;
+            return (float)Screen.height / Screen.width;
         else
-            return (float)Screen.width / (float)Screen.height;
+            return (float)Screen.width / Screen.height;
     }
 
     public static bool CheckLongScreen()
@@ -279,8 +279,8 @@ public class GameHelper
     {
         // Expects the yyyyMMdd digits from GetDayinfo. int.Parse throws on other text, and
         // DateTime throws on an out-of-range month or day.
-        int dinfo = int.Parse(datinfo);
-        var date = new DateTime(dinfo/10000,(dinfo/100)%100 ,dinfo%100);
+        int dayNumber = int.Parse(datinfo);
+        var date = new DateTime(dayNumber/10000,(dayNumber/100)%100 ,dayNumber%100);
         return date;
     }
 }

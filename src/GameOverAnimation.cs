@@ -16,7 +16,7 @@ public class GameOverAnimation : MonoBehaviour
 
 	private bool gameover;
 
-	private float destoryDelay = 12f;
+	private float destroyDelay = 12f;
 
 	/// <summary>
 	/// Cards from each collection list are added last to first and the lists are emptied, so the
@@ -24,8 +24,7 @@ public class GameOverAnimation : MonoBehaviour
 	/// </summary>
 	public virtual void Init()
 	{
-		bool flag = InitCards != null;
-		if (flag)
+		if (InitCards != null)
 		{
 			InitCards.Clear();
 		}
@@ -54,8 +53,7 @@ public class GameOverAnimation : MonoBehaviour
 	{
 		// Guards WinGame against being called twice, since both the timer and a tap can end the
 		// effect.
-		bool flag = effectEnd;
-		if (!flag)
+		if (!effectEnd)
 		{
 			effectEnd = true;
 			NewGamePage.Instance.WinGame();
@@ -65,20 +63,17 @@ public class GameOverAnimation : MonoBehaviour
 	public virtual void Update()
 	{
 		// Holding the button counts too, but gameover limits this to one early end.
-		bool flag = !gameover && Input.GetMouseButton(0);
-		if (flag)
+		if (!gameover && Input.GetMouseButton(0))
 		{
 			gameover = true;
 			EndEffect();
 		}
-		bool flag2 = effectEnd;
-		if (flag2)
+		if (effectEnd)
 		{
 			// Cleanup runs 12 seconds after the effect ends, on every frame once that delay has
 			// passed.
-			destoryDelay -= Time.deltaTime;
-			bool flag3 = destoryDelay < 0f;
-			if (flag3)
+			destroyDelay -= Time.deltaTime;
+			if (destroyDelay < 0f)
 			{
 				DestroyGameObject();
 			}

@@ -308,7 +308,6 @@ public class OlympicAnimation : GameOverAnimation
 
         GameObject obj1 = GameObject.Instantiate(NewGamePage.Instance.SelectListStorageTransform.gameObject);
         obj1.transform.SetParent(NewGamePage.Instance.OpenListStorageTransform);
-        target = null;
         target = obj1.GetComponent<RectTransform>();
         target.localPosition = Vector3.zero;
         target.localScale = Vector3.one;
@@ -323,7 +322,6 @@ public class OlympicAnimation : GameOverAnimation
 
         GameObject obj2 = GameObject.Instantiate(NewGamePage.Instance.SelectListStorageTransform.gameObject);
         obj2.transform.SetParent(NewGamePage.Instance.OpenListStorageTransform);
-        target = null;
         target = obj2.GetComponent<RectTransform>();
         target.localPosition = Vector3.zero;
         target.localScale = Vector3.one;
@@ -338,7 +336,6 @@ public class OlympicAnimation : GameOverAnimation
 
         GameObject obj3 = GameObject.Instantiate(NewGamePage.Instance.SelectListStorageTransform.gameObject);
         obj3.transform.SetParent(NewGamePage.Instance.OpenListStorageTransform);
-        target = null;
         target = obj3.GetComponent<RectTransform>();
         target.localPosition = Vector3.zero;
         target.localScale = Vector3.one;

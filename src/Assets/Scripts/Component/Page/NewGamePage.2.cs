@@ -67,13 +67,11 @@ namespace Assets.Scripts.Component.Page
 
                 ClearLists();
 
-                bool flag = false;
-
                 // A full-screen ad is tried on about 60% of new games, and only when ads are
                 // allowed for this player and the caller asked for one.
                 if (showAd && !PlayerData.Instance.RemvoeAd && UnityEngine.Random.Range(0, 100) < 60)
                 {
-                    flag = ADController.Init.RefreshFullAd(1);
+                    ADController.Init.RefreshFullAd(1);
                 }
 
                 score = GameData.Instance.score;
@@ -646,9 +644,9 @@ namespace Assets.Scripts.Component.Page
                     if (OpenCardsList.Count > 0)
                     {
                         // Only the top waste card can be lifted.
-                        PokerCard thecard = OpenCardsList[OpenCardsList.Count - 1];
-                        thecard.IsSelecting = true;
-                        SelectedCardsList.Add(thecard);
+                        PokerCard card = OpenCardsList[OpenCardsList.Count - 1];
+                        card.IsSelecting = true;
+                        SelectedCardsList.Add(card);
                         OpenCardsList.RemoveAt(OpenCardsList.Count - 1);
                         RefreshOpenListCollider();
 
@@ -660,18 +658,18 @@ namespace Assets.Scripts.Component.Page
                     // An index of -1 is treated as the start of the column, and every face-up card
                     // from there down is taken.
                     var selectIndexValue = selectIndex == -1 ? 0 : selectIndex;
-                    var starIndex = -1;
+                    var startIndex = -1;
                     for (int i = selectIndexValue; i < DealCardsTotalList[SelectedCardColumn].Count; i++)
                     {
                         if (!DealCardsTotalList[SelectedCardColumn][i].IsBack)
                         {
-                            if (starIndex == -1)
+                            if (startIndex == -1)
                             {
-                                starIndex = i;
+                                startIndex = i;
                             }
-                            PokerCard temppk = DealCardsTotalList[SelectedCardColumn][i];
-                            temppk.IsSelecting = true;
-                            SelectedCardsList.Add(temppk);
+                            PokerCard card = DealCardsTotalList[SelectedCardColumn][i];
+                            card.IsSelecting = true;
+                            SelectedCardsList.Add(card);
                         }
                     }
                     var index = DealCardsTotalList[SelectedCardColumn].Count;
@@ -679,16 +677,16 @@ namespace Assets.Scripts.Component.Page
                     // The taken cards are assumed to be the last `count` cards of the column; for
                     // example, taking 3 from a column of 7 removes indices 4–6.
                     DealCardsTotalList[SelectedCardColumn].RemoveRange(index - count, count);
-                    SetPokerCardList_Deal_ParaList_isMoveIn_Allowed(SelectedCardColumn, starIndex);
+                    SetPokerCardList_Deal_ParaList_isMoveIn_Allowed(SelectedCardColumn, startIndex);
                 }
                 else if (SelectedCardColumn >= 7 && SelectedCardColumn < 11)
                 {
                     if (CollectionCardsTotalList[SelectedCardColumn - 7].Count > 0)
                     {
                         // Only the top foundation card can be lifted.
-                        PokerCard temppk = CollectionCardsTotalList[SelectedCardColumn - 7][CollectionCardsTotalList[SelectedCardColumn - 7].Count - 1];
-                        temppk.IsSelecting = true;
-                        SelectedCardsList.Add(temppk);
+                        PokerCard card = CollectionCardsTotalList[SelectedCardColumn - 7][CollectionCardsTotalList[SelectedCardColumn - 7].Count - 1];
+                        card.IsSelecting = true;
+                        SelectedCardsList.Add(card);
                         CollectionCardsTotalList[SelectedCardColumn - 7].RemoveAt(CollectionCardsTotalList[SelectedCardColumn - 7].Count - 1);
                         RefreshCollectionListsCollider(SelectedCardColumn);
 
@@ -842,7 +840,7 @@ namespace Assets.Scripts.Component.Page
 
                 XPos = (int)SelectedCardTransform.localPosition.x;
                 YPos = (int)SelectedCardTransform.localPosition.y;
-                var closetColumn = -1;
+                var closestColumn = -1;
                 float offset = 9999;
 
                 // For orientation values up to 2, foundations sit above checkCollectAreaY in the
@@ -866,11 +864,11 @@ namespace Assets.Scripts.Component.Page
                         float distance = Mathf.Abs(XPos - (dealCardsPosition.x + dealcardAreaIntervalX * j));
                         if (distance < offset)
                         {
-                            closetColumn = j;
+                            closestColumn = j;
                             offset = distance;
                         }
                     }
-                    if (closetColumn == -1)
+                    if (closestColumn == -1)
                     {
                         // When no allowed column is near, the slot is estimated from the x
                         // position. Above the collect line, slots past 3 become 20, which means no
@@ -881,24 +879,24 @@ namespace Assets.Scripts.Component.Page
                     }
                     else
                     {
-                        var testcloseAllocate = closetColumn > 6 ? closetColumn - 7 : closetColumn;
-                        var testtempX = dealCardsPosition.x + dealcardAreaIntervalX * testcloseAllocate;
-                        if (testtempX >= SelectedCardsList[0].mTransform.localPosition.x)
+                        var closestAllocate = closestColumn > 6 ? closestColumn - 7 : closestColumn;
+                        var closestX = dealCardsPosition.x + dealcardAreaIntervalX * closestAllocate;
+                        if (closestX >= SelectedCardsList[0].mTransform.localPosition.x)
                         {
                             // The drop snaps to the nearest column only when the card is within 30
                             // units of it, counting both sides as 60 units in total.
-                            if (testtempX - 30f <= SelectedCardsList[0].mTransform.localPosition.x + 30f)
+                            if (closestX - 30f <= SelectedCardsList[0].mTransform.localPosition.x + 30f)
                             {
-                                setAllocate = closetColumn;
+                                setAllocate = closestColumn;
                                 goto setOk;
                             }
                         }
 
-                        if (testtempX <= SelectedCardsList[0].mTransform.localPosition.x)
+                        if (closestX <= SelectedCardsList[0].mTransform.localPosition.x)
                         {
-                            if (testtempX + 30f >= SelectedCardsList[0].mTransform.localPosition.x - 30f)
+                            if (closestX + 30f >= SelectedCardsList[0].mTransform.localPosition.x - 30f)
                             {
-                                setAllocate = closetColumn;
+                                setAllocate = closestColumn;
                                 goto setOk;
                             }
                         }
@@ -944,35 +942,35 @@ namespace Assets.Scripts.Component.Page
                             float distance = Mathf.Abs(YPos - cardCollectionbgground[j - 7].transform.localPosition.y);
                             if (distance < offset)
                             {
-                                closetColumn = j;
+                                closestColumn = j;
                                 offset = distance;
                             }
                         }
 
-                        if (closetColumn == -1)
+                        if (closestColumn == -1)
                         {
                             setAllocate = 20;
                         }
                         else
                         {
-                            var testcloseAllocate = closetColumn - 7;
-                            var testtempY = cardCollectionbgground[testcloseAllocate].transform.localPosition.y;
-                            if (testtempY >= SelectedCardsList[0].mTransform.localPosition.y)
+                            var closestAllocate = closestColumn - 7;
+                            var closestY = cardCollectionbgground[closestAllocate].transform.localPosition.y;
+                            if (closestY >= SelectedCardsList[0].mTransform.localPosition.y)
                             {
                                 // In this layout foundations are matched on y with a 40-unit
                                 // tolerance on each side.
-                                if (testtempY - 40f <= SelectedCardsList[0].mTransform.localPosition.y + 40f)
+                                if (closestY - 40f <= SelectedCardsList[0].mTransform.localPosition.y + 40f)
                                 {
-                                    setAllocate = closetColumn;
+                                    setAllocate = closestColumn;
                                     goto setOk;
                                 }
                             }
 
-                            if (testtempY <= SelectedCardsList[0].mTransform.localPosition.y)
+                            if (closestY <= SelectedCardsList[0].mTransform.localPosition.y)
                             {
-                                if (testtempY + 40f >= SelectedCardsList[0].mTransform.localPosition.y - 40f)
+                                if (closestY + 40f >= SelectedCardsList[0].mTransform.localPosition.y - 40f)
                                 {
-                                    setAllocate = closetColumn;
+                                    setAllocate = closestColumn;
                                     goto setOk;
                                 }
                             }
@@ -997,32 +995,32 @@ namespace Assets.Scripts.Component.Page
                             float distance = Mathf.Abs(XPos - dealcardbgground[j].transform.localPosition.x);
                             if (distance < offset)
                             {
-                                closetColumn = j;
+                                closestColumn = j;
                                 offset = distance;
                             }
                         }
-                        if (closetColumn == -1)
+                        if (closestColumn == -1)
                         {
                             setAllocate = 20;
                         }
                         else
                         {
-                            var testcloseAllocate = closetColumn;
-                            var testtempX = dealCardsPosition.x + dealcardAreaIntervalX * testcloseAllocate;
-                            if (testtempX >= SelectedCardsList[0].mTransform.localPosition.x)
+                            var closestAllocate = closestColumn;
+                            var closestX = dealCardsPosition.x + dealcardAreaIntervalX * closestAllocate;
+                            if (closestX >= SelectedCardsList[0].mTransform.localPosition.x)
                             {
-                                if (testtempX - 40f <= SelectedCardsList[0].mTransform.localPosition.x + 40f)
+                                if (closestX - 40f <= SelectedCardsList[0].mTransform.localPosition.x + 40f)
                                 {
-                                    setAllocate = closetColumn;
+                                    setAllocate = closestColumn;
                                     goto setOk;
                                 }
                             }
 
-                            if (testtempX <= SelectedCardsList[0].mTransform.localPosition.x)
+                            if (closestX <= SelectedCardsList[0].mTransform.localPosition.x)
                             {
-                                if (testtempX + 40f >= SelectedCardsList[0].mTransform.localPosition.x - 40f)
+                                if (closestX + 40f >= SelectedCardsList[0].mTransform.localPosition.x - 40f)
                                 {
-                                    setAllocate = closetColumn;
+                                    setAllocate = closestColumn;
                                     goto setOk;
                                 }
                             }

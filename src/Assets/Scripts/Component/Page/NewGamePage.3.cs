@@ -26,7 +26,7 @@ namespace Assets.Scripts.Component.Page
             }
             // The source column is saved before the move changes CardColumn. -1 means the open
             // pile, 0..6 the deal columns, and 7..10 the foundations.
-            int temp = SelectedCardsList[0].CardColumn;
+            int fromColumn = SelectedCardsList[0].CardColumn;
             if (maskForSelect.enabled)
             {
                 maskForSelect.enabled = false;
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Component.Page
             {
                 // Taking a card from the open pile leaves a gap, so the visible fan has to be laid
                 // out again.
-                if (temp == -1)
+                if (fromColumn == -1)
                 {
                     RefreshOpenListToResetSite();
                 }
@@ -351,7 +351,7 @@ namespace Assets.Scripts.Component.Page
             }
             bool success = false;
             // The source column is read before the cards are moved and their CardColumn changes.
-            int temp = SelectedCardsList[0].CardColumn;
+            int fromColumn = SelectedCardsList[0].CardColumn;
             if (DealCardsTotalList[index].Count > 0)
             {
                 if (BelongToTheSameListPattern(DealCardsTotalList[index][DealCardsTotalList[index].Count - 1],
@@ -359,35 +359,35 @@ namespace Assets.Scripts.Component.Page
                 {
                     //The following two lines of code record the number of cards before the selected card from the heap reaches the new heap.
                     PokerCard firstCard = DealCardsTotalList[index][DealCardsTotalList[index].Count - 1];
-                    int temp1 = DealCardsTotalList[index].Count;
-                    int temp2 = -1;
+                    int countBefore = DealCardsTotalList[index].Count;
+                    int firstMoved = -1;
                     //Determine if at least one card in the selected heap can be move in a valid card heap.
                     for (int i = 0; i < SelectedCardsList.Count; i++)
                     {
                         // Only the selected card one rank below the target's top card can start
                         // the move. When several match, the last match wins, and every card from
-                        // temp2 to the end of the selection moves.
+                        // firstMoved to the end of the selection moves.
                         if (SelectedCardsList[i].CardNumber == firstCard.CardNumber - 1)
                         {
                             success = true;
-                            temp2 = i;
+                            firstMoved = i;
                         }
                     }
                     if (success)
                     {
                         StepAction stepAction = new StepAction();
-                        stepAction.From = temp;
+                        stepAction.From = fromColumn;
                         stepAction.To = index;
-                        for (int i = temp2; i < SelectedCardsList.Count; i++)
+                        for (int i = firstMoved; i < SelectedCardsList.Count; i++)
                         {
                             PokerCard selectedCard = SelectedCardsList[i];
                             selectedCard.IsSelecting = false;
                             selectedCard.DragOrNot = false;
                             // Depth grows by 5 per card above the target's top card, so a two-card
                             // run landing on a card at depth 40 gets 45 and 50.
-                            int depth = firstCard.CurrentDepth + 5 * (i - temp2 + 1);
+                            int depth = firstCard.CurrentDepth + 5 * (i - firstMoved + 1);
                             Vector3 targetpos = new Vector3(firstCard.CurentPosition.x, firstCard.CurentPosition.y -
-                                                       dealcardAreaIntervalY * (i - temp2 + 1));
+                                                       dealcardAreaIntervalY * (i - firstMoved + 1));
                             if (!click)
                             {
                                 selectedCard.TargetPosition = targetpos;
@@ -401,7 +401,7 @@ namespace Assets.Scripts.Component.Page
                                 // the table. The final depth is passed to MoveTo for when the
                                 // animation ends.
                                 selectedCard.CurrentDepth = 500 + depth;
-                                if (temp == -1)
+                                if (fromColumn == -1)
                                 {
                                     selectedCard.MoveTo(targetpos, depth, 0.2f, 0, true);
                                 }
@@ -413,12 +413,12 @@ namespace Assets.Scripts.Component.Page
                             selectedCard.CardColumn = index;
                             // CardIndex continues from the target's top card, so the indexes in a
                             // column stay consecutive after the move.
-                            selectedCard.CardIndex = firstCard.CardIndex + (i - temp2 + 1);
+                            selectedCard.CardIndex = firstCard.CardIndex + (i - firstMoved + 1);
                             DealCardsTotalList[index].Add(selectedCard);
                         }
                         // CardCount counts only the cards that moved, so undo moves back just that
                         // tail when the selection was longer.
-                        stepAction.CardCount = SelectedCardsList.Count - temp2;
+                        stepAction.CardCount = SelectedCardsList.Count - firstMoved;
                         // The card under the moved run is recorded as face-down only when the
                         // whole selection moved, because only then does that card become the
                         // column's top.
@@ -459,8 +459,8 @@ namespace Assets.Scripts.Component.Page
                     // gap is how many cards were added to the target column. Those cards are the
                     // tail of the selection, so they are cut from its end and any cards left over
                     // go back to where they came from.
-                    int temp4 = DealCardsTotalList[index].Count;
-                    int gap = temp4 - temp1;
+                    int countAfter = DealCardsTotalList[index].Count;
+                    int gap = countAfter - countBefore;
                     int selectLen = SelectedCardsList.Count;
                     // The count check keeps RemoveRange inside the list. When nothing moved, gap
                     // is 0 and the whole selection is returned.
@@ -541,7 +541,7 @@ namespace Assets.Scripts.Component.Page
                             else
                             {
                                 selectedCard.CurrentDepth = 500 + (i + 1) * 5;
-                                if (temp == -1)
+                                if (fromColumn == -1)
                                 {
                                     selectedCard.MoveTo(
                                         new Vector3(pos.x, pos.y - dealcardAreaIntervalY * i),
@@ -612,10 +612,10 @@ namespace Assets.Scripts.Component.Page
             }
             // A foundation takes only the last selected card, so both the source column and the
             // card come from the end of the selection.
-            int temp = SelectedCardsList[SelectedCardsList.Count - 1].CardColumn;
+            int fromColumn = SelectedCardsList[SelectedCardsList.Count - 1].CardColumn;
             // Dropping a card back on the foundation it came from puts it back unchanged and
             // counts as a failed move.
-            if (temp == toColumn)
+            if (fromColumn == toColumn)
             {
                 BackToTheOriginalColumnByDoTween(false);
                 return false;
@@ -654,12 +654,12 @@ namespace Assets.Scripts.Component.Page
                     selectedCard.CurrentDepth = 500;
                     selectedCard.CardColumn = toColumn;
                     float moveDelay = 0.15f;
-                    if (temp != -1)
+                    if (fromColumn != -1)
                     {
                         // Foundations are 7..10, so toColumn - 7 lines up with deal columns 0..3.
                         // A source within three columns of the foundation animates in 0.15s and
                         // farther ones in 0.2s.
-                        moveDelay = Mathf.Abs(toColumn - 7 - temp) <= 3 ? 0.15f : 0.2f;
+                        moveDelay = Mathf.Abs(toColumn - 7 - fromColumn) <= 3 ? 0.15f : 0.2f;
                     }
                     else
                     {
@@ -684,9 +684,9 @@ namespace Assets.Scripts.Component.Page
                     selectedCard.CurrentDepth = 500;
                     selectedCard.CardColumn = toColumn;
                     float moveDelay = 0.15f;
-                    if (temp != -1)
+                    if (fromColumn != -1)
                     {
-                        moveDelay = Mathf.Abs(toColumn - 7 - temp) <= 3 ? 0.15f : 0.2f;
+                        moveDelay = Mathf.Abs(toColumn - 7 - fromColumn) <= 3 ? 0.15f : 0.2f;
                     }
                     else
                     {
@@ -750,12 +750,12 @@ namespace Assets.Scripts.Component.Page
         {
             // The cards go back to the column recorded on the first selected card. The caller must
             // make sure the selection is not empty.
-            int temp = SelectedCardsList[0].CardColumn;
+            int fromColumn = SelectedCardsList[0].CardColumn;
             int depth = 5;
             Vector3 pos = Vector3.zero;
             // From the open pile only the first selected card is returned, because that pile gives
             // one card at a time.
-            if (temp == -1)
+            if (fromColumn == -1)
             {
                 PokerCard selectedCard = SelectedCardsList[0];
                 selectedCard.IsSelecting = false;
@@ -825,22 +825,22 @@ namespace Assets.Scripts.Component.Page
                     }
                 }
             }
-            else if (temp > -1 && temp < 7)
+            else if (fromColumn > -1 && fromColumn < 7)
             {
-                if (DealCardsTotalList[temp].Count > 0)
+                if (DealCardsTotalList[fromColumn].Count > 0)
                 {
-                    PokerCard lastCard = DealCardsTotalList[temp][DealCardsTotalList[temp].Count - 1];
+                    PokerCard lastCard = DealCardsTotalList[fromColumn][DealCardsTotalList[fromColumn].Count - 1];
                     pos = lastCard.CurentPosition;
-                    Vector3 terepos = new Vector3(pos.x, lastCard.CurentPosition.y, 0f);
+                    Vector3 firstPos = new Vector3(pos.x, lastCard.CurentPosition.y, 0f);
                     // The first returned card sits one interval below the column's top card. A
                     // face-down top card uses the shorter back-card interval.
                     if (!lastCard.IsBack)
                     {
-                        terepos -= new Vector3(0f, dealcardAreaIntervalY, 0f);
+                        firstPos -= new Vector3(0f, dealcardAreaIntervalY, 0f);
                     }
                     else
                     {
-                        terepos -= new Vector3(0f, dealcardAreaBackIntervalY, 0f);
+                        firstPos -= new Vector3(0f, dealcardAreaBackIntervalY, 0f);
                     }
                     for (int i = 0; i < SelectedCardsList.Count; i++)
                     {
@@ -848,7 +848,7 @@ namespace Assets.Scripts.Component.Page
                         selectedCard.IsSelecting = false;
                         selectedCard.DragOrNot = false;
                         depth = lastCard.CurrentDepth + (i + 1) * 5;
-                        pos = terepos - new Vector3(0, dealcardAreaIntervalY * i);
+                        pos = firstPos - new Vector3(0, dealcardAreaIntervalY * i);
                         // CardIndex follows the top card so the indexes stay consecutive.
                         selectedCard.CardIndex = lastCard.CardIndex + i + 1;
                         if (quickSite)
@@ -861,14 +861,14 @@ namespace Assets.Scripts.Component.Page
                         {
                             selectedCard.CurrentDepth = 500 + (i + 1) * 5;
                             selectedCard.MoveTo(pos,
-                            depth, 0.15f, 0f, true, DealCardsTotalList[temp].Count);
+                            depth, 0.15f, 0f, true, DealCardsTotalList[fromColumn].Count);
                         }
-                        DealCardsTotalList[temp].Add(selectedCard);
+                        DealCardsTotalList[fromColumn].Add(selectedCard);
                     }
                 }
                 else
                 {
-                    pos = dealCardsPosition + new Vector3(dealcardAreaIntervalX * temp, 0f);
+                    pos = dealCardsPosition + new Vector3(dealcardAreaIntervalX * fromColumn, 0f);
                     for (int i = 0; i < SelectedCardsList.Count; i++)
                     {
                         PokerCard selectedCard = SelectedCardsList[i];
@@ -890,16 +890,16 @@ namespace Assets.Scripts.Component.Page
                             selectedCard.MoveTo(pos, depth, 0.15f, 0, true);
                         }
                         selectedCard.CardIndex = i;
-                        DealCardsTotalList[temp].Add(selectedCard);
+                        DealCardsTotalList[fromColumn].Add(selectedCard);
                     }
                 }
             }
-            else if(temp>=7 && temp<=10)
+            else if(fromColumn>=7 && fromColumn<=10)
             {
                 PokerCard selectedCard = SelectedCardsList[0];
                 selectedCard.IsSelecting = false;
                 selectedCard.DragOrNot = false;
-                switch (temp)
+                switch (fromColumn)
                 {
                     case 7:
                         pos = firstEndPos;
@@ -916,11 +916,11 @@ namespace Assets.Scripts.Component.Page
                     default:
                         break;
                 }
-                if (CollectionCardsTotalList[temp - 7].Count > 0)
+                if (CollectionCardsTotalList[fromColumn - 7].Count > 0)
                 {
                     // A returned foundation card sits 5 above that foundation's stack, or at 5 on
                     // an empty foundation.
-                    depth = CollectionCardsTotalList[temp - 7].Count * 5 + 5;
+                    depth = CollectionCardsTotalList[fromColumn - 7].Count * 5 + 5;
                 }
                 if (quickSite)
                 {
@@ -933,10 +933,10 @@ namespace Assets.Scripts.Component.Page
                     selectedCard.MoveTo(pos, depth, 0.15f, 0, false);
                 }
                 // The foundation parent is chosen from the card's CardColumn, which is the same
-                // column as temp here.
+                // column as fromColumn here.
                 selectedCard.mTransform.SetParent(CollectAreaStorageTransforms[selectedCard.CardColumn - 7]);
-                CollectionCardsTotalList[temp - 7].Add(selectedCard);
-                RefreshCollectionListsCollider(temp);
+                CollectionCardsTotalList[fromColumn - 7].Add(selectedCard);
+                RefreshCollectionListsCollider(fromColumn);
             }
         }
         //Flip additional cards in the play area

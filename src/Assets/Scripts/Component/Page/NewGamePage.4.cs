@@ -49,9 +49,9 @@ namespace Assets.Scripts.Component.Page
         /// </summary>
         public bool BelongToTheSameListPattern(PokerCard cardOne, PokerCard cardTwo)
         {
-            int cardOneLsirType = cardOne.CardNumber%2;
-            int cardTwoLsirType = cardTwo.CardNumber%2;
-            if (cardOneLsirType == cardTwoLsirType)
+            int cardOneParity = cardOne.CardNumber%2;
+            int cardTwoParity = cardTwo.CardNumber%2;
+            if (cardOneParity == cardTwoParity)
             {
                 if (cardOne.CardColor.Equals(cardTwo.CardColor))
                     return true;

@@ -164,14 +164,14 @@ namespace Assets.Scripts.Component.Page
                     initialCardsList.RemoveAt(randomVal);
                 }
             }
-            for (int indexSoredCardList = 0;
-                indexSoredCardList < washedCardsList.Count;
-                indexSoredCardList++)
+            for (int index = 0;
+                index < washedCardsList.Count;
+                index++)
             {
                 // Only the last card of the stock is rendered differently (true), since it is the
                 // top card taken first when dealing.
-                washedCardsList[indexSoredCardList]
-                    .RenderCard(indexSoredCardList == washedCardsList.Count - 1);
+                washedCardsList[index]
+                    .RenderCard(index == washedCardsList.Count - 1);
             }
         }
 
@@ -534,21 +534,21 @@ namespace Assets.Scripts.Component.Page
                             if (!CommonSetting.Instance.RefreshCollectSite ||
                                 !CommonSetting.Instance.UpdateSite)
                             {
-                                Vector3 po = firstEndPos;
-                                // k 9 keeps firstEndPos as the default value of po.
+                                Vector3 pilePos = firstEndPos;
+                                // k 9 keeps firstEndPos as the default value of pilePos.
                                 switch (k)
                                 {
                                     case 10:
-                                        po = secondEndPos;
+                                        pilePos = secondEndPos;
                                         break;
                                     case 11:
-                                        po = thirdEndPos;
+                                        pilePos = thirdEndPos;
                                         break;
                                     case 12:
-                                        po = fourthEndPos;
+                                        pilePos = fourthEndPos;
                                         break;
                                 }
-                                card.TargetPosition = po;
+                                card.TargetPosition = pilePos;
                                 card.CurentPosition = card.TargetPosition;
                             }
                             else
