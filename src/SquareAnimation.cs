@@ -62,13 +62,13 @@ public class SquareAnimation : GameOverAnimation
             time = addBase * (i + 1);
             targetPos = new Vector3(169f, 180f - 30 * (i + 2));
             InitCards[i].MoveTo(targetPos, -1000, baseTime, time);
-            int i1 = i;
+            int index = i;
             // Reparenting happens in OnStart, when the delayed rotation begins, so a card is not
             // moved under the tilted holder before its turn.
             Tweener delay = InitCards[i].mTransform.DOLocalRotateQuaternion(Quaternion.AngleAxis(270, Vector3.forward), baseTime)
                 .SetDelay(time).OnStart(() =>
                 {
-                    InitCards[i1].mTransform.SetParent(mTransform);
+                    InitCards[index].mTransform.SetParent(mTransform);
                 });
         }
 
@@ -87,11 +87,11 @@ public class SquareAnimation : GameOverAnimation
             time = addBase * (i + 1);
             targetPos = new Vector3(180f - 31.5f * (i - 11) + 12, -157f);
             InitCards[i].MoveTo(targetPos, -1000, baseTime, time);
-            int i1 = i;
+            int index = i;
             Tweener delay = InitCards[i].mTransform.DOLocalRotateQuaternion(Quaternion.AngleAxis(180, Vector3.forward), baseTime)
                 .SetDelay(time).OnStart(() =>
                 {
-                    InitCards[i1].mTransform.SetParent(mTransform2);
+                    InitCards[index].mTransform.SetParent(mTransform2);
                 });
         }
 
@@ -113,11 +113,11 @@ public class SquareAnimation : GameOverAnimation
             // same 2.3 s as card 22.
             time = addBase * i;
             InitCards[i].MoveTo(targetPos, -1000, baseTime, time);
-            int i1 = i;
+            int index = i;
             Tweener delay = InitCards[i].mTransform.DOLocalRotateQuaternion(Quaternion.AngleAxis(90, Vector3.forward), baseTime)
                 .SetDelay(time).OnStart(() =>
                 {
-                    InitCards[i1].mTransform.SetParent(mTransform3);
+                    InitCards[index].mTransform.SetParent(mTransform3);
                 });
         }
 
@@ -137,11 +137,11 @@ public class SquareAnimation : GameOverAnimation
             time = addBase * i;
             targetPos = new Vector3(-180f + 31.5f * (i - 35) - 7, 163);
             InitCards[i].MoveTo(targetPos, -1000, baseTime, time);
-            int i1 = i;
+            int index = i;
             Tweener delay = InitCards[i].mTransform.DOLocalRotateQuaternion(Quaternion.AngleAxis(360, Vector3.forward), baseTime)
                 .SetDelay(time).OnStart(() =>
                 {
-                    InitCards[i1].mTransform.SetParent(mTransform4);
+                    InitCards[index].mTransform.SetParent(mTransform4);
                 });
         }
 
@@ -281,11 +281,11 @@ public class SquareAnimation : GameOverAnimation
         // first card to the last), then snaps it back to 1.
         for (int i = 0; i < 52; i++)
         {
-            int i1 = i;
+            int index = i;
             Tweener delay = InitCards[i].mTransform.DOScale(Vector3.one * 1.5f, 0.1f)
                 .SetDelay(i * 0.02f).OnComplete(() =>
                 {
-                    InitCards[i1].mTransform.localScale = Vector3.one;
+                    InitCards[index].mTransform.localScale = Vector3.one;
                 });
         }
     }

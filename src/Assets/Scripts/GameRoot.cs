@@ -404,12 +404,12 @@ namespace Assets.Scripts
             var content = LanguageService.Instance.GetFromFile("UI", "Setting.NotifyContent", "Solve today's deal and win the gold trophy!");
             // Target time is 18:37 on the next day, counted in seconds from today's midnight:
             // 151020.
-            int tzlastday = (24 + 18) * 60 * 60 + 37 * 60 + 0;
+            int targetSeconds = (24 + Config.NotificationHour) * 60 * 60 + Config.NotificationMin * 60;
             // Seconds from now until that target, e.g. at 10:00:00 it is 151020 minus 36000, which
             // is 115020. The reminder then repeats every 24 hours.
-            long delay = (tzlastday) - (DateTime.Now.Hour) * 60 * 60 - DateTime.Now.Minute * 60 - DateTime.Now.Second;
+            long delay = targetSeconds - DateTime.Now.Hour * 60 * 60 - DateTime.Now.Minute * 60 - DateTime.Now.Second;
             Debug.Log("Set notification delay: " + delay);
-            AndroidNativeNotification.SendRepeatingNotification(1, delay, (long)(1 * 24 * 3600), title, content, new Color32(0xff, 0x44, 0x44, 255), true, true, true, "");
+            AndroidNativeNotification.SendRepeatingNotification(1, delay, 24 * 3600, title, content, new Color32(0xff, 0x44, 0x44, 255), true, true, true, "");
 
         }
 
