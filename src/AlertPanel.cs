@@ -15,8 +15,8 @@ public class AlertPanel : MonoBehaviour
         get{
             if (_instance == null) {
                 // First access loads the prefab, and a missing prefab throws here.
-                var a = Instantiate(Resources.Load("Prefabs/AlertPanel")) as GameObject;
-                _instance = a.GetComponent<AlertPanel>();
+                var panel = Instantiate(Resources.Load("Prefabs/AlertPanel")) as GameObject;
+                _instance = panel.GetComponent<AlertPanel>();
             }
             return _instance;
         }

@@ -680,39 +680,39 @@ public class DailyChallengePanel : MonoBehaviour
                 string datestr = string.Format("{0}{1}", ReferDateTime.Year, ReferDateTime.Month);
                 int crownCount = PlayerData.Instance.MonthDailyInfoDic[datestr];
                 int maxDay = DateTime.DaysInMonth(ReferDateTime.Year, ReferDateTime.Month);
-                string text1;
+                string cup1Text;
                 // 10 and 20 are the crown counts for the first two trophies, the same values
                 // checked in DoAfterCrownEffect.
                 if (crownCount < 10)
                 {
-                    text1 = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, 10 - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup1"));
+                    cup1Text = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, 10 - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup1"));
                 }
                 else
                 {
-                    text1 = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup1"));
+                    cup1Text = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup1"));
                 }
 
-                string text2;
+                string cup2Text;
                 if (crownCount < 20)
                 {
-                    text2 = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, 20 - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup2"));
+                    cup2Text = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, 20 - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup2"));
                 }
                 else
                 {
-                    text2 = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup2"));
+                    cup2Text = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup2"));
                 }
 
-                string text3;
+                string cup3Text;
                 if (crownCount < maxDay)
                 {
-                    text3 = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, maxDay - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup3"));
+                    cup3Text = LanguageService.Instance.GetFromFile("UI", "MonthPanel.CupNotFinish1", string.Empty, maxDay - crownCount, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup3"));
                 }
                 else
                 {
-                    text3 = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup3"));
+                    cup3Text = LanguageService.Instance.GetFromFile("UI", "DailyChallenge.Tip", string.Empty, LanguageService.Instance.GetFromFile("UI", "MonthPanel.Cup3"));
                 }
 
-                AlertPanel.Instance.Show(string.Format("{0}\n{1}\n{2}", text1, text2, text3));
+                AlertPanel.Instance.Show(string.Format("{0}\n{1}\n{2}", cup1Text, cup2Text, cup3Text));
                 break;
             case 5:
                 // Hide runs first, so a pending win process is finished and the panel closed

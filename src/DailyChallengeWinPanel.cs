@@ -291,14 +291,14 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 // The month key joins year and month with no padding, so January 2024 gives
                 // "20241". Month 11 of year 202 would give the same key, but real years have four
                 // digits.
-                string d = string.Format("{0}{1}", GameData.Instance.DailyDateTime.Year, GameData.Instance.DailyDateTime.Month);
-                if (PlayerData.Instance.MonthDailyInfoDic.ContainsKey(d))
+                string monthKey = string.Format("{0}{1}", GameData.Instance.DailyDateTime.Year, GameData.Instance.DailyDateTime.Month);
+                if (PlayerData.Instance.MonthDailyInfoDic.ContainsKey(monthKey))
                 {
-                    PlayerData.Instance.MonthDailyInfoDic[d]++;
+                    PlayerData.Instance.MonthDailyInfoDic[monthKey]++;
                 }
                 else
                 {
-                    PlayerData.Instance.MonthDailyInfoDic[d] = 1;
+                    PlayerData.Instance.MonthDailyInfoDic[monthKey] = 1;
                 }
             }
         }
@@ -496,8 +496,8 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 
                 // Animates whichever layout is active. SetUpdate(true) keeps the tween running
                 // while time is scaled.
-                Transform tempTransform = (PanelTransform.parent.gameObject.activeSelf ? PanelTransform : LandscapePanelTransform);
-                tempTransform.DOLocalMoveY(-1500f, 0.3f)
+                Transform panel = (PanelTransform.parent.gameObject.activeSelf ? PanelTransform : LandscapePanelTransform);
+                panel.DOLocalMoveY(-1500f, 0.3f)
                     .SetUpdate(true);
             }
             else
@@ -510,14 +510,14 @@ public class DailyChallengeWinPanel : MonoBehaviour
             }
             if (showSuccessEffect)
             {
-                Image tempImage = (PanelTransform.parent.gameObject.activeSelf ? CrownImage : LandscapeCrownImage );
+                Image crown = (PanelTransform.parent.gameObject.activeSelf ? CrownImage : LandscapeCrownImage );
                 // The copy keeps the original's world position and local scale, so it appears in
                 // place under the calendar.
-                Image img = (Image)UnityEngine.Object.Instantiate(tempImage);
+                Image img = UnityEngine.Object.Instantiate(crown);
                 img.transform.SetParent(DailyChallengePanel.Instance.gameObject.transform);
                 img.name = "CrownImage";
-                img.transform.position = tempImage.transform.position;
-                img.transform.localScale = tempImage.transform.localScale;
+                img.transform.position = crown.transform.position;
+                img.transform.localScale = crown.transform.localScale;
                 DailyChallengePanel.Instance.ShowByWinPanel(GameData.Instance.DailyDateTime);
             }
             else
@@ -570,8 +570,8 @@ public class DailyChallengeWinPanel : MonoBehaviour
             {
                 MaskImage.DOColor(new Color(0, 0, 0, 255 / 255f), 0.2f);
 
-                Transform tempTransform = (PanelTransform.parent.gameObject.activeSelf ? PanelTransform : LandscapePanelTransform);
-                tempTransform.DOLocalMoveY(-1500f, 0.3f)
+                Transform panel = (PanelTransform.parent.gameObject.activeSelf ? PanelTransform : LandscapePanelTransform);
+                panel.DOLocalMoveY(-1500f, 0.3f)
                     .SetUpdate(true);
             }
             else
@@ -584,12 +584,12 @@ public class DailyChallengeWinPanel : MonoBehaviour
             }
             if (showSuccessEffect)
             {
-                Image tempImage = (PanelTransform.parent.gameObject.activeSelf ? CrownImage : LandscapeCrownImage);
-                Image img = (Image)UnityEngine.Object.Instantiate(tempImage);
+                Image crown = (PanelTransform.parent.gameObject.activeSelf ? CrownImage : LandscapeCrownImage);
+                Image img = UnityEngine.Object.Instantiate(crown);
                 img.transform.SetParent(DailyChallengePanel.Instance.gameObject.transform);
                 img.name = "CrownImage";
-                img.transform.position = tempImage.transform.position;
-                img.transform.localScale = tempImage.transform.localScale;
+                img.transform.position = crown.transform.position;
+                img.transform.localScale = crown.transform.localScale;
                 DailyChallengePanel.Instance.ShowByWinPanel(GameData.Instance.DailyDateTime);
             }
             else

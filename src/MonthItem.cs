@@ -19,7 +19,7 @@ public class MonthItem : MonoBehaviour
 
     //记录此月份的总天数
     private string monthKey;
-    private int montnTotalDay;
+    private int monthTotalDay;
     private int currentStep;
     public GameObject BottomItem;
     [HideInInspector]
@@ -27,7 +27,7 @@ public class MonthItem : MonoBehaviour
 
     public void Init()
     {
-        montnTotalDay = DateTime.DaysInMonth(TimeManager.Init.Now().Year, MonthNumber);
+        monthTotalDay = DateTime.DaysInMonth(TimeManager.Init.Now().Year, MonthNumber);
         // The key joins year and month with no separator, e.g. 2024 and 1 give "20241"; this must
         // match how MonthDailyInfoDic is written.
         monthKey = string.Format("{0}{1}", TimeManager.Init.Now().Year, MonthNumber);
@@ -92,7 +92,7 @@ public class MonthItem : MonoBehaviour
 
             CupIcon.sprite = Res.SpriteGet("DailyChallenge", "cup_L_3", false);
         }
-        else if (PlayerData.Instance.MonthDailyInfoDic[monthKey] < montnTotalDay)
+        else if (PlayerData.Instance.MonthDailyInfoDic[monthKey] < monthTotalDay)
         {
             currentStep = 2;
             CupIcon.sprite = Res.SpriteGet("DailyChallenge", "cup_L_2", false);
@@ -103,6 +103,6 @@ public class MonthItem : MonoBehaviour
             CupIcon.sprite = Res.SpriteGet("DailyChallenge", "cup_L_1", false);
         }
 
-        CupCount.text = string.Format("{0}/{1}", PlayerData.Instance.MonthDailyInfoDic[monthKey], montnTotalDay);
+        CupCount.text = string.Format("{0}/{1}", PlayerData.Instance.MonthDailyInfoDic[monthKey], monthTotalDay);
     }
 }

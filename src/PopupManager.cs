@@ -43,8 +43,7 @@ public class PopupManager : MonoBehaviour
     {
         if(!IsPopupPanel && PopupQueue.Count>0)
         {
-            var temp = PopupQueue.Dequeue();
-            temp.Invoke();
+            PopupQueue.Dequeue().Invoke();
             IsPopupPanel=true;
         }
     }

@@ -38,7 +38,7 @@ public class ShowReplayPanel : MonoBehaviour
 		Rect.DOLocalMoveY(0f, 0.8f, false).SetEase(Ease.OutBack);
 		// This only removes the orientation handler; nothing here subscribes it, so the ad state
 		// is set once below for the current orientation.
-		DeviceChange.OnOrientationChange -= new Action(DeviceChangeOnOnOrientationChange);
+		DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
 		DeviceChangeOnOnOrientationChange();
 	}
 
@@ -59,7 +59,7 @@ public class ShowReplayPanel : MonoBehaviour
 	/// </summary>
 	public void InitShowReplay()
 	{
-		BackKeyManager.Init.ReceiveDelegateArgsFunc("ShowReplayPanel", new BackKeyManager.BackKeyPressed(OnBackKeyPressed1), false, 1f);
+		BackKeyManager.Init.ReceiveDelegateArgsFunc("ShowReplayPanel", OnBackKeyClose, false, 1f);
 		UpdateDealInfo();
 		ShowReplayItem.SetActive(true);
 		EndReplayItem.SetActive(false);
@@ -71,7 +71,7 @@ public class ShowReplayPanel : MonoBehaviour
 	/// </summary>
 	public void InitEndReplay(ReplayHelper replayerHelper)
 	{
-		BackKeyManager.Init.ReceiveDelegateArgsFunc("ShowReplayPanel", new BackKeyManager.BackKeyPressed(OnBackKeyPressed2), false, 1f);
+		BackKeyManager.Init.ReceiveDelegateArgsFunc("ShowReplayPanel", OnBackKeyNewGame, false, 1f);
 		UpdateDealInfo();
 		helper = replayerHelper;
 		ShowReplayItem.SetActive(false);
@@ -150,13 +150,13 @@ public class ShowReplayPanel : MonoBehaviour
 		NewGamePage.Instance.StartGame(false);
 	}
 
-	private bool OnBackKeyPressed1(string key)
+	private bool OnBackKeyClose(string key)
 	{
 		Hide();
 		return false;
 	}
 
-	private bool OnBackKeyPressed2(string key)
+	private bool OnBackKeyNewGame(string key)
 	{
 		ClickNewGame();
 		return false;

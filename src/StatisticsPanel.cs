@@ -55,11 +55,11 @@ public class StatisticsPanel : SettingPanelBase
 		// Deactivated here; showing is expected to come from the base class, which uses firstshow.
 		base.gameObject.SetActive(false);
 		Refresh();
-		BackKeyManager.Init.ReceiveDelegateArgsFunc("StatisticsPanel", new BackKeyManager.BackKeyPressed(BackKeyPressed), false, 1f);
+		BackKeyManager.Init.ReceiveDelegateArgsFunc("StatisticsPanel", BackKeyPressed, false, 1f);
 		MessagePanelTransform.gameObject.SetActive(false);
 		MessagePanelMask.SetActive(false);
 		firstshow = true;
-		DeviceChange.OnOrientationChange += new Action(DeviceChangeOnOnOrientationChange);
+		DeviceChange.OnOrientationChange += DeviceChangeOnOnOrientationChange;
 		DeviceChangeOnOnOrientationChange();
 	}
 
@@ -67,15 +67,15 @@ public class StatisticsPanel : SettingPanelBase
 	{
 		// Lost = played minus won. A game in progress in this mode is already counted as played,
 		// so it is left out: 10 played, 6 won, playing gives 3 lost.
-		int num = PlayerData.Instance.OneCardPlayCounts - PlayerData.Instance.OneCardWonCounts;
+		int oneCardLost = PlayerData.Instance.OneCardPlayCounts - PlayerData.Instance.OneCardWonCounts;
 		if (GameData.Instance.state == GameState.Playing && GameData.Instance.StartGameDrawStatue == 1)
 		{
-			num = PlayerData.Instance.OneCardPlayCounts - PlayerData.Instance.OneCardWonCounts - 1;
+			oneCardLost = PlayerData.Instance.OneCardPlayCounts - PlayerData.Instance.OneCardWonCounts - 1;
 		}
 		// Clamped so an off count never shows a negative loss total.
-		if (num < 0)
+		if (oneCardLost < 0)
 		{
-			num = 0;
+			oneCardLost = 0;
 		}
 		// The stored played count is raised to at least the won count, which keeps later
 		// subtractions from going negative.
@@ -85,42 +85,42 @@ public class StatisticsPanel : SettingPanelBase
 		}
 		// The win rate is taken over finished games only: 6 won and 3 lost shows "6 (67%)". With
 		// no finished games the percentage is left off to avoid dividing by zero.
-		if (PlayerData.Instance.OneCardWonCounts + num != 0)
+		if (PlayerData.Instance.OneCardWonCounts + oneCardLost != 0)
 		{
-			WonText1.text = string.Format("{0} ({1}%)", PlayerData.Instance.OneCardWonCounts.ToString(), ((float)PlayerData.Instance.OneCardWonCounts / (float)(PlayerData.Instance.OneCardWonCounts + num) * 100f).ToString("F0"));
+			WonText1.text = string.Format("{0} ({1}%)", PlayerData.Instance.OneCardWonCounts.ToString(), ((float)PlayerData.Instance.OneCardWonCounts / (PlayerData.Instance.OneCardWonCounts + oneCardLost) * 100f).ToString("F0"));
 		}
 		else
 		{
 			WonText1.text = PlayerData.Instance.OneCardWonCounts.ToString();
 		}
-		LostText1.text = num.ToString();
+		LostText1.text = oneCardLost.ToString();
 		ShortWinTimeText1.text = GameHelper.CaculateTime(PlayerData.Instance.OneCardBestTime, false);
 		FewWinMoveText1.text = PlayerData.Instance.OneCardBestStep.ToString();
 		HighStandardScoreText1.text = PlayerData.Instance.OneCardStandardHighScore.ToString();
 		HighVegasScoreText1.text = PlayerData.Instance.OneCardVegasHighScore.ToString();
 		LongWinStreakText1.text = PlayerData.Instance.OneCardWinStreak.ToString();
-		int num2 = PlayerData.Instance.ThreeCardsPlayCounts - PlayerData.Instance.ThreeCardsWonCounts;
+		int threeCardsLost = PlayerData.Instance.ThreeCardsPlayCounts - PlayerData.Instance.ThreeCardsWonCounts;
 		if (GameData.Instance.state == GameState.Playing && GameData.Instance.StartGameDrawStatue == 3)
 		{
-			num2 = PlayerData.Instance.ThreeCardsPlayCounts - PlayerData.Instance.ThreeCardsWonCounts - 1;
+			threeCardsLost = PlayerData.Instance.ThreeCardsPlayCounts - PlayerData.Instance.ThreeCardsWonCounts - 1;
 		}
-		if (num2 < 0)
+		if (threeCardsLost < 0)
 		{
-			num2 = 0;
+			threeCardsLost = 0;
 		}
 		if (PlayerData.Instance.ThreeCardsPlayCounts < PlayerData.Instance.ThreeCardsWonCounts)
 		{
 			PlayerData.Instance.ThreeCardsPlayCounts = PlayerData.Instance.ThreeCardsWonCounts;
 		}
-		if (PlayerData.Instance.ThreeCardsWonCounts + num2 != 0)
+		if (PlayerData.Instance.ThreeCardsWonCounts + threeCardsLost != 0)
 		{
-			WonText3.text = string.Format("{0} ({1}%)", PlayerData.Instance.ThreeCardsWonCounts.ToString(), ((float)PlayerData.Instance.ThreeCardsWonCounts / (float)(PlayerData.Instance.ThreeCardsWonCounts + num2) * 100f).ToString("F0"));
+			WonText3.text = string.Format("{0} ({1}%)", PlayerData.Instance.ThreeCardsWonCounts.ToString(), ((float)PlayerData.Instance.ThreeCardsWonCounts / (PlayerData.Instance.ThreeCardsWonCounts + threeCardsLost) * 100f).ToString("F0"));
 		}
 		else
 		{
 			WonText3.text = PlayerData.Instance.ThreeCardsWonCounts.ToString();
 		}
-		LostText3.text = num2.ToString();
+		LostText3.text = threeCardsLost.ToString();
 		ShortWinTimeText3.text = GameHelper.CaculateTime(PlayerData.Instance.ThreeCardBestTime, false);
 		FewWinMoveText3.text = PlayerData.Instance.ThreeCardBestStep.ToString();
 		HighStandardScoreText3.text = PlayerData.Instance.ThreeCardsStandardHighScore.ToString();

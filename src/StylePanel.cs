@@ -135,7 +135,7 @@ public class StylePanel : MonoBehaviour
 		{
 			ShowStyleSubPanels(showStylePanel);
 		}
-		DeviceChange.OnOrientationChange += new Action(DeviceChangeOnOnOrientationChange);
+		DeviceChange.OnOrientationChange += DeviceChangeOnOnOrientationChange;
 		DeviceChangeOnOnOrientationChange();
 		// Starts off screen and slides up to 270 in portrait or 160 in landscape, which is half
 		// the sheet height set for each orientation.
@@ -156,7 +156,7 @@ public class StylePanel : MonoBehaviour
 				Mask.gameObject.SetActive(true);
 			});
 		}
-		BackKeyManager.Init.ReceiveDelegateArgsFunc("StylePanel", new BackKeyManager.BackKeyPressed(OnBackKeyPressed), false, 1f);
+		BackKeyManager.Init.ReceiveDelegateArgsFunc("StylePanel", OnBackKeyPressed, false, 1f);
 		SetTopBtnImg(showStylePanel);
 	}
 
@@ -205,7 +205,7 @@ public class StylePanel : MonoBehaviour
 			base.gameObject.SetActive(false);
 		});
 		BackKeyManager.Init.RescindDelegate("StylePanel");
-		DeviceChange.OnOrientationChange -= new Action(DeviceChangeOnOnOrientationChange);
+		DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
 	}
 
 	public void DeviceChangeOnOnOrientationChange()

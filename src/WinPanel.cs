@@ -293,36 +293,36 @@ public class WinPanel : MonoBehaviour
         // The record phrase is built as "New " + parts. Score and time are joined by ",", and
         // moves is joined with " and ", giving for example "New Best Score,Best Time and Best
         // Moves".
-        var s = string.Empty;
+        var recordText = string.Empty;
         if (isBestScore)
         {
-            s = LanguageService.Instance.GetFromFile("UI", "Win.BestScore", "Best Score");
+            recordText = LanguageService.Instance.GetFromFile("UI", "Win.BestScore", "Best Score");
         }
 
         if (isBestTime)
         {
-            if (!string.IsNullOrEmpty(s))
+            if (!string.IsNullOrEmpty(recordText))
             {
-                s += ",";
+                recordText += ",";
             }
-            s += LanguageService.Instance.GetFromFile("UI", "Win.BestTime", "Best Time");
+            recordText += LanguageService.Instance.GetFromFile("UI", "Win.BestTime", "Best Time");
         }
 
         if (isBestMove)
         {
-            if (!string.IsNullOrEmpty(s))
+            if (!string.IsNullOrEmpty(recordText))
             {
-                s += LanguageService.Instance.GetFromFile("UI", "Win.And", " and ");
+                recordText += LanguageService.Instance.GetFromFile("UI", "Win.And", " and ");
             }
-            s += LanguageService.Instance.GetFromFile("UI", "Win.BestMoves", "Best Moves");
+            recordText += LanguageService.Instance.GetFromFile("UI", "Win.BestMoves", "Best Moves");
         }
 
-        if (!string.IsNullOrEmpty(s))
+        if (!string.IsNullOrEmpty(recordText))
         {
-            s = LanguageService.Instance.GetFromFile("UI", "Win.New", "New ") + s;
+            recordText = LanguageService.Instance.GetFromFile("UI", "Win.New", "New ") + recordText;
         }
 
-        NewRecordText.text = s;
+        NewRecordText.text = recordText;
 
         // "Finish" appears only when there is neither a record line nor a deal description.
         FinishText.gameObject.SetActive(string.IsNullOrEmpty(NewRecordText.text) &&

@@ -75,7 +75,7 @@ public class WorldmapItem : MonoBehaviour {
             TaskText.text = _worldmapManager.GetTaskInfo(TaskIndex);
             // A target of zero gives infinity or NaN; progress over the target is capped at a full
             // bar.
-            ProcessFillImg.fillAmount = (float)result/(float)target;
+            ProcessFillImg.fillAmount = (float)result/target;
             if(ProcessFillImg.fillAmount>1) ProcessFillImg.fillAmount = 1;
             ProcessText.text = string.Format("{0} / {1}",result,target);
         }
