@@ -122,20 +122,20 @@ namespace UnityUtilities
             // Height-to-width ratio of the screen area left after the banner. Portrait picks a
             // 602x957 frame, landscape 957x602.
             float scale = (Screen.height - Mathf.Abs(bannerHeight)) / Screen.width;
-            float w = scale.GreaterThan(1) ? 602 : 957;
-            float h = scale.GreaterThan(1) ? 957 : 602;
-            float s = h / w;
-            float width = w;
-            float height = h;
+            float frameWidth = scale.GreaterThan(1) ? 602 : 957;
+            float frameHeight = scale.GreaterThan(1) ? 957 : 602;
+            float frameRatio = frameHeight / frameWidth;
+            float width = frameWidth;
+            float height = frameHeight;
             float marginLeft = 0;
             float marginTop = 0;
 
-            // Fits width or height at 90%. Example: 1080x1920, no banner: scale 1.78 > s 1.59, so
+            // Fits width or height at 90%. Example: 1080x1920, no banner: scale 1.78 > frameRatio 1.59, so
             // width 972, height about 1545, marginTop about 187.
-            if (scale > s)
+            if (scale > frameRatio)
             {
                 width = Screen.width * 0.9f;
-                height = width * s;
+                height = width * frameRatio;
                 marginLeft = (Screen.width - width) * 0.5f;
                 marginTop = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
 
@@ -145,7 +145,7 @@ namespace UnityUtilities
             else
             {
                 height = (Screen.height - Mathf.Abs(bannerHeight)) * 0.9f;
-                width = height * (1 / s);
+                width = height * (1 / frameRatio);
                 marginLeft = (Screen.width - width) * 0.5f;
                 marginTop = (Screen.height - Mathf.Abs(bannerHeight) - height) * 0.5f;
 

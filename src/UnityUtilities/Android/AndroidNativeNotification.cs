@@ -28,11 +28,11 @@ namespace UnityUtilities.Android
             if (initContext())
             {
                 //call plugin
-                int c = bgColor.r * 256 * 256 + bgColor.g * 256 + bgColor.b;
+                int color = bgColor.r * 256 * 256 + bgColor.g * 256 + bgColor.b;
                 // Delay is in seconds and is converted to milliseconds; long keeps the product
                 // from overflowing. The message goes in both text slots, and flags go as 1/0.
                 _androidNativeNotification.Call("SetNotification", id, unityClass, delay * 1000, title, message, message,
-                    sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "app_icon", c);
+                    sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "app_icon", color);
             }
         }
 
@@ -41,10 +41,10 @@ namespace UnityUtilities.Android
             if (initContext())
             {
                 //call plugin
-                int c = bgColor.r * 256 * 256 + bgColor.g * 256 + bgColor.b;
+                int color = bgColor.r * 256 * 256 + bgColor.g * 256 + bgColor.b;
                 // Timeout is also in seconds, converted to milliseconds like the delay.
                 _androidNativeNotification.Call("SetRepeatingNotification", id, unityClass, delay * 1000, title, message, message,
-                    timeout * 1000, sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "app_icon", c);
+                    timeout * 1000, sound ? 1 : 0, vibrate ? 1 : 0, lights ? 1 : 0, bigIcon, "app_icon", color);
             }
         }
 
