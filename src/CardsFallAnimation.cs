@@ -28,7 +28,7 @@ public class CardsFallAnimation : GameOverAnimation
         base.StartEffect();
         // Both effects index 52 cards directly, so a shorter deck skips the effect completely.
         if (InitCards.Count < 52) return;
-        Start4CricleEffect();
+        StartFallEffect();
     }
 
     public override void EndEffect()
@@ -64,9 +64,9 @@ public class CardsFallAnimation : GameOverAnimation
         Destroy(this);
     }
     /// <summary>
-    /// 4轮圆 动画
+    /// Drops the cards to random places on the screen, then pulses them.
     /// </summary>
-    void Start4CricleEffect()
+    void StartFallEffect()
     {
 
         if (NewGamePage.Instance == null) return;

@@ -189,7 +189,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 PlayerData.Instance.OneCardBestTime = GameData.Instance.playTotalTime;
                 isBestTime = true;
             }
-            BestTimeText.text = GameHelper.CaculateTime(PlayerData.Instance.OneCardBestTime, false);
+            BestTimeText.text = GameHelper.CalculateTime(PlayerData.Instance.OneCardBestTime, false);
         }
         else if (GameData.Instance.StartGameDrawStatue == 3)
         {
@@ -198,7 +198,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 PlayerData.Instance.ThreeCardBestTime = GameData.Instance.playTotalTime;
                 isBestTime = true;
             }
-            BestTimeText.text = GameHelper.CaculateTime(PlayerData.Instance.ThreeCardBestTime, false);
+            BestTimeText.text = GameHelper.CalculateTime(PlayerData.Instance.ThreeCardBestTime, false);
         }
 
         if (GameData.Instance.StartGameDrawStatue == 1)
@@ -232,7 +232,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
 
         // This is set after the timed bonus is added, so it shows the score including the bonus.
         YourScoreText.text = GameData.Instance.score.ToString();
-        YourTimeText.text = GameHelper.CaculateTime(GameData.Instance.playTotalTime, false);
+        YourTimeText.text = GameHelper.CalculateTime(GameData.Instance.playTotalTime, false);
         YourMoveText.text = GameData.Instance.steps.ToString();
 
         string resText = string.Empty;

@@ -191,7 +191,7 @@ public class GameHelper
     /// <param name="totalTime">总时间</param>
     /// <param name="showHour">是否显示小时</param>
     /// <returns>格式化的字符串</returns>
-    public static string CaculateTime(float totalTime, bool showHour = true)
+    public static string CalculateTime(float totalTime, bool showHour = true)
     {
         // Example: 3725.8 gives 01:02:05. With showHour false, 125 gives 02:05. Hours still appear
         // whenever they are non-zero, and fractional seconds are truncated.

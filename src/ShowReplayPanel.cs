@@ -82,7 +82,7 @@ public class ShowReplayPanel : MonoBehaviour
 	{
 		ReplayDealNo.text = "#-" + GameData.Instance.WinningDealNumber;
 		ReplayDealSteps.text = GameData.Instance.WinDealSolutionStep.ToString();
-		ReplayDealTime.text = GameHelper.CaculateTime(GameData.Instance.WinDealSolutionTime, false);
+		ReplayDealTime.text = GameHelper.CalculateTime(GameData.Instance.WinDealSolutionTime, false);
 	}
 
 	public void ClickClose()

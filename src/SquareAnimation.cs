@@ -282,7 +282,7 @@ public class SquareAnimation : GameOverAnimation
         for (int i = 0; i < 52; i++)
         {
             int index = i;
-            Tweener delay = InitCards[i].mTransform.DOScale(Vector3.one * 1.5f, 0.1f)
+            InitCards[i].mTransform.DOScale(Vector3.one * 1.5f, 0.1f)
                 .SetDelay(i * 0.02f).OnComplete(() =>
                 {
                     InitCards[index].mTransform.localScale = Vector3.one;

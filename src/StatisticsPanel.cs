@@ -94,7 +94,7 @@ public class StatisticsPanel : SettingPanelBase
 			WonText1.text = PlayerData.Instance.OneCardWonCounts.ToString();
 		}
 		LostText1.text = oneCardLost.ToString();
-		ShortWinTimeText1.text = GameHelper.CaculateTime(PlayerData.Instance.OneCardBestTime, false);
+		ShortWinTimeText1.text = GameHelper.CalculateTime(PlayerData.Instance.OneCardBestTime, false);
 		FewWinMoveText1.text = PlayerData.Instance.OneCardBestStep.ToString();
 		HighStandardScoreText1.text = PlayerData.Instance.OneCardStandardHighScore.ToString();
 		HighVegasScoreText1.text = PlayerData.Instance.OneCardVegasHighScore.ToString();
@@ -121,7 +121,7 @@ public class StatisticsPanel : SettingPanelBase
 			WonText3.text = PlayerData.Instance.ThreeCardsWonCounts.ToString();
 		}
 		LostText3.text = threeCardsLost.ToString();
-		ShortWinTimeText3.text = GameHelper.CaculateTime(PlayerData.Instance.ThreeCardBestTime, false);
+		ShortWinTimeText3.text = GameHelper.CalculateTime(PlayerData.Instance.ThreeCardBestTime, false);
 		FewWinMoveText3.text = PlayerData.Instance.ThreeCardBestStep.ToString();
 		HighStandardScoreText3.text = PlayerData.Instance.ThreeCardsStandardHighScore.ToString();
 		HighVegasScoreText3.text = PlayerData.Instance.ThreeCardsVegasHighScore.ToString();

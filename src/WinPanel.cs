@@ -241,7 +241,7 @@ public class WinPanel : MonoBehaviour
                 PlayerData.Instance.OneCardBestTime = GameData.Instance.playTotalTime;
                 isBestTime = true;
             }
-            BestTimeText.text = GameHelper.CaculateTime(PlayerData.Instance.OneCardBestTime);
+            BestTimeText.text = GameHelper.CalculateTime(PlayerData.Instance.OneCardBestTime);
         }
         else if (GameData.Instance.StartGameDrawStatue == (int) CardMode.Three)
         {
@@ -251,7 +251,7 @@ public class WinPanel : MonoBehaviour
                 PlayerData.Instance.ThreeCardBestTime = GameData.Instance.playTotalTime;
                 isBestTime = true;
             }
-            BestTimeText.text = GameHelper.CaculateTime(PlayerData.Instance.ThreeCardBestTime);
+            BestTimeText.text = GameHelper.CalculateTime(PlayerData.Instance.ThreeCardBestTime);
         }
 
         //Steps
@@ -287,7 +287,7 @@ public class WinPanel : MonoBehaviour
         }
 
         YourScoreText.text = GameData.Instance.score.ToString();
-        YourTimeText.text = GameHelper.CaculateTime(GameData.Instance.playTotalTime);
+        YourTimeText.text = GameHelper.CalculateTime(GameData.Instance.playTotalTime);
         YourMoveText.text = GameData.Instance.steps.ToString();
 
         // The record phrase is built as "New " + parts. Score and time are joined by ",", and

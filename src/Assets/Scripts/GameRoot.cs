@@ -269,13 +269,13 @@ namespace Assets.Scripts
         {
         }
 
-        void OnApplicationPause(bool pausetatus)
+        void OnApplicationPause(bool pauseStatus)
         {
-            Debug.Log("On Application Pause: " + pausetatus);
+            Debug.Log("On Application Pause: " + pauseStatus);
 
             PELDEFENNativeShare.Instance.CheckShareStatus();
 
-            if (pausetatus)
+            if (pauseStatus)
             {
                 //save game data
                 DataSave();

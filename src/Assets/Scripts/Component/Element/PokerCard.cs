@@ -213,7 +213,7 @@ namespace Assets.Scripts.Component.Element {
         public static int CollectDepth = 300;
         private bool shakeornot;
 
-        #region MyRegion
+        #region Initialize
 
         /// <summary>
         /// 初始化
@@ -408,9 +408,8 @@ namespace Assets.Scripts.Component.Element {
                 .OnComplete(() => {
                     
                     CurrentDepth = depth;
-                    var _position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
-                    TargetPosition = _position;
-                    CurentPosition = _position;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
                     Content.localScale = Vector3.one;
                     ScaleSpecial.SetScaleToScale();
                     // After the deal the card is always placed under its deal column, so
@@ -480,17 +479,16 @@ namespace Assets.Scripts.Component.Element {
             mTransform.DOKill(true);
             // Tap handling is turned off during the move and restored to its earlier state, not
             // forced on, so a card that was not tappable stays that way.
-            var collider2d = CardBgBoxCollider2D.enabled;
+            var tapEnabled = CardBgBoxCollider2D.enabled;
             CardBgBoxCollider2D.enabled = false;
             mTransform.DOLocalMove(targetPos, time)
                 .SetUpdate(true)
                 .SetDelay(delay)
                 .SetEase(Ease.OutQuad)
                 .OnComplete(() => {
-                    CardBgBoxCollider2D.enabled = collider2d;
-                    var _position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
-                    TargetPosition = _position;
-                    CurentPosition = _position;
+                    CardBgBoxCollider2D.enabled = tapEnabled;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
                     ScaleSpecial.SetScaleToScale();
                     // -1000 is the "keep current depth" value; any other depth, including
                     // negatives, is applied.
@@ -535,9 +533,8 @@ namespace Assets.Scripts.Component.Element {
                 .SetUpdate(true)
                 .OnComplete(() => {
                     IsBack = false;
-                    var _position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
-                    TargetPosition = _position;
-                    CurentPosition = _position;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
                     // The face is zero-width when the move ends; the Content tween below starts at
                     // delay + time and grows it back over 0.15 s.
                     Content.localScale = new Vector3(0, 1, 1);
@@ -589,9 +586,8 @@ namespace Assets.Scripts.Component.Element {
                     // + time, can widen it from nothing.
                     IsBack = true;
                     CurrentDepth = depth;
-                    var _position = new Vector3(targetPos.x, targetPos.y, targetPos.z);
-                    TargetPosition = _position;
-                    CurentPosition = _position;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
                     CardBackSprite.transform.localScale = new Vector3(0, 1, 1);
                 });
             Content.DOScaleX(0, time)
@@ -733,7 +729,7 @@ namespace Assets.Scripts.Component.Element {
         /// <summary>
         /// 触发选择，弹起
         /// </summary>
-        public void OnSeclected() {
+        public void OnSelected() {
             // The board's selection fields are written only for cards in the game pool; the
             // callback below fires either way.
             if (IsInGamePool) {

@@ -10,7 +10,7 @@ namespace Assets.Scripts.Component.Element
     /// <summary>
     /// One recorded move. Locations are coded as ints: 0..6 are table columns in
     /// DealCardsTotalList, 7..10 are finishing piles (index To-7 or From-7 in
-    /// CollectionCardsTotalList), -1 is the open pile and -2 is the washed list. UodoStep reverses
+    /// CollectionCardsTotalList), -1 is the open pile and -2 is the washed list. UndoStep reverses
     /// the move and DoStep replays it, both working on the shared NewGamePage state.
     /// </summary>
     [Serializable()]
@@ -101,7 +101,7 @@ namespace Assets.Scripts.Component.Element
         /// Reverses this step. The branch is chosen from the From/To pair. A step with From equal
         /// to To, or with CardCount of 0 or less, does nothing unless it is a reset step.
         /// </summary>
-        public void UodoStep()
+        public void UndoStep()
         {
             if(IsResetWashedList)
             {
@@ -443,7 +443,7 @@ namespace Assets.Scripts.Component.Element
         }
 
         /// <summary>
-        /// Replays this step forward, using the same location codes as UodoStep. Each branch moves
+        /// Replays this step forward, using the same location codes as UndoStep. Each branch moves
         /// cards with the same list operations in the other direction. DoStep changes no score
         /// itself, except through whatever ResetWashedAction or ClickCardBackToOpen do.
         /// </summary>

@@ -657,7 +657,7 @@ namespace Assets.Scripts.Component.Page
                     popStepTime = 0.2f;
                 }
 
-                StepActions[StepActions.Count - 1].UodoStep();
+                StepActions[StepActions.Count - 1].UndoStep();
                 // The flag is read before RemoveAt, because it belongs to the step being undone.
                 // In score mode 3 it gives back one recycle and shows the reset button again.
                 if (StepActions[StepActions.Count - 1].IsResetWashedList

@@ -526,19 +526,19 @@ namespace Assets.Scripts.Component.Page
 
 			// Maps the tap x to a column index by column width, offset by the first column's x;
 			// taps outside columns 0 to 6 and taps on the selection's own column are ignored.
-			int s = (int)((localPos.x + Mathf.Abs(this.firstEndPos.x)) / dealcardAreaIntervalX);
-			if (s > 6 || s < 0)
+			int column = (int)((localPos.x + Mathf.Abs(this.firstEndPos.x)) / dealcardAreaIntervalX);
+			if (column > 6 || column < 0)
 			{
 				return;
 			}
-			int t = this.SelectedCardsList[0].CardColumn;
-			if (t == s)
+			int selectedColumn = this.SelectedCardsList[0].CardColumn;
+			if (selectedColumn == column)
 			{
 				return;
 			}
 
-			// -99 marks a release coming from a background tap rather than a drag.
-			OnPlayerRelease(-99, s, false, false, true);
+			// Position.UnKnow marks a release coming from a background tap rather than a drag.
+			OnPlayerRelease((int)Position.UnKnow, column, false, false, true);
 		}
 
 		public void ClickCardBackToOpen(PokerCard pcard)

@@ -248,9 +248,9 @@ namespace Assets.Scripts.Component.Page
             GameUpdate();
         }
 
-        public void CaculateTime(float totalTime)
+        public void CalculateTime(float totalTime)
         {
-            clockValueNumber.text = GameHelper.CaculateTime(totalTime, true);
+            clockValueNumber.text = GameHelper.CalculateTime(totalTime, true);
         }
 
         public IEnumerator DealCardDelayRotate()
@@ -310,7 +310,7 @@ namespace Assets.Scripts.Component.Page
                 {
                     clockTime += Time.deltaTime;
                 }
-                CaculateTime(clockTime);
+                CalculateTime(clockTime);
                 Data.GameData.Instance.playTimeShow = clockValueNumber.text;
                 // The total time is cut to whole seconds; for example 83.9 s is stored as 83.
                 Data.GameData.Instance.playTotalTime = (int)clockTime;
@@ -598,8 +598,7 @@ namespace Assets.Scripts.Component.Page
                         var responseValue = www.text;
                         try
                         {
-                            var serverConfigData = new ServerConfigData();
-                            serverConfigData =
+                            var serverConfigData =
                                 (ServerConfigData)Assets.Game.Util.SerializerHelper.Deserialize(typeof(ServerConfigData),
                                     responseValue);
                             // Saved only once it parses, so a bad payload keeps the cached config.
@@ -630,8 +629,7 @@ namespace Assets.Scripts.Component.Page
                     {
                         try
                         {
-                            var serverConfigData = new ServerConfigData();
-                            serverConfigData =
+                            var serverConfigData =
                                 (ServerConfigData)Assets.Game.Util.SerializerHelper.Deserialize(typeof(ServerConfigData),
                                     configData);
                             ServerConfig.Instance.NoAdGameTime = serverConfigData.NoAdGameTime;

@@ -16,7 +16,7 @@ namespace Assets.Scripts.Component.Page
     public partial class NewGamePage : MonoBehaviour
     {
         //Move a single card to another specified column
-        private void AutoMoveToAvaiblePlace(int cardColumn, int toColumn, bool reselect, bool cantmovecancelselect = false, bool click=false)
+        private void AutoMoveToAvailablePlace(int cardColumn, int toColumn, bool reselect, bool cantmovecancelselect = false, bool click=false)
         {
             // With no selection there is nothing to move. The index reads below assume at least
             // one selected card.

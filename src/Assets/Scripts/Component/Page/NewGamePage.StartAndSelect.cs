@@ -78,7 +78,7 @@ namespace Assets.Scripts.Component.Page
                 stepCountsNumber.text = GameData.Instance.steps.ToString();
                 scoreValueNumber.text = GameData.Instance.score.ToString();
                 clockTime = GameData.Instance.playTotalTime;
-                CaculateTime(clockTime);
+                CalculateTime(clockTime);
 
                 if (!maskForDealCard.enabled)
                 {
@@ -444,7 +444,7 @@ namespace Assets.Scripts.Component.Page
             stepCountsNumber.text = "0";
             scoreValueNumber.text = "0";
             clockTime = 0;
-            CaculateTime(clockTime);
+            CalculateTime(clockTime);
 
             AutoCompleteAction(false);
 
@@ -821,7 +821,7 @@ namespace Assets.Scripts.Component.Page
             // best available place instead of a drop.
             if (!dragOrClickClick && selectColumn == cardColumn)
             {
-                AutoMoveToAvaiblePlace(cardColumn, toColumn, reselect, false, false);
+                AutoMoveToAvailablePlace(cardColumn, toColumn, reselect, false, false);
                 return;
             }
 
