@@ -10,7 +10,7 @@ using UnityEngine;
 /// </summary>
 public class TimeManager : MonoBehaviour
 {
-    private const string ntpServer = "http://time.example/time";
+    private const string timeServer = "http://time.example/time";
 
     public static TimeManager Init;
 
@@ -120,7 +120,7 @@ public class TimeManager : MonoBehaviour
 
     IEnumerator TimeSynCoroutine(Action<bool, DateTime> callback)
     {
-        WWW www = new WWW(ntpServer);
+        WWW www = new WWW(timeServer);
 
         yield return www;
 

@@ -59,7 +59,7 @@ namespace Style
             {
                 // Only Title text changes font with language; every other style gets the default
                 // font.
-                label.font = Res.DefalutFont;
+                label.font = Res.DefaultFont;
             }
         }
     }

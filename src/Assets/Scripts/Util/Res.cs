@@ -23,12 +23,12 @@ namespace Assets.Scripts.Util
 
         public static Dictionary<string, Dictionary<string, Sprite>> Textures = new Dictionary<string, Dictionary<string, Sprite>>();
         public static Dictionary<string, AudioClip> AudioClips = new Dictionary<string, AudioClip>();
-        public static Font DefalutFont = null;
+        public static Font DefaultFont = null;
         public static Dictionary<string, GameObject> gameObjects = new Dictionary<string, GameObject>();
 
         static Res()
         {
-            DefalutFont = Resources.GetBuiltinResource<Font>("Arial.ttf");
+            DefaultFont = Resources.GetBuiltinResource<Font>("Arial.ttf");
         }
 
         public static GameObject GameObjects(string prefabName)
