@@ -128,7 +128,7 @@ public class AchievementPanel : MonoBehaviour
      public void SetScrollPos(int index)
      {
          float positionY;
-         float inverseRefresh = 0;
+         float extraHeight = 0;
          // Rows are 290 units tall; the scroll is clamped so the last row does not pass the
          // viewport end.
          if (DeviceChange.orientation<=2) //竖屏
@@ -137,22 +137,22 @@ public class AchievementPanel : MonoBehaviour
              {
                  // Extra height on tall screens, e.g. 1080x2340 gives 2340*720/1080 - 1280 = 280,
                  // less 40 leaves 240.
-                 inverseRefresh = (Screen.height*720f/Screen.width) - 1280f;
-                 inverseRefresh = inverseRefresh - 40;
+                 extraHeight = (Screen.height*720f/Screen.width) - 1280f;
+                 extraHeight = extraHeight - 40;
              }
              int rowindex = index/3;
-             Debug.Log("Max: "+(curContentLength - (1075 + inverseRefresh)));
-             positionY = Mathf.Min(rowindex*290,curContentLength - (1075 + inverseRefresh));
+             Debug.Log("Max: "+(curContentLength - (1075 + extraHeight)));
+             positionY = Mathf.Min(rowindex*290,curContentLength - (1075 + extraHeight));
          }
          else
          {
              if (NewGamePage.Instance.IsWideScreen)
              {
-                 inverseRefresh = (Screen.height*1280f/Screen.width) - 720f;
+                 extraHeight = (Screen.height*1280f/Screen.width) - 720f;
              }
              int rowindex = index / 5;
-             Debug.Log("Max: " + (curContentLength - (515 +inverseRefresh)));
-             positionY = Mathf.Min(rowindex*290, curContentLength - (515 + inverseRefresh));
+             Debug.Log("Max: " + (curContentLength - (515 +extraHeight)));
+             positionY = Mathf.Min(rowindex*290, curContentLength - (515 + extraHeight));
          }
          Debug.Log("posY: " + positionY);
          Content.anchoredPosition = new Vector2(0,positionY);

@@ -447,7 +447,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
                     + Vungle.isAdvertAvailable());
                 // Allows at most 3 video ads, tracked in GameData, and only for players without ad
                 // removal whose game count is past the new-player threshold.
-                if (GameData.Instance.VunglePlayCount < 3)
+                if (GameData.Instance.VunglePlayCount < Config.VunglePlayCount)
                 {
                     isPlayVungeAd = VungleHelper.Instance.PlayAd(string.Empty);
                 }

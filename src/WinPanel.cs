@@ -367,7 +367,7 @@ public class WinPanel : MonoBehaviour
             // Vungle is tried at most three times per count held in GameData. When it does not
             // play, the native ad controller prefab is created instead, and playad stays true
             // either way.
-            if (GameData.Instance.VunglePlayCount < 3)
+            if (GameData.Instance.VunglePlayCount < Config.VunglePlayCount)
             {
                 playad = VungleHelper.Instance.PlayAd(string.Empty);
             }

@@ -145,7 +145,7 @@ public class WorldmapManager : MonoBehaviour
             LastLocationId = Mathf.Max(TaskItemList[i].LocationIndex, LastLocationId);
             int locationId = TaskItemList[i].LocationIndex;
             // Locations 0 to 4 come from Resources, so only higher locations are downloaded.
-            if (locationId < 5)
+            if (locationId < Config.LocalWorldmapCount)
             {
                 continue;
             }
@@ -221,14 +221,14 @@ public class WorldmapManager : MonoBehaviour
 
     public IEnumerator LoadAssetBundleFromWeb(string path, int bundleId)
     {
-		string tempPath = path + "/themeitem" + bundleId;
+		string bundleUrl = path + "/themeitem" + bundleId;
 
         // Throws if no version was recorded; InitTaskItems records one for every location it
         // queues.
         int themeBundleVersion = ThemeBundleVersion[bundleId];
 
         // A cached copy is reused while the version matches; a new version forces a download.
-        WWW bundle = WWW.LoadFromCacheOrDownload(tempPath, themeBundleVersion);
+        WWW bundle = WWW.LoadFromCacheOrDownload(bundleUrl, themeBundleVersion);
         yield return bundle;
 
         if (!string.IsNullOrEmpty(bundle.error))
@@ -364,7 +364,7 @@ public class WorldmapManager : MonoBehaviour
         for (int i = 0; i < TaskItemList.Count; i++)
         {
             int locationIndex = TaskItemList[i].LocationIndex;
-            if (locationIndex < 5)
+            if (locationIndex < Config.LocalWorldmapCount)
             {
                 continue;
             }
@@ -501,7 +501,7 @@ public class WorldmapManager : MonoBehaviour
     /// </summary>
     public bool CheckThemeResource(int locationIndex)
     {
-        if (locationIndex < 5)
+        if (locationIndex < Config.LocalWorldmapCount)
         {
             return true;
         }
