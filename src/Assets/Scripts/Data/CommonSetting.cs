@@ -102,7 +102,7 @@ namespace Assets.Scripts.Data
                     // server value only when ServerConfig exists and has synced, otherwise 5.
                     _instance.NewPlayerNoAdGameTime = ServerConfig.Instance != null && ServerConfig.Instance.Sync
                         ? ServerConfig.Instance.NoAdGameTime
-                        : 5;
+                        : Config.NewPlayerGameTime;
                 }
                 return _instance;
             }

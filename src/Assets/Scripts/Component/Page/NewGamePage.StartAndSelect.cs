@@ -298,7 +298,7 @@ namespace Assets.Scripts.Component.Page
             {
                 // The local index range depends on draw mode, and files are looked up as
                 // Data/<cardMode>/<index>.
-                int windealindex = UnityEngine.Random.Range(0, GameData.Instance.cardMode == 1 ? 110 : 21);
+                int windealindex = UnityEngine.Random.Range(0, GameData.Instance.cardMode == 1 ? Config.WinDealDraw1LocalCount : Config.WinDealDraw3LocalCount);
                 var textAsset = Resources.Load<TextAsset>(string.Format("Data/{0}/{1}", GameData.Instance.cardMode, windealindex));
                 if (textAsset != null)
                 {
