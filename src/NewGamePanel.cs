@@ -113,7 +113,7 @@ public class NewGamePanel : MonoBehaviour
         }
         // Turns off raycasts on every scene Image and Text so only the panel takes input. Hide
         // restores them.
-        CanceAllRaycast();
+        CancelAllRaycast();
         PanelTransform.DOLocalMoveY(toPos, 0.5f).SetEase(Ease.OutQuad).SetUpdate(true).OnComplete(()=>
         {
             // No native ad for players whose game count is at or below the new-player threshold.
@@ -287,7 +287,7 @@ public class NewGamePanel : MonoBehaviour
         UIMask.raycastTarget = true;
     }
 
-    private void CanceAllRaycast()
+    private void CancelAllRaycast()
     {
         Debug.Log("Cancel Raycast");
         allImageInScene = FindObjectsOfType<Image>();

@@ -670,7 +670,7 @@ public class SettingPanel : MonoBehaviour
         ChangeDrawConfirmItem.SetActive(show);
     }
 
-    public void CanceChangeDraw()
+    public void CancelChangeDraw()
     {
         ShowChangeDrawConfirm(false);
     }
