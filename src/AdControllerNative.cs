@@ -79,7 +79,7 @@ public class AdControllerNative : MonoBehaviour
 
         BackKeyManager.Init.RescindDelegate(key);
         if (OnAdClose != null && !IsNewAd)
-            OnAdClose?.Invoke();
+            OnAdClose();
         Debug.Log("facebook native destroyed");
         Destroy(gameObject);
         // The bottom banner is hidden while this ad shows, and is restored here if the win panel

@@ -121,7 +121,7 @@ public class AdmobNativeItem : MonoBehaviour
     /// Every Image and Text that was tap-enabled is disabled and recorded, so only the graphics in
     /// BesideGraphicInScene take taps afterwards.
     /// </summary>
-    private void CanceAllRaycast()
+    private void CancelAllRaycast()
     {
         Debug.Log("Cancel Raycast");
 

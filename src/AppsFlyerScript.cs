@@ -81,11 +81,11 @@ public class AppsFlyerScript : MonoBehaviour
         // Orientation values other than 1 or 2 send no event.
         if (CommonSetting.Instance.ScreenOrientation == 1)
         {
-            eventName = GameTrackEvents.ScreenV.ToString();
+            eventName = GameTrackEvents.ScreenV;
         }
         else if (CommonSetting.Instance.ScreenOrientation == 2)
         {
-            eventName = GameTrackEvents.ScreenH.ToString();
+            eventName = GameTrackEvents.ScreenH;
         }
 
         if (!string.IsNullOrEmpty(eventName))
@@ -105,12 +105,12 @@ public class AppsFlyerScript : MonoBehaviour
         if (DeviceChange.orientation == 1 || DeviceChange.orientation == 2)
         {
             //V
-            eventName = GameTrackEvents.ScreenV.ToString();
+            eventName = GameTrackEvents.ScreenV;
         }
         else if (DeviceChange.orientation == 3 || DeviceChange.orientation == 4)
         {
             //H
-            eventName = GameTrackEvents.ScreenH.ToString();
+            eventName = GameTrackEvents.ScreenH;
         }
 
         if (!string.IsNullOrEmpty(eventName))
@@ -131,11 +131,11 @@ public class AppsFlyerScript : MonoBehaviour
         //draw
         if (GameData.Instance.cardMode == 1)
         {
-            eventName = GameTrackEvents.Draw1.ToString();
+            eventName = GameTrackEvents.Draw1;
         }
         else if (GameData.Instance.cardMode == 3)
         {
-            eventName = GameTrackEvents.Draw3.ToString();
+            eventName = GameTrackEvents.Draw3;
         }
 
         if (!string.IsNullOrEmpty(eventName))
@@ -147,11 +147,11 @@ public class AppsFlyerScript : MonoBehaviour
         eventName = string.Empty;
         if (GameData.Instance.scoreMode == 2)
         {
-            eventName = GameTrackEvents.ClassicScore.ToString();
+            eventName = GameTrackEvents.ClassicScore;
         }
         else if (GameData.Instance.scoreMode == 3)
         {
-            eventName = GameTrackEvents.VegasScore.ToString();
+            eventName = GameTrackEvents.VegasScore;
         }
 
         if (!string.IsNullOrEmpty(eventName))

@@ -14,7 +14,7 @@ public static class GameTrackEvents
     public static readonly string ScreenH = "screen-h";
 
     /// <summary>
-    /// Horizontal Screens the V.
+    /// Vertical Screens the V.
     /// </summary>
     public static readonly string ScreenV = "screen-v";
 

@@ -163,7 +163,7 @@ public class PELDEFENNativeShare : MonoBehaviour
     {
         // ReadPixels must run after the frame has finished rendering, which is why this waits for
         // the end of the frame.
-        yield return new WaitForEndOfFrame(); ;
+        yield return new WaitForEndOfFrame();
         int width = Screen.width;
         int height = Screen.height;
 

@@ -35,11 +35,11 @@ public class VungleHelper : MonoBehaviour
         Vungle.onLogEvent += Vungle_onLogEvent;
     }
 
-    void Vungle_onLogEvent(string obj)
+    void Vungle_onLogEvent(string message)
     {
     }
 
-    void Vungle_onAdFinishedEvent(AdFinishedEventArgs obj)
+    void Vungle_onAdFinishedEvent(AdFinishedEventArgs args)
     {
         if (OnAdFinishAction != null)
         {
@@ -47,11 +47,11 @@ public class VungleHelper : MonoBehaviour
         }
     }
 
-    void Vungle_adPlayableEvent(bool obj)
+    void Vungle_adPlayableEvent(bool playable)
     {
         // Caches the last reported availability, which AdPlayable returns.
-        vungleEnable = obj;
-        Debug.Log("#### Vungle enable:" + obj);
+        vungleEnable = playable;
+        Debug.Log("#### Vungle enable:" + playable);
         if (OnAdEnableAction != null)
         {
             OnAdEnableAction();

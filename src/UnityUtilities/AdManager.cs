@@ -114,10 +114,10 @@ namespace UnityUtilities
 
             UriBuilder builder = new UriBuilder(_adSettings.HomeAdUrl);
 
-            string tempQuery = string.Format("color={0}&name={1}", color, AndroidPackageManager.GetPackageName());
+            string query = string.Format("color={0}&name={1}", color, AndroidPackageManager.GetPackageName());
             // Appends color and name to any query already in HomeAdUrl instead of replacing it.
             // The getter's leading '?' is dropped, as the setter adds its own.
-            builder.Query = string.IsNullOrEmpty(builder.Query) ? tempQuery : string.Format("{0}&{1}", builder.Query.TrimStart('?'), tempQuery);
+            builder.Query = string.IsNullOrEmpty(builder.Query) ? query : string.Format("{0}&{1}", builder.Query.TrimStart('?'), query);
 
             // Height-to-width ratio of the screen area left after the banner. Portrait picks a
             // 602x957 frame, landscape 957x602.
@@ -508,18 +508,18 @@ namespace UnityUtilities
         /// Only "click" is handled, case-insensitively; other actions are ignored. All seven keys
         /// must be present, or the indexer throws KeyNotFoundException.
         /// </summary>
-        private void HomeAd_Action(string action, Dictionary<string, object> paramaters)
+        private void HomeAd_Action(string action, Dictionary<string, object> parameters)
         {
             switch (action.ToLowerInvariant())
             {
                 case "click":
-                    string packageId = paramaters["packageId"].ToString();
-                    string utmSource = paramaters["utmSource"].ToString();
-                    string utmMedium = paramaters["utmMedium"].ToString();
-                    string utmTerm = paramaters["utmTerm"].ToString();
-                    string utmContent = paramaters["utmContent"].ToString();
-                    string utmCampaign = paramaters["utmCampaign"].ToString();
-                    string anId = paramaters["anid"].ToString();
+                    string packageId = parameters["packageId"].ToString();
+                    string utmSource = parameters["utmSource"].ToString();
+                    string utmMedium = parameters["utmMedium"].ToString();
+                    string utmTerm = parameters["utmTerm"].ToString();
+                    string utmContent = parameters["utmContent"].ToString();
+                    string utmCampaign = parameters["utmCampaign"].ToString();
+                    string anId = parameters["anid"].ToString();
 
                     // The = and & inside the referrer are written as %3D and %26 so the whole UTM
                     // set travels as the single referrer parameter.
