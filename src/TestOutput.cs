@@ -64,11 +64,11 @@ public class TestOutput : MonoBehaviour
     {
         PopupManager.Instance.AddPopupAction(() =>
         {
-            GameObject alertPanel = Instantiate(Resources.Load("Prefabs/AchievementPanel")) as GameObject;
-            if (alertPanel != null)
+            GameObject panelObject = Instantiate(Resources.Load("Prefabs/AchievementPanel")) as GameObject;
+            if (panelObject != null)
             {
-                AchievementPanel aPanel = alertPanel.GetComponent<AchievementPanel>();
-                aPanel.Show();
+                AchievementPanel panel = panelObject.GetComponent<AchievementPanel>();
+                panel.Show();
             }
         });
     }
