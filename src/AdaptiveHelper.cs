@@ -76,13 +76,13 @@ public class AdaptiveHelper : MonoBehaviour
                 case SizeType.None:
                     // Only writes the shared Config value, which other code reads. This object's
                     // own position is not changed.
-                    Config.LocalPostionAspect = Vector2.one;
+                    Config.LocalPositionAspect = Vector2.one;
                     break;
                 case SizeType.CalcWidth:
-                    Config.LocalPostionAspect = new Vector2(1, 1 / Config.SizeFactor);
+                    Config.LocalPositionAspect = new Vector2(1, 1 / Config.SizeFactor);
                     break;
                 case SizeType.CalcHeight:
-                    Config.LocalPostionAspect = new Vector2(1 / Config.SizeFactor, 1);
+                    Config.LocalPositionAspect = new Vector2(1 / Config.SizeFactor, 1);
                     break;
                 default:
                     break;

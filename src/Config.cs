@@ -87,7 +87,7 @@ public static class Config
         get { return (float)ScreenHeight / ScreenHeightS; }
     }
 
-    public static Vector2 LocalPostionAspect { get; set; }
+    public static Vector2 LocalPositionAspect { get; set; }
 
     public static float ScaleFactor
     {

@@ -41,7 +41,7 @@ namespace Assets.Scripts.Util
             return go;
         }
 
-        public static void SetactivateForAllChildren(this GameObject go, bool state)
+        public static void SetActiveForAllChildren(this GameObject go, bool state)
         {
             DeactivateChildren(go, state);
         }
