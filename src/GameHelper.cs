@@ -273,13 +273,13 @@ public class GameHelper
     /// <summary>
     /// 通过字符串获取时间
     /// </summary>
-    /// <param name="datinfo"></param>
+    /// <param name="dayInfo"></param>
     /// <returns></returns>
-    public static DateTime GetDateTime(string datinfo)
+    public static DateTime GetDateTime(string dayInfo)
     {
         // Expects the yyyyMMdd digits from GetDayinfo. int.Parse throws on other text, and
         // DateTime throws on an out-of-range month or day.
-        int dayNumber = int.Parse(datinfo);
+        int dayNumber = int.Parse(dayInfo);
         var date = new DateTime(dayNumber/10000,(dayNumber/100)%100 ,dayNumber%100);
         return date;
     }

@@ -245,7 +245,7 @@ public class OlympicAnimation : GameOverAnimation
     /// Puts cards 0 to 25 on a ring above the centre at once, with no tweens, and then moves the
     /// same 26 cards onto a second ring below.
     /// </summary>
-    private void Start4CricleEffect()
+    private void StartFourCircleEffect()
     {
         if (NewGamePage.Instance == null)
         {

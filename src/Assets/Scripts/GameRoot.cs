@@ -36,7 +36,7 @@ namespace Assets.Scripts
         public static float PropAdDelay = 1.0f;
 
         private float OriginWidth;
-        private float OriginHeigh;
+        private float OriginHeight;
 
         private bool bannerRequest = false;
 

@@ -610,13 +610,13 @@ namespace Assets.Scripts.Component.Element
             return string.Format ("{0}_{1}_{2}_{3}_{4}",From, To,CardCount,PreCardIsBack,IsResetWashedList);
         }
 
-        public static StepAction StringToStepAction(string stepstring)
+        public static StepAction StringToStepAction(string stepString)
         {
             StepAction tmp=new StepAction();
             // The input needs at least five underscore-separated fields. int.Parse and bool.Parse
             // throw on a missing or malformed field, and a null string throws on Split. Fields
             // after the fifth are ignored.
-            string[] tmpArray=stepstring.Split('_');
+            string[] tmpArray=stepString.Split('_');
             tmp.From=int.Parse(tmpArray[0]);
             tmp.To=int.Parse(tmpArray[1]);
             tmp.CardCount=int.Parse(tmpArray[2]);

@@ -15,7 +15,7 @@ namespace Assets.Scripts.Component.Page
 {
     public partial class NewGamePage : MonoBehaviour
     {
-        void CheckUpdateBgandCardback()
+        void CheckUpdateBgAndCardback()
         {
             Data.CommonSetting.Instance.CardBack = Data.PlayerData.Instance.UpdateCardbackIndex(Data.CommonSetting.Instance.CardBack);
             Data.CommonSetting.Instance.Background = Data.PlayerData.Instance.UpdateBackgroundIndex(Data.CommonSetting.Instance.Background);
@@ -138,7 +138,7 @@ namespace Assets.Scripts.Component.Page
 
         private void RefreshPositionAfterLhOrDeviceChange()
         {
-            RefreshCollectPostion();
+            RefreshCollectPosition();
 
             dealCardsPosition = dealcardbgground[0].transform.localPosition;
 
@@ -832,7 +832,7 @@ namespace Assets.Scripts.Component.Page
 
         #endregion
 
-        #region Vungle Controll
+        #region Vungle Control
 
         public void CheckSaveBackgroundImage()
         {

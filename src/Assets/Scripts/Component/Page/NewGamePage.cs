@@ -209,7 +209,7 @@ namespace Assets.Scripts.Component.Page
             // they must be placed before this runs; the column spacing is the x gap between
             // columns 0 and 1, e.g. columns at -300 and -200 give 100.
             dealCardsPosition = dealcardbgground[0].transform.localPosition;
-            RefreshCollectPostion();
+            RefreshCollectPosition();
             // The foundation check line sits 35 units above the first play column, e.g. a column
             // at y 360 gives 395.
             checkCollectAreaY = dealcardbgground[0].transform.localPosition.y + 35;
@@ -300,35 +300,35 @@ namespace Assets.Scripts.Component.Page
             btnPopStep.interactable = false;
             btnPopStepText = btnPopStep.transform.GetChild(0).GetComponent<Text>();
             btnPopStepText.color = btnPopStep.colors.disabledColor;
-            CheckUpdateBgandCardback();
+            CheckUpdateBgAndCardback();
             RefreshBackground();
             Show(true);
             BackKeyManager.Init.ReceiveDelegateArgsFunc("NewGamePage", BackKeyPressed, false, 1f);
 
             float delayShowDeviceChange = 0.1f;
-            float delayNewlayerGuide = 0.1f;
+            float delayNewPlayerGuide = 0.1f;
             // The first game ever played uses a fixed tutorial deal loaded from a resource instead
             // of a random one; the flag is set straight away so the tutorial is shown only once.
             if (PlayerData.Instance.NotFirstGame == false)
             {
                 PopupManager.Instance.AddPopupAction(PopupPanel.NewPlayerGuide);
-                delayNewlayerGuide = 1.2f;
+                delayNewPlayerGuide = 1.2f;
                 PlayerData.Instance.NotFirstGame = true;
-                string strcom = string.Empty;
-                TextAsset a = Resources.Load<TextAsset>("Data/1/74");
+                string dealText = string.Empty;
+                TextAsset asset = Resources.Load<TextAsset>("Data/1/74");
                 // If the resource is missing the text stays empty, so Split still returns one
                 // element and one restart entry is parsed from an empty string.
-                if (a != null)
+                if (asset != null)
                 {
-                    strcom = a.text;
+                    dealText = asset.text;
                 }
                 // Each underscore-separated piece of the resource becomes one PokerCardsForRestart
                 // entry, in file order.
-                string[] strarray = strcom.Split('_');
+                string[] entries = dealText.Split('_');
                 GameData.Instance.PokerCardsListForRestart = new List<PokerCardsForRestart>();
-                for (int i = 0; i < strarray.Length; i++)
+                for (int i = 0; i < entries.Length; i++)
                 {
-                    GameData.Instance.PokerCardsListForRestart.Add(PokerCardsForRestart.StringToPokerCardsForRestart(strarray[i]));
+                    GameData.Instance.PokerCardsListForRestart.Add(PokerCardsForRestart.StringToPokerCardsForRestart(entries[i]));
                 }
                 GameData.Instance.scoreMode = CommonSetting.Instance.ScoreMode;
                 // The tutorial always uses card mode 1, and the draw status recorded for the game
@@ -350,7 +350,7 @@ namespace Assets.Scripts.Component.Page
             print(Screen.orientation + "," + DeviceChange.orientation);
             // The orientation check waits for the guide delay, 1.2 seconds on the first game and
             // 0.1 otherwise.
-            StartCoroutine(DeviceChangeDelayToCheck(delayNewlayerGuide));
+            StartCoroutine(DeviceChangeDelayToCheck(delayNewPlayerGuide));
 
             // The full-screen recommendation popup is queued on every fifth launch, including
             // launch count 0, and only when there are games to recommend.
@@ -531,7 +531,7 @@ namespace Assets.Scripts.Component.Page
         /// These cached positions are the targets for card movement animations, so they must be
         /// refreshed whenever the pile backgrounds move.
         /// </summary>
-        void RefreshCollectPostion()
+        void RefreshCollectPosition()
         {
             firstEndPos = cardCollectionbgground[0].transform.localPosition;
             secondEndPos = cardCollectionbgground[1].transform.localPosition;
@@ -556,7 +556,7 @@ namespace Assets.Scripts.Component.Page
             IsGamePageShow = true;
         }
 
-        public void Show(bool dispaly)
+        public void Show(bool display)
         {
             GameOver = false;
             HintDescText.text = string.Empty;
