@@ -227,7 +227,7 @@ public class AchievementPanel : MonoBehaviour
     /// </summary>
     private void DeviceChangeOnOnOrientationChange()
     {
-        curContentLength = ResetContentLongth();
+        curContentLength = ResetContentLength();
         if (UICanvasScaler == null) {
             UICanvasScaler = base.gameObject.GetComponent<CanvasScaler>();
         }
@@ -291,7 +291,7 @@ public class AchievementPanel : MonoBehaviour
         }
     }
 
-    public float ResetContentLongth()
+    public float ResetContentLength()
     {
         float length;
         if (DeviceChange.orientation <= 2)  //竖屏

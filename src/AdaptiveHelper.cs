@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class AdaptiveHelper : MonoBehaviour
 {
     public bool IsSetSize;
-    public bool IsSetLocalPostion;
+    public bool IsSetLocalPosition;
     public bool IsSetAnchoredPosition;
     public SetScaleType SetScaleType;
     public bool IsSetWith3DObject;
@@ -69,7 +69,7 @@ public class AdaptiveHelper : MonoBehaviour
             }
         }
 
-        if (IsSetLocalPostion)
+        if (IsSetLocalPosition)
         {
             switch (Config.SizeType)
             {

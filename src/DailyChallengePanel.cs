@@ -58,7 +58,7 @@ public class DailyChallengePanel : MonoBehaviour
     private Canvas thisCanvas;
     private CanvasScaler UICanvasScaler;
 
-    public CanvasGroup canvsGroup;
+    public CanvasGroup canvasGroup;
     
     private void Awake()
     {
@@ -738,7 +738,7 @@ public class DailyChallengePanel : MonoBehaviour
 
     public void RenderPanel(bool show)
     {
-        canvsGroup.alpha = show ? 1 : 0;
+        canvasGroup.alpha = show ? 1 : 0;
     }
 
 

@@ -438,7 +438,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 return;
         }
 
-        bool isPlayVungeAd = false;
+        bool isPlayVungleAd = false;
         if (!PlayerData.Instance.RemvoeAd)
         {
             if (PlayerData.Instance.GetGameTimes() > CommonSetting.Instance.NewPlayerNoAdGameTime)
@@ -449,10 +449,10 @@ public class DailyChallengeWinPanel : MonoBehaviour
                 // removal whose game count is past the new-player threshold.
                 if (GameData.Instance.VunglePlayCount < Config.VunglePlayCount)
                 {
-                    isPlayVungeAd = VungleHelper.Instance.PlayAd(string.Empty);
+                    isPlayVungleAd = VungleHelper.Instance.PlayAd(string.Empty);
                 }
 
-                if (isPlayVungeAd)
+                if (isPlayVungleAd)
                 {
                     GameData.Instance.VunglePlayCount++;
                 }
@@ -461,7 +461,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
 
         // When an ad played for index 1, this panel stays open and the finish callback goes on
         // from here.
-        if (isPlayVungeAd && index == 1)
+        if (isPlayVungleAd && index == 1)
             return;
 
         if (index == 1)

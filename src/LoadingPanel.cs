@@ -5,7 +5,7 @@ public class LoadingPanel : MonoBehaviour
 {
     public static LoadingPanel Instance;
 
-    public Transform LoadingTranform;
+    public Transform LoadingTransform;
 
     void Awake()
     {
@@ -18,7 +18,7 @@ public class LoadingPanel : MonoBehaviour
     /// </summary>
     public void StartLoading()
     {
-        this.LoadingTranform.DORotate(new Vector3(0, 0 ,-360), 1, RotateMode.WorldAxisAdd).SetEase(Ease.Linear).SetLoops(-1).SetUpdate<Tweener>(true);
+        this.LoadingTransform.DORotate(new Vector3(0, 0 ,-360), 1, RotateMode.WorldAxisAdd).SetEase(Ease.Linear).SetLoops(-1).SetUpdate<Tweener>(true);
         BackKeyManager.Init.ReceiveDelegateArgsFunc("LoadingPanel", OnBackKeyPressed, false);
 
     }
@@ -37,7 +37,7 @@ public class LoadingPanel : MonoBehaviour
         // Destroy takes effect at the end of the frame, so the tween kill and unregister below
         // still run.
         Destroy(gameObject);
-        LoadingTranform.DOKill(true);
+        LoadingTransform.DOKill(true);
         BackKeyManager.Init.RescindDelegate("LoadingPanel");
     }
 }

@@ -64,14 +64,14 @@ public class PopupManager : MonoBehaviour
     public void AddPopupAction(string popupPanelPath)
     {
         //对弹出绝对置顶处理
-        if(PopupPanel.PanalInMainCanvas.ContainsKey(popupPanelPath) && PopupPanel.PanalInMainCanvas[popupPanelPath])
+        if(PopupPanel.PanelInMainCanvas.ContainsKey(popupPanelPath) && PopupPanel.PanelInMainCanvas[popupPanelPath])
         {
             // Main-canvas placement is checked before top-canvas placement. The prefab is loaded
             // when the action runs, not when it is queued.
             PopupQueue.Enqueue(() => {
                 Instantiate(Resources.Load(popupPanelPath), UiParent);
             });
-        }else if(PopupPanel.PanalInTopCanvas.ContainsKey(popupPanelPath) && PopupPanel.PanalInTopCanvas[popupPanelPath])
+        }else if(PopupPanel.PanelInTopCanvas.ContainsKey(popupPanelPath) && PopupPanel.PanelInTopCanvas[popupPanelPath])
         {
             PopupQueue.Enqueue(() => {
                 Instantiate(Resources.Load(popupPanelPath), TopCanvas);

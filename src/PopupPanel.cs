@@ -63,7 +63,7 @@ public static class PopupPanel
     /// <summary>
     /// 表示这个界面在MainCanvas层显示
     /// </summary>
-    public static Dictionary<string, bool> PanalInMainCanvas=new Dictionary<string, bool>
+    public static Dictionary<string, bool> PanelInMainCanvas=new Dictionary<string, bool>
     {
         {NewPlayerGuide,false},
         {RateUsPanel,false},
@@ -80,7 +80,7 @@ public static class PopupPanel
     /// <summary>
     /// 表示界面展示在TopCanvas层
     /// </summary>
-    public static Dictionary<string,bool> PanalInTopCanvas=new Dictionary<string, bool>
+    public static Dictionary<string,bool> PanelInTopCanvas=new Dictionary<string, bool>
     {
         {TaskCompletePanel,true}
     };
