@@ -122,7 +122,7 @@ public class ADController : MonoBehaviour
 
     bool _isShowBanner = false;
 
-    public bool BannerVisable
+    public bool BannerVisible
     {
         get
         {

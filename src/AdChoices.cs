@@ -18,7 +18,7 @@ public class AdChoices : MonoBehaviour
     /// <summary>
     /// rect的位置
     /// </summary>
-    public Vector2 rect_Pos_Offest;
+    public Vector2 rect_Pos_Offset;
     /// <summary>
     /// 展开背景
     /// </summary>
@@ -71,10 +71,10 @@ public class AdChoices : MonoBehaviour
             {
                 case ExpandDirection.TopToLeft:
                     // Pivot and the two parent-edge insets pin the badge to a corner, offset by
-                    // rect_Pos_Offest; the negative scales mirror the art to face that corner.
+                    // rect_Pos_Offset; the negative scales mirror the art to face that corner.
                     rect.pivot = new Vector2(1, 1);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, rect_Pos_Offest.y, rect_sizeDelta.y);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, rect_Pos_Offest.x, rect_sizeDelta.x);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, rect_Pos_Offset.y, rect_sizeDelta.y);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, rect_Pos_Offset.x, rect_sizeDelta.x);
                     bg.localScale = new Vector3(-1, -1, 1);
                     icon.localScale = new Vector3(-1, 1, 1);
                     // The strip sits on the side the badge slides toward, half the badge size out
@@ -85,8 +85,8 @@ public class AdChoices : MonoBehaviour
                     break;
                 case ExpandDirection.TopToRight:
                     rect.pivot = new Vector2(0, 1);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, rect_Pos_Offest.y, rect_sizeDelta.y);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, rect_Pos_Offest.x, rect_sizeDelta.x);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, rect_Pos_Offset.y, rect_sizeDelta.y);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, rect_Pos_Offset.x, rect_sizeDelta.x);
                     bg.localScale = new Vector3(1, -1, 1);
                     icon.localScale = new Vector3(1, 1, 1);
                     mask.localPosition = new Vector2(mask_pos_x, 0) + new Vector2(rect_sizeDelta.x * 0.5f, -rect_sizeDelta.y * 0.5f);
@@ -94,8 +94,8 @@ public class AdChoices : MonoBehaviour
                     break;
                 case ExpandDirection.BottomToLeft:
                     rect.pivot = new Vector2(1, 0);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, rect_Pos_Offest.y, rect_sizeDelta.y);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, rect_Pos_Offest.x, rect_sizeDelta.x);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, rect_Pos_Offset.y, rect_sizeDelta.y);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Right, rect_Pos_Offset.x, rect_sizeDelta.x);
                     bg.localScale = new Vector3(-1, 1, 1);
                     icon.localScale = new Vector3(-1, 1, 1);
                     mask.localPosition = new Vector2(-mask_pos_x, 0) + new Vector2(-rect_sizeDelta.x * 0.5f, rect_sizeDelta.y * 0.5f);
@@ -103,8 +103,8 @@ public class AdChoices : MonoBehaviour
                     break;
                 case ExpandDirection.BottomToRight:
                     rect.pivot = new Vector2(0, 0);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, rect_Pos_Offest.y, rect_sizeDelta.y);
-                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, rect_Pos_Offest.x, rect_sizeDelta.x);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Bottom, rect_Pos_Offset.y, rect_sizeDelta.y);
+                    rect.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Left, rect_Pos_Offset.x, rect_sizeDelta.x);
                     bg.localScale = new Vector3(1, 1, 1);
                     icon.localScale = new Vector3(1, 1, 1);
                     mask.localPosition = new Vector2(mask_pos_x, 0) + new Vector2(rect_sizeDelta.x * 0.5f, rect_sizeDelta.y * 0.5f);
@@ -137,7 +137,7 @@ public class AdChoices : MonoBehaviour
                         StopCoroutine(coroutine);//取消退出操作
                         // SetUpdate(true) makes the tweens run on unscaled time and play even when
                         // timeScale is zero.
-                        rect.DOAnchorPosX(rect_Pos_Offest.x, 0.5f).SetUpdate(true);
+                        rect.DOAnchorPosX(rect_Pos_Offset.x, 0.5f).SetUpdate(true);
                         im_mask.DOFillAmount(0, 0.5f).SetUpdate(true).OnComplete(() =>
                         {
                             im_mask.gameObject.SetActive(false);
@@ -152,22 +152,22 @@ public class AdChoices : MonoBehaviour
                             case ExpandDirection.TopToLeft:
                                 // Left-facing corners move by minus the strip width; for example
                                 // an offset of 10 and a width of 120 give a target x of -110.
-                                rect.DOAnchorPosX(-mask_sizedelta_x + rect_Pos_Offest.x, 0.5f).SetUpdate(true);
+                                rect.DOAnchorPosX(-mask_sizedelta_x + rect_Pos_Offset.x, 0.5f).SetUpdate(true);
                                 im_mask.DOFillAmount(1, 0.5f).SetUpdate(true);
                                 isexpand = true;
                                 break;
                             case ExpandDirection.TopToRight:
-                                rect.DOAnchorPosX(mask_sizedelta_x + rect_Pos_Offest.x, 0.5f).SetUpdate(true);
+                                rect.DOAnchorPosX(mask_sizedelta_x + rect_Pos_Offset.x, 0.5f).SetUpdate(true);
                                 im_mask.DOFillAmount(1, 0.5f).SetUpdate(true);
                                 isexpand = true;
                                 break;
                             case ExpandDirection.BottomToLeft:
-                                rect.DOAnchorPosX(-mask_sizedelta_x + rect_Pos_Offest.x, 0.5f).SetUpdate(true);
+                                rect.DOAnchorPosX(-mask_sizedelta_x + rect_Pos_Offset.x, 0.5f).SetUpdate(true);
                                 im_mask.DOFillAmount(1, 0.5f).SetUpdate(true);
                                 isexpand = true;
                                 break;
                             case ExpandDirection.BottomToRight:
-                                rect.DOAnchorPosX(mask_sizedelta_x + rect_Pos_Offest.x, 0.5f).SetUpdate(true);
+                                rect.DOAnchorPosX(mask_sizedelta_x + rect_Pos_Offset.x, 0.5f).SetUpdate(true);
                                 im_mask.DOFillAmount(1, 0.5f).SetUpdate(true);
                                 isexpand = true;
                                 break;
@@ -203,7 +203,7 @@ public class AdChoices : MonoBehaviour
         // Running expand or collapse tweens are killed first, so they cannot undo the reset.
         rect.DOKill();
         im_mask.DOKill();
-        rect.anchoredPosition = new Vector2(rect_Pos_Offest.x, rect.anchoredPosition.y);
+        rect.anchoredPosition = new Vector2(rect_Pos_Offset.x, rect.anchoredPosition.y);
         im_mask.fillAmount = 0;
         im_mask.gameObject.SetActive(false);
         isexpand = false;
